@@ -1,0 +1,13 @@
+using System;
+
+namespace GalviRen.Controls
+{
+    public class CsInputFuriganaEventArgs : EventArgs
+    {
+        public string Furigana = "";
+        public CsInputFuriganaEventArgs(string furigana)
+        {
+            this.Furigana = furigana;
+        }
+    }
+}

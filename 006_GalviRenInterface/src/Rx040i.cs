@@ -1,0 +1,181 @@
+using System;
+using System.Text;
+using GalviRen.Common;
+
+namespace GalviRen.Interface
+{
+    /// <summary>
+    /// 先日付プリント終了
+    /// </summary>
+    public class Rx040i : CSInterface
+    {
+        /// <summary>
+        /// 先日付プリント終了送信データ
+        /// </summary>
+        public struct Rx040t
+        {
+            public CSInterface.Baset B;		/* ベース部												*/
+            public short Company;	        /* 法人区分												*/
+            public short Shop;		        /* 店区分(-1:本部)										*/
+            public int OrderNo;		        /* 売上伝票番号											*/
+            public short OrderNo2;		    /* 〃 ２（連番）										*/
+            public short OrderNo3;		    /* 〃 ３（ハンディフラグ)								*/
+            public short DStatus;		    /* 伝票状況												*/
+            public int SGoods;              /* 受付商品                                             */
+            public int PrintDate;		    /* プリント日												*/
+            public int PrintTime;		    /* プリント時間											*/
+        }
+
+        /// <summary>
+        /// 先日付プリント終了応答データ
+        /// </summary>
+        public struct Rx040h
+        {
+            public CSInterface.Baseh B;		/* ベース部												*/
+        }
+
+        //送信データ
+        public Rx040t t = new Rx040t();
+        //応答データ
+        public Rx040h h = new Rx040h();
+
+        /// <summary>
+        ///送信データ用配列を作成
+        /// </summary> 
+        public StringBuilder Rx040tToString()
+        {
+            StringBuilder creditData = new StringBuilder("");
+            try
+            {
+                //ベースをセット
+                creditData.Append(BasetToString(t.B));
+
+                //法人区分
+                creditData.Append(t.Company.ToString() + Common.Global.SplitChar);
+
+                //店
+                creditData.Append(t.Shop.ToString() + Common.Global.SplitChar);
+
+                //売上伝票番号
+                creditData.Append(t.OrderNo.ToString() + Common.Global.SplitChar);
+
+                //売上伝票番号連番
+                creditData.Append(t.OrderNo2.ToString() + Common.Global.SplitChar);
+
+                //売上伝票番号ハンディフラグ
+                creditData.Append(t.OrderNo3.ToString() + Common.Global.SplitChar);
+
+                //伝票ステータス
+                creditData.Append(t.DStatus.ToString() + Common.Global.SplitChar);
+
+                //受付商品
+                creditData.Append(t.SGoods.ToString() + Common.Global.SplitChar);
+
+                //プリント日
+                creditData.Append(t.PrintDate.ToString() + Common.Global.SplitChar);
+
+                //プリント時間
+                creditData.Append(t.PrintTime.ToString() + Common.Global.SplitChar);
+
+                return creditData;
+
+            }
+            catch (Exception e)
+            {
+                Bf.Errorlog(e);
+                throw e;
+            }
+        }
+
+
+        /// <summary> 
+        /// 送信データ配列分解
+        ///	取引データをStructureに分解する
+        /// </summary> 
+        public void Rx040tToStruct(StringBuilder arrivalData)
+        {
+            try
+            {
+                //タブで分割
+                string d = arrivalData.ToString();
+                string[] strAry = d.Split('\t');
+                int start = 0;
+
+                //ベースをセット
+                t.B = BasetToStruct(ref strAry, ref start);
+
+                //法人区分
+                t.Company = (strAry.Length == start) ? (short)0 : Convert.ToInt16(strAry[start++]);
+                //店区分
+                t.Shop = (strAry.Length == start) ? (short)0 : Convert.ToInt16(strAry[start++]);
+                //売上伝票番号
+                t.OrderNo = (strAry.Length == start) ? 0 : Convert.ToInt32(strAry[start++]);
+                //売上伝票番号(連番)
+                t.OrderNo2 = (strAry.Length == start) ? (short)0 : Convert.ToInt16(strAry[start++]);
+                //ハンディフラグ
+                t.OrderNo3 = (strAry.Length == start) ? (short)0 : Convert.ToInt16(strAry[start++]);
+                // 伝票状態
+                t.DStatus = (strAry.Length == start) ? (short)0 : Convert.ToInt16(strAry[start++]);
+                //受付商品
+                t.SGoods = (strAry.Length == start) ? 0 : Convert.ToInt16(strAry[start++]);
+                //プリント日
+                t.PrintDate = (strAry.Length == start) ? 0 : Convert.ToInt32(strAry[start++]);
+                //処理時間
+                t.PrintTime = (strAry.Length == start) ? 0 : Convert.ToInt32(strAry[start++]);
+
+            }
+            catch (Exception e)
+            {
+                Bf.Errorlog(e);
+                throw e;
+            }
+        }
+
+        /// <summary> 
+        ///受信データ用配列を作成
+        /// </summary> 
+        public StringBuilder Rx040hToString()
+        {
+            StringBuilder t = new StringBuilder();
+            try
+            {
+                //ベースをセット
+                t.Append(BasehToString(h.B));
+
+                return t;
+
+            }
+            catch (Exception e)
+            {
+                Bf.Errorlog(e);
+                throw e;
+            }
+        }
+
+
+
+        /// <summary> 
+        /// 応答データ配列分解
+        ///	応答データをStructureに分解する
+        /// </summary> 
+        public Rx040h Rx040hToStruct(string response)
+        {
+            try
+            {
+                //タブで分割
+                string d = response;
+                string[] strAry = d.Split('\t');
+                int start = 0;
+
+                //ベースをセット
+                h.B = BasehToStruct(ref strAry, ref start);
+                return h;
+            }
+            catch (Exception e)
+            {
+                Bf.Errorlog(e);
+                throw e;
+            }
+        }
+    }
+}

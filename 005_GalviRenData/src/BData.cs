@@ -18,7 +18,7 @@ namespace GalviRen.Data
         static public int JournalNo;
         static public List<QueryStock> JournalCenter;
         static public List<QueryStock> JournalLocal;
-        List<string> JournalTemp;
+        List<string> JournalTemp = new List<string>();
         public int recCnt;
 
         static public int DbProduct=-1;

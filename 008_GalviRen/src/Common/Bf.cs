@@ -1,0 +1,242 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Text;
+
+namespace GalviRen.Common
+{
+    //*************************************************
+    //* 共通関数 (設定ファイル・ログ・日付・変換)
+    //*************************************************
+    public static class Bf
+    {
+        // ログ・イベントの種類
+        public enum EventType
+        {
+            None, Normal, NORMAL,
+            Comment, Information, Event, Status, File,
+            PG, ApplicationRun,
+            Error, ERROR, Err, ER, Exception, EXCEPTION, Abnormal, Critical,
+            동작중이벤트, 시스템오류
+        }
+
+        // データフォルダ・設定ファイル
+        public static string DataFolder = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\iFPos";
+        public static string Systemini = DataFolder + "\\Server\\System.ini";
+        public static string Optionini = DataFolder + "\\Option.ini";
+        public static string LogfilePath = "";
+
+        static object logLock = new object();
+
+        //*************************************************
+        //* "\" 区切りのパスを実行環境のパスに変換
+        //*************************************************
+        public static string LocalPath(string path)
+        {
+            if (path == null || Path.DirectorySeparatorChar == '\\') { return path; }
+            return path.Replace('\\', Path.DirectorySeparatorChar);
+        }
+
+        //*************************************************
+        //* 設定ファイル (ini) の読込
+        //*************************************************
+        public static string GetSetting(string section, string key, string defaultValue, string iniFile)
+        {
+            try
+            {
+                string file = LocalPath(iniFile);
+                if (!System.IO.File.Exists(file)) { return defaultValue; }
+                bool inSection = false;
+                foreach (string line in System.IO.File.ReadAllLines(file, Encoding.UTF8))
+                {
+                    string s = line.Trim();
+                    if (s.StartsWith("["))
+                    {
+                        inSection = string.Compare(s.Trim('[', ']').Trim(), section, true) == 0;
+                        continue;
+                    }
+                    int eq = s.IndexOf('=');
+                    if (!inSection || eq <= 0 || string.Compare(s.Substring(0, eq).Trim(), key, true) != 0) { continue; }
+                    string value = s.Substring(eq + 1).Trim();
+                    if (value.Length >= 2 && value[0] == '"' && value[value.Length - 1] == '"')
+                    {
+                        value = value.Substring(1, value.Length - 2);
+                    }
+                    return value;
+                }
+                return defaultValue;
+            }
+            catch (System.Exception ex) { Errorlog(ex, "GetSetting"); return defaultValue; }
+        }
+        public static int GetSetting(string section, string key, int defaultValue, string iniFile)
+        {
+            int value;
+            return int.TryParse(GetSetting(section, key, "", iniFile), out value) ? value : defaultValue;
+        }
+
+        //*************************************************
+        //* 設定ファイル (ini) の書込
+        //*************************************************
+        public static void PutSetting(string section, string key, string value, string iniFile)
+        {
+            try
+            {
+                string file = LocalPath(iniFile);
+                List<string> lines = new List<string>();
+                if (System.IO.File.Exists(file)) { lines.AddRange(System.IO.File.ReadAllLines(file, Encoding.UTF8)); }
+                int sectionLine = -1;
+                int insertLine = -1;
+                for (int i = 0; i < lines.Count; i++)
+                {
+                    string s = lines[i].Trim();
+                    if (s.StartsWith("["))
+                    {
+                        if (sectionLine >= 0) { break; }
+                        if (string.Compare(s.Trim('[', ']').Trim(), section, true) == 0) { sectionLine = i; insertLine = i + 1; }
+                        continue;
+                    }
+                    if (sectionLine < 0) { continue; }
+                    if (s.Length > 0) { insertLine = i + 1; }
+                    int eq = s.IndexOf('=');
+                    if (eq > 0 && string.Compare(s.Substring(0, eq).Trim(), key, true) == 0)
+                    {
+                        lines[i] = key + "=" + value;
+                        System.IO.File.WriteAllLines(file, lines.ToArray());
+                        return;
+                    }
+                }
+                if (sectionLine < 0)
+                {
+                    lines.Add("[" + section + "]");
+                    insertLine = lines.Count;
+                }
+                lines.Insert(insertLine, key + "=" + value);
+                string folder = Path.GetDirectoryName(file);
+                if (folder != "" && !Directory.Exists(folder)) { Directory.CreateDirectory(folder); }
+                System.IO.File.WriteAllLines(file, lines.ToArray());
+            }
+            catch (System.Exception ex) { Errorlog(ex, "PutSetting"); }
+        }
+        public static void PutSetting(string section, string key, int value, string iniFile)
+        {
+            PutSetting(section, key, value.ToString(), iniFile);
+        }
+
+        //*************************************************
+        //* データベース接続文字列 (System.ini [System] connection)
+        //*************************************************
+        public static string GetDBConnection()
+        {
+            return GetSetting("System", "connection",
+                "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + DataFolder + "\\Server\\Data\\iFPos.mdb;", Systemini);
+        }
+
+        //*************************************************
+        //* 保守用パスワード (System.ini [System] Password)
+        //*************************************************
+        public static string GetPassword()
+        {
+            return GetSetting("System", "Password", "", Systemini);
+        }
+
+        //*************************************************
+        //* ログ出力 (DataFolder\Log\yyyyMMdd.log)
+        //*************************************************
+        public static void Putfile(EventType type, string message)
+        {
+            try
+            {
+                lock (logLock)
+                {
+                    string file = LogfilePath;
+                    if (string.IsNullOrEmpty(file))
+                    {
+                        file = DataFolder + "\\Log\\" + SysDate().ToString() + ".log";
+                        LogfilePath = file;
+                    }
+                    file = LocalPath(file);
+                    Directory.CreateDirectory(Path.GetDirectoryName(file));
+                    System.IO.File.AppendAllText(file, DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + " [" + type.ToString() + "] " + message + Environment.NewLine);
+                }
+            }
+            catch { }
+        }
+
+        //*************************************************
+        //* エラーログ出力 (常に false を返す)
+        //*************************************************
+        public static bool Errorlog(System.Exception ex)
+        {
+            return Errorlog(ex, "");
+        }
+        public static bool Errorlog(System.Exception ex, string where)
+        {
+            Putfile(EventType.Error, (where == "" ? "" : where + " : ") + ex.ToString());
+            return false;
+        }
+        public static bool Errorlog(string message)
+        {
+            Putfile(EventType.Error, message);
+            return false;
+        }
+
+        //*************************************************
+        //* システム日付・時刻
+        //*************************************************
+        public static int SysDate()
+        {
+            return Convert.ToInt32(DateTime.Now.ToString("yyyyMMdd"));
+        }
+        public static int SysTime()
+        {
+            return Convert.ToInt32(DateTime.Now.ToString("HHmmss"));
+        }
+
+        //*************************************************
+        //* 文字列からの変換 (変換できない時は 0)
+        //*************************************************
+        public static decimal ToDecimal(string value)
+        {
+            decimal result;
+            if (value == null || !decimal.TryParse(value.Trim(), NumberStyles.Any, CultureInfo.InvariantCulture, out result)) { return 0; }
+            return result;
+        }
+        public static double ToDouble(string value)
+        {
+            return (double)ToDecimal(value);
+        }
+        public static Int16 ToInt16(string value)
+        {
+            try { return Convert.ToInt16(ToDecimal(value)); }
+            catch (OverflowException) { return 0; }
+        }
+        public static Int32 ToInt32(string value)
+        {
+            try { return Convert.ToInt32(ToDecimal(value)); }
+            catch (OverflowException) { return 0; }
+        }
+        public static Int64 ToInt64(string value)
+        {
+            try { return Convert.ToInt64(ToDecimal(value)); }
+            catch (OverflowException) { return 0; }
+        }
+        public static string ToString(string value)
+        {
+            return value ?? "";
+        }
+
+        //*************************************************
+        //* 改行を含む文字列の圧縮 (pack=true) / 復元 (pack=false)
+        //*************************************************
+        public static string CharPack(string value, bool pack)
+        {
+            if (value == null) { return ""; }
+            if (pack)
+            {
+                return value.Replace("\r\n", "\\n").Replace("\n", "\\n").Replace("\t", " ");
+            }
+            return value.Replace("\\n", "\r\n");
+        }
+    }
+}

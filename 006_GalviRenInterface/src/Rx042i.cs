@@ -22,6 +22,17 @@ namespace GalviRen.Interface
         }
 
         /// <summary>
+        /// 実行モード（Baset.ExecuteMode）
+        /// </summary>
+        public struct StructRx042Head
+        {
+            public class ExecMode
+            {
+                public const short 印刷前改札 = 9;
+            }
+        }
+
+        /// <summary>
         /// プリント完了送信データ
         /// </summary>
         public struct Rx042t

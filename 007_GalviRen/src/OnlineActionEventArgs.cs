@@ -70,6 +70,19 @@ namespace GalviRen
 			Receive=7,
 			ReceiveEnd=8,
 			Error=9,
+			Connect,
+			Complete,
+			CompleteArrverNormalClosed,
+			CompleteArrverAbnormalClosed,
+			SendOK,
+			SendNormal,
+			SendNomal,
+			SendEnd,
+			SendError,
+			SendErr,
+			SendTimeOut,
+			Recv100,
+			Recv101,
 		}
 	}
 }

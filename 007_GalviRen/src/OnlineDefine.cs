@@ -44,6 +44,12 @@ namespace GalviRen
 
         public static SConsole Console;
 
+        /// <summary>端末区分（CSLogin.Terminal）</summary>
+        public class Terminal
+        {
+            public const int Task = 1;          // サーバー内部の処理
+        }
+
 		#endregion
 
 		#region メソッド定義

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
+using Microsoft.Win32;
 
 namespace GalviRen.Common
 {
@@ -14,11 +15,18 @@ namespace GalviRen.Common
         // ログ・イベントの種類
         public enum EventType
         {
-            None, Normal, NORMAL,
-            Comment, Information, Event, Status, File,
-            PG, ApplicationRun,
-            Error, ERROR, Err, ER, Exception, EXCEPTION, Abnormal, Critical,
+            None, Normal, NORMAL, NOMAL_FLG,
+            Comment, Information, Info, Event, Status, System, Sign, Send, File,
+            Debug, DEBUG, Trace, PG, SCREEN, ApplicationStart, ApplicationRun,
+            Warning, Error, ERROR, Err, ER, Exception, EXCEPTION, Abnormal, Critical,
+            MsgNORMAL, MsgERR,
             동작중이벤트, 시스템오류
+        }
+
+        // 実行モード
+        public enum ExecMode
+        {
+            Normal = 0
         }
 
         // データフォルダ・設定ファイル
@@ -124,6 +132,52 @@ namespace GalviRen.Common
         }
 
         //*************************************************
+        //* レジストリ (HKEY_CURRENT_USER\Software\<SystemName>)
+        //*************************************************
+        public static string GetRegistory(string name)
+        {
+            try
+            {
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\" + Global.SystemName))
+                {
+                    return Convert.ToString(key.GetValue(name, ""));
+                }
+            }
+            catch (System.Exception ex) { Errorlog(ex, "GetRegistory"); return ""; }
+        }
+        public static void PutRegistory(string name, string value)
+        {
+            try
+            {
+                using (RegistryKey key = Registry.CurrentUser.CreateSubKey("Software\\" + Global.SystemName))
+                {
+                    key.SetValue(name, value);
+                }
+            }
+            catch (System.Exception ex) { Errorlog(ex, "PutRegistory"); }
+        }
+
+        //*************************************************
+        //* フォルダ操作
+        //*************************************************
+        public static void DeleteFolder(string folder)
+        {
+            try
+            {
+                if (Directory.Exists(LocalPath(folder))) { Directory.Delete(LocalPath(folder), true); }
+            }
+            catch (System.Exception ex) { Errorlog(ex, "DeleteFolder"); }
+        }
+        public static void MoveFolder(string source, string dest)
+        {
+            try
+            {
+                Directory.Move(LocalPath(source), LocalPath(dest));
+            }
+            catch (System.Exception ex) { Errorlog(ex, "MoveFolder"); }
+        }
+
+        //*************************************************
         //* データベース接続文字列 (System.ini [System] connection)
         //*************************************************
         public static string GetDBConnection()
@@ -191,6 +245,24 @@ namespace GalviRen.Common
         public static int SysTime()
         {
             return Convert.ToInt32(DateTime.Now.ToString("HHmmss"));
+        }
+        public static int SysTimeMMSS()
+        {
+            return Convert.ToInt32(DateTime.Now.ToString("mmss"));
+        }
+
+        //*************************************************
+        //* 日付・時刻の編集 (20: yyyy/MM/dd, HH:mm:ss)
+        //*************************************************
+        public static string SetDate(int format, int date)
+        {
+            if (format == 20) { return (date / 10000).ToString("0000") + "/" + (date / 100 % 100).ToString("00") + "/" + (date % 100).ToString("00"); }
+            return date.ToString();
+        }
+        public static string SetTime(int format, int time)
+        {
+            if (format == 20) { return (time / 10000).ToString("00") + ":" + (time / 100 % 100).ToString("00") + ":" + (time % 100).ToString("00"); }
+            return time.ToString();
         }
 
         //*************************************************

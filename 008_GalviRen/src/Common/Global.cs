@@ -10,6 +10,18 @@ namespace GalviRen.Common
 
         // 会社・店舗
         public static short Company = 1;
+        public static short Shop = 1;
+
+        // 端末区分（Baset.ExecuteMode）
+        public class ExecuteMode
+        {
+            public const short Terminal = 2;
+        }
+
+        // バックアップサービス（Common.ini [BackupService]）
+        public static bool BackupCenter = false;
+        public static bool BackupLocalSync = false;
+        public static string GlobalUserid = "";
 
         // システム名
         public static string SystemName = "iFPos";
@@ -21,5 +33,7 @@ namespace GalviRen.Common
         public static string EditOrderNo = "0000";
         public static string EditOrderNo2 = "00";
         public static string EditOrderNo3 = "00";
+        public static string EditGoods = "0000";
+        public static string EditUser = "0000";
     }
 }

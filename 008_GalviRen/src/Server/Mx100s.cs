@@ -4,7 +4,6 @@ namespace GalviRen.Server
 	using GalviRen.Compute;
 	using GalviRen.Data;
 	using GalviRen.Interface;
-	using GalviRen.Online;
 	using System;
 	using System.Net;
 	using System.Text;

@@ -51,7 +51,7 @@ namespace GalviRen.Server
         Int16 ret = 0;
         if ((ret = lSecurityLog.CheckUser(mx900i.t.B.ExecUser, mx900i.t.B.ExecPassword)) != 0)
         {
-          ssocket.Send(mx900i.SetResultString("Mx900", "S", ret), false);
+          ssocket.Send(mx900i.SetResultString("Mx900", "S", ret, ""), false);
           return;
         }
         //==== 対象データを取得して、送信する ================

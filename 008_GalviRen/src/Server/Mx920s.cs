@@ -54,7 +54,7 @@ namespace GalviRen.Server
         {
           if ((ret = lSecurityLog.CheckUser(mx920i.t.B.ExecUser, mx920i.t.B.ExecPassword)) != 0)
           {
-            ssocket.Send(mx920i.SetResultString("Mx920", "S", ret), false);
+            ssocket.Send(mx920i.SetResultString("Mx920", "S", ret, ""), false);
             return;
           }
         }

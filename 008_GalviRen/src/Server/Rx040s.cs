@@ -6,8 +6,6 @@ using GalviRen;
 using GalviRen.Data;
 using GalviRen.Common;
 using GalviRen.Interface;
-using GalviRen.Online;
-using GalviRen.Online.OnlineDefine;
 
 namespace GalviRen.Server
 {

@@ -478,14 +478,14 @@ namespace GalviRen.Server
                 //最遅完了時刻更新
                 if (rx041i.t.Order.Length > 0)
                 {
-                    mySql = "Select Top 1 IOrderDetail.DDate, IOrderDetail.DTime From IOrderDetail";
+                    mySql = "Select IOrderDetail.DDate, IOrderDetail.DTime From IOrderDetail";
                     mySql = mySql + " Where IOrderDetail.Company=" + rx041i.t.Company;
                     mySql = mySql + "   And IOrderDetail.Shop=" + rx041i.t.Shop;
                     mySql = mySql + "   And IOrderDetail.OrderNo=" + rx041i.t.Order[0].OrderNo;
                     mySql = mySql + "   And(IOrderDetail.GGroup<>7)";
                     mySql = mySql + "   And(IOrderDetail.DStatus In(1, 2))";
                     mySql = mySql + "   And IOrderDetail.Recid=0";
-                    mySql = mySql + " Order By IOrderDetail.DDateTime";
+                    mySql = mySql + " Order By IOrderDetail.DDateTime LIMIT 1";
                     inqGGroup.ExecuteReader(mySql);
                     if (inqGGroup.Read())
                     {

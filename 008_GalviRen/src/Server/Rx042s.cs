@@ -482,14 +482,14 @@ namespace GalviRen.Server
                 }
 
                 //最も早いアイテムの出荷時刻を取得
-                _queryString = "Select Top 1 IOrderDetail.DDate, IOrderDetail.DTime From IOrderDetail";
+                _queryString = "Select IOrderDetail.DDate, IOrderDetail.DTime From IOrderDetail";
                 _queryString += " Where IOrderDetail.Company=" + rx042i.t.Company;
                 _queryString += "   And IOrderDetail.Shop=" + rx042i.t.Shop;
                 _queryString += "   And IOrderDetail.OrderNo=" + rx042i.t.OrderNo;
                 _queryString += "   And(IOrderDetail.GGroup<>7)";
                 _queryString += "   And(IOrderDetail.DStatus In(1, 2))";
                 _queryString += "   And Recid=0";
-                _queryString += " Order By IOrderDetail.DDateTime";
+                _queryString += " Order By IOrderDetail.DDateTime LIMIT 1";
 
                 _bData1.ExecuteReader(_queryString);
                 if (_bData1.Read())

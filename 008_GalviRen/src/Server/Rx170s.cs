@@ -372,11 +372,11 @@ namespace GalviRen.Server
                         update.BeginTransaction();
 
                         // 顧客情報更新
-                        sql = "Select Top 1 iCustLog.* From iCustLog";
+                        sql = "Select iCustLog.* From iCustLog";
                         sql += " Where iCustLog.Company=" + rx170i.t.B.ExecCompany;
                         sql += " And   iCustLog.CustNo=" + rx170i.t.Data.CustNo;
                         sql += " And   iCustLog.Recid=0";
-                        sql += " Order By iCustLog.FillerX3 desc, iCustLog.FillerX4 desc";
+                        sql += " Order By iCustLog.FillerX3 desc, iCustLog.FillerX4 desc LIMIT 1";
                         bData.ExecuteReader(sql);
                         if (bData.Read())
                         {

@@ -125,9 +125,9 @@ namespace GalviRen.Server
           }
           else
           {
-            sql = "Select Top 1 iCustomer.CName, iCustomer.CNamex From iCustomer ";
+            sql = "Select iCustomer.CName, iCustomer.CNamex From iCustomer ";
             sql += "Where iCustomer.Company=" + mStruct.F.Company;
-            sql += "  And iCustomer.CustNo=" + mStruct.F.Filler1;
+            sql += "  And iCustomer.CustNo=" + mStruct.F.Filler1 + " LIMIT 1";
 
             query.ExecuteReader(sql);
             if (query.Read())

@@ -270,7 +270,7 @@ namespace GalviRen.Server
 				{
 					wHead.F = wHead.DataToStruct(wData);
 					// 注文明細の取得
-					wSql = "Select Top 1 IOrderDetail.* From IOrderDetail";
+					wSql = "Select IOrderDetail.* From IOrderDetail";
 					wSql = wSql + " Where IOrderDetail.Company=" + wHead.F.Company;
 					wSql = wSql + "   And IOrderDetail.Shop=" + wHead.F.Shop;
 					wSql = wSql + "   And IOrderDetail.OrderNo=" + wHead.F.OrderNo;
@@ -279,7 +279,7 @@ namespace GalviRen.Server
 					// セットは除く
 					wSql = wSql + "   And(IOrderDetail.GGroup<>7)";
 					wSql = wSql + "   And IOrderDetail.Recid=" + 0;
-					wSql = wSql + " Order By OrderNo2 , OrderNo3 ";
+					wSql = wSql + " Order By OrderNo2 , OrderNo3 LIMIT 1";
 					wData2.ExecuteReader(wSql);
 					if (wData2.Read())
 					{

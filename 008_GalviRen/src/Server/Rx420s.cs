@@ -152,7 +152,7 @@ namespace GalviRen.Server
 				while (wData.Read())
 				{
 					// 注文明細の取得
-					wSql = "Select Top 1 IOrderDetail.DDateTime From IOrderDetail";
+					wSql = "Select IOrderDetail.DDateTime From IOrderDetail";
 					wSql = wSql + " Where IOrderDetail.Company=" + rx420i.t.Company;
 					wSql = wSql + "   And IOrderDetail.Shop=" + rx420i.t.Shop;
 					wSql = wSql + "   And IOrderDetail.OrderNo=" + wData.ToInt32(0);
@@ -161,7 +161,7 @@ namespace GalviRen.Server
 					// セットは除く
 					wSql = wSql + "   And(IOrderDetail.GGroup<>7)";
 					wSql = wSql + "   And IOrderDetail.Recid=" + 0;
-					wSql = wSql + " Order By OrderNo2 , OrderNo3 ";
+					wSql = wSql + " Order By OrderNo2 , OrderNo3 LIMIT 1";
 					
 					wData2.ExecuteReader(wSql); 
 

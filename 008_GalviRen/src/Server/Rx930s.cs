@@ -84,7 +84,7 @@ namespace GalviRen.Server
                 rx930i.h.B.ResultType = "";
                 rx930i.h.B.ResultCode = 0;
                 rx930i.h.B.ResultMessage = "";
-                CSLogin.Update(rx930i.t.B.X1, _currAddress, _currPort, rx930i.t.B.ExecCompany, rx930i.t.B.ExecShop, rx930i.t.B.ExecUser, OnlineDefine.RequestPort, rx930i.t.B.ExecuteMode);
+                GalviRen.CSLogin.Update(rx930i.t.B.X1, _currAddress, _currPort, rx930i.t.B.ExecCompany, rx930i.t.B.ExecShop, rx930i.t.B.ExecUser, OnlineDefine.RequestPort, rx930i.t.B.ExecuteMode);
 
                 update.Open();
                 update.BeginTransaction();

@@ -114,10 +114,10 @@ namespace GalviRen.Server
                         rx042i.t.B.ExecUser     = (int)iorderdetail.F.UpdateUser  ;
                         
                         rx042i.t.Order[rx042i.t.OrderCount-1].OrderNo    = (int)iorderdetail.F.OrderNo  ;
-                        rx042i.t.Order[rx042i.t.OrderCount-1].OrderNo2   = (int)iorderdetail.F.OrderNo2 ;
-                        rx042i.t.Order[rx042i.t.OrderCount-1].OrderNo3   = (int)iorderdetail.F.OrderNo3 ;
+                        rx042i.t.Order[rx042i.t.OrderCount-1].OrderNo2   = (short)iorderdetail.F.OrderNo2 ;
+                        rx042i.t.Order[rx042i.t.OrderCount-1].OrderNo3   = (short)iorderdetail.F.OrderNo3 ;
                         rx042i.t.Order[rx042i.t.OrderCount-1].DStatus    = 7;
-                        rx042i.t.Order[rx042i.t.OrderCount-1].SGoods     = (string)iorderdetail.F.SGoods;
+                        rx042i.t.Order[rx042i.t.OrderCount-1].SGoods     = (int)iorderdetail.F.SGoods;
                     }
                     get2.Close();
 

@@ -27,6 +27,11 @@ namespace GalviRen.Tests
                     + ";Database=ifpos;Uid=ifpos;Pwd=ifpos;CharSet=utf8mb4;"
                     + "InitStmt={SET SESSION sql_mode='STRICT_TRANS_TABLES,NO_ENGINE_SUBSTITUTION,NO_BACKSLASH_ESCAPES'}", Bf.Systemini);
                 Bf.PutSetting("Server Socket", "mode", 1, Bf.Systemini);
+                // 外部のライセンスサーバー・バックアップセンターはこのマシンの閉じたポート
+                Bf.PutSetting("License Server", "ipaddress", "127.0.0.1", Bf.Systemini);
+                Bf.PutSetting("License Server", "port", "9", Bf.Systemini);
+                Bf.PutSetting("Backup Center", "ipaddress", "127.0.0.1", Bf.Systemini);
+                Bf.PutSetting("Backup Center", "port", "9", Bf.Systemini);
                 ready = true;
             }
         }

@@ -267,7 +267,7 @@ namespace GalviRen.Server
 				if (sendData.t.Count > 0)
 				{
 					//Online送信処理
-					SocketClient scc = new SocketClient("192.168.11.8","7780",sendData.Bs000tToString());
+					SocketClient scc = new SocketClient(Bf.GetSetting("Backup Center", "ipaddress", "192.168.11.8", Bf.Systemini), Bf.GetSetting("Backup Center", "port", "7780", Bf.Systemini), sendData.Bs000tToString());
 					scc.OnlineAction += new SocketClient.OnlineActionEventHandler(BackupCenterRequestResult);
 					ThreadPool.QueueUserWorkItem(new WaitCallback(scc.Online));
 				}

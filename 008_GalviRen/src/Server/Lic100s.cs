@@ -32,8 +32,8 @@ namespace GalviRen.Server {
         private string GcurrPort = "";
         private int gcurrDate = 0;
         private int gcurrTime = 0;
-        private string _licenseAddress = "203.0.113.10";
-        private string _licensePort = "7786";
+        private string _licenseAddress = Bf.GetSetting("License Server", "ipaddress", "203.0.113.10", Bf.Systemini);
+        private string _licensePort = Bf.GetSetting("License Server", "port", "7786", Bf.Systemini);
 //================================================
 //
 //   1.Lic100s

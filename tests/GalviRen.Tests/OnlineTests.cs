@@ -13,6 +13,8 @@ namespace GalviRen.Tests
         [Fact]
         public void Cs017ListsTheCallerAmongTheOnlineTerminalsAsLfRows()
         {
+            TestServer.Start();
+            CSLogin.RemoveAll();
             string reply = TestServer.Request(Cs017Request);
             string[] rows = reply.Split(new[] { "/LF" }, System.StringSplitOptions.RemoveEmptyEntries);
             string mine = System.Array.Find(rows, r => r.Contains("\t127.0.0.1\t"));

@@ -19,7 +19,7 @@ namespace GalviRen.Common
             Comment, Information, Info, Event, Status, System, Sign, Send, File,
             Debug, DEBUG, Trace, PG, SCREEN, ApplicationStart, ApplicationRun,
             Warning, Error, ERROR, Err, ER, Exception, EXCEPTION, Abnormal, Critical,
-            MsgNORMAL, MsgERR,
+            MsgNORMAL, MsgERR, WARN, jxFormShow,
             동작중이벤트, 시스템오류
         }
 
@@ -176,6 +176,33 @@ namespace GalviRen.Common
             }
             catch (System.Exception ex) { Errorlog(ex, "MoveFolder"); }
         }
+        public static void CreateFolder(string folder)
+        {
+            try
+            {
+                Directory.CreateDirectory(LocalPath(folder));
+            }
+            catch (System.Exception ex) { Errorlog(ex, "CreateFolder"); }
+        }
+        // フォルダをサブフォルダごとコピー
+        public static void CopyFoler(string source, string dest, bool overwrite)
+        {
+            try
+            {
+                string from = LocalPath(source);
+                string to = LocalPath(dest);
+                Directory.CreateDirectory(to);
+                foreach (string file in Directory.GetFiles(from))
+                {
+                    System.IO.File.Copy(file, Path.Combine(to, Path.GetFileName(file)), overwrite);
+                }
+                foreach (string folder in Directory.GetDirectories(from))
+                {
+                    CopyFoler(folder, Path.Combine(to, Path.GetFileName(folder)), overwrite);
+                }
+            }
+            catch (System.Exception ex) { Errorlog(ex, "CopyFoler"); }
+        }
 
         //*************************************************
         //* データベース接続文字列 (System.ini [System] connection)
@@ -184,6 +211,38 @@ namespace GalviRen.Common
         {
             return GetSetting("System", "connection",
                 "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + DataFolder + "\\Server\\Data\\iFPos.mdb;", Systemini);
+        }
+
+        //*************************************************
+        //* Jet データベースファイル (GetDBConnection の既定と同じ)
+        //*************************************************
+        public static string DBName
+        {
+            get { return DataFolder + "\\Server\\Data\\iFPos.mdb"; }
+        }
+
+        //*************************************************
+        //* OS 種別 (PlatformID: 0-3 Windows, 4 以上 Unix 等)
+        //*************************************************
+        public static int GetOs()
+        {
+            return (int)Environment.OSVersion.Platform;
+        }
+
+        //*************************************************
+        //* Windows イベントログ (Application) のクリア
+        //*************************************************
+        public static bool EventClear()
+        {
+            try
+            {
+                using (System.Diagnostics.EventLog log = new System.Diagnostics.EventLog("Application"))
+                {
+                    log.Clear();
+                }
+                return true;
+            }
+            catch (System.Exception ex) { return Errorlog(ex, "EventClear"); }
         }
 
         //*************************************************
@@ -263,6 +322,27 @@ namespace GalviRen.Common
         {
             if (format == 20) { return (time / 10000).ToString("00") + ":" + (time / 100 % 100).ToString("00") + ":" + (time % 100).ToString("00"); }
             return time.ToString();
+        }
+        // 現在の日付・時刻を編集
+        public static string SetDate(int format)
+        {
+            return SetDate(format, SysDate());
+        }
+        public static string SetTime(int format)
+        {
+            return SetTime(format, SysTime());
+        }
+
+        //*************************************************
+        //* 桁揃え (XR: 半角の右寄せ, ZL: 全角の左寄せ)
+        //*************************************************
+        public static string SEditXR(string value, int length)
+        {
+            return (value ?? "").PadLeft(length);
+        }
+        public static string SEditZL(string value, int length)
+        {
+            return (value ?? "").PadRight(length, '\u3000');
         }
 
         //*************************************************

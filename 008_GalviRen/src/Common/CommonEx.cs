@@ -1,9 +1,12 @@
+using System.Collections.Generic;
+using System.Threading;
 using GalviRen.Data;
+using GalviRen.Server;
 
 namespace GalviRen.Common
 {
     //*************************************************
-    //* サーバー共通（マスタキャッシュ・更新日時）
+    //* サーバー共通（マスタキャッシュ・更新日時・Rx110送信待ち）
     //*************************************************
     public static class CommonEx
     {
@@ -27,6 +30,9 @@ namespace GalviRen.Common
         public static int Image_UpdateDate;
         public static int Image_UpdateTime;
 
+        // 画像付き注文の Rx110 送信待ち（時報で送信）
+        public static List<Rx110Send> Rx110Q = new List<Rx110Send>();
+
         public static void GetCompany(short company)
         {
             if (Company != null && !CompanyGet && Company.F.Company == company) { return; }
@@ -41,6 +47,28 @@ namespace GalviRen.Common
             Shop = new LShop();
             Shop.Get(company, shop);
             ShopGet = false;
+        }
+
+        public static void AddRx110Send(Rx110Send rx110Send)
+        {
+            lock (Rx110Q)
+            {
+                rx110Send.QueueDate = Bf.SysDate();
+                rx110Send.QueueTime = Bf.SysTime();
+                Rx110Q.Add(rx110Send);
+            }
+        }
+
+        public static void CheckRx110Send()
+        {
+            lock (Rx110Q)
+            {
+                foreach (Rx110Send rx110Send in Rx110Q)
+                {
+                    ThreadPool.QueueUserWorkItem(rx110Send.Execute);
+                }
+                Rx110Q.Clear();
+            }
         }
     }
 }

@@ -28,8 +28,10 @@ namespace GalviRen.Common
 
         // 保守用パスワード (この版のソースには値がない。GetPassword と一致することはない)
         public static string PasswordFix = null;
+        public static string Password { get { return PasswordFix; } }
 
         // 番号の表示書式
+        public static string EditShop = "000";
         public static string EditOrderNo = "0000";
         public static string EditOrderNo2 = "00";
         public static string EditOrderNo3 = "00";

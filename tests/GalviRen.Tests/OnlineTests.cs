@@ -17,7 +17,7 @@ namespace GalviRen.Tests
             CSLogin.RemoveAll();
             string reply = TestServer.Request(Cs017Request);
             string[] rows = reply.Split(new[] { "/LF" }, System.StringSplitOptions.RemoveEmptyEntries);
-            string mine = System.Array.Find(rows, r => r.Contains("\t127.0.0.1\t"));
+            string mine = System.Array.Find(rows, r => r.Contains("\t127.0.0.1\t") && r.Split('\t')[7] == "1");
             Assert.NotNull(mine);
             string[] f = mine.Split('\t');
             Assert.Equal(new[] { "Cs017", "", "0", "" }, new[] { f[0], f[1], f[2], f[3] });

@@ -3,7 +3,6 @@ using System.Text;
 using GalviRen.Common;
 using GalviRen.Data;
 using GalviRen.Interface;
-using GalviRen.Online;
 using GalviRen.Compute;
 
 namespace GalviRen.Server

@@ -69,9 +69,9 @@ namespace GalviRen
             
                 OnlineReceive Receive = new OnlineReceive();
 
-                OnlineDefine.OnlineInitialize(true);
-
                 OnlineDefine.ArrivedMethod = Receive;
+
+                OnlineDefine.OnlineInitialize(true);
 
                 OnlineDefine.Console.TimeChanged += new GalviRen.SConsole.TimeChangedEventHandler(TimeChanged);
 
@@ -617,7 +617,7 @@ namespace GalviRen
         {
             try
             {
-                if (!File.Exists(Bf.DataFolder + "\\Server\\UpdateData.txt")) { return (true); }
+                if (!File.Exists(Bf.LocalPath(Bf.DataFolder + "\\Server\\UpdateData.txt"))) { return (true); }
 
                 BData D = new BData();
                 CSDate Date = new CSDate();
@@ -675,7 +675,7 @@ namespace GalviRen
                     }
                 }
 
-                if (File.Exists(Bf.DataFolder + "\\Server\\UpdateData.txt"))
+                if (File.Exists(Bf.LocalPath(Bf.DataFolder + "\\Server\\UpdateData.txt")))
                 {
                     Bf.CopyFile(Bf.DataFolder + "\\Server\\UpdateData.txt", Bf.DataFolder + "\\Server\\UpdateData_" + Bf.SysDate() + "_" + Bf.SysTime() + ".txt");
                     Bf.DeleteFile(Bf.DataFolder + "\\Server\\UpdateData.txt");

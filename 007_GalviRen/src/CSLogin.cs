@@ -35,7 +35,7 @@ namespace GalviRen
 
         }
 
-        public static System.Collections.Generic.List<OnlineStruct> Online;
+        public static System.Collections.Generic.List<OnlineStruct> Online = new System.Collections.Generic.List<OnlineStruct>();
         
         
 

@@ -184,6 +184,22 @@ namespace GalviRen.Common
             }
             catch (System.Exception ex) { Errorlog(ex, "CreateFolder"); }
         }
+        public static void CopyFile(string source, string dest)
+        {
+            try
+            {
+                System.IO.File.Copy(LocalPath(source), LocalPath(dest), true);
+            }
+            catch (System.Exception ex) { Errorlog(ex, "CopyFile"); }
+        }
+        public static void DeleteFile(string file)
+        {
+            try
+            {
+                System.IO.File.Delete(LocalPath(file));
+            }
+            catch (System.Exception ex) { Errorlog(ex, "DeleteFile"); }
+        }
         // フォルダをサブフォルダごとコピー
         public static void CopyFoler(string source, string dest, bool overwrite)
         {
@@ -277,6 +293,24 @@ namespace GalviRen.Common
         }
 
         //*************************************************
+        //* 古いログの削除 (30 日より前)
+        //*************************************************
+        public static void DeleteLogFiles()
+        {
+            try
+            {
+                string folder = LocalPath(DataFolder + "\\Log");
+                if (!Directory.Exists(folder)) { return; }
+                DateTime limit = DateTime.Now.AddDays(-30);
+                foreach (string file in Directory.GetFiles(folder, "*.log"))
+                {
+                    if (System.IO.File.GetLastWriteTime(file) < limit) { System.IO.File.Delete(file); }
+                }
+            }
+            catch (System.Exception ex) { Errorlog(ex, "DeleteLogFiles"); }
+        }
+
+        //*************************************************
         //* エラーログ出力 (常に false を返す)
         //*************************************************
         public static bool Errorlog(System.Exception ex)
@@ -304,6 +338,10 @@ namespace GalviRen.Common
         public static int SysTime()
         {
             return Convert.ToInt32(DateTime.Now.ToString("HHmmss"));
+        }
+        public static int SysTimeHHMM()
+        {
+            return Convert.ToInt32(DateTime.Now.ToString("HHmm"));
         }
         public static int SysTimeMMSS()
         {

@@ -11,6 +11,15 @@ namespace GalviRen.Common
         // 会社・店舗
         public static short Company = 1;
         public static short Shop = 1;
+        public static short HeadShop = 700;
+
+        // 動作環境（System.ini）
+        public static int Os;
+        public static int GF_Function;
+        public static bool BatchRun = false;
+        public static string Temp = "";
+        public static string DocumentBase = "";
+        public static string Document = "";
 
         // 端末区分（Baset.ExecuteMode）
         public class ExecuteMode

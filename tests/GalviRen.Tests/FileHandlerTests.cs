@@ -16,37 +16,11 @@ namespace GalviRen.Tests
         // Baset: Transaction, ExecuteMode, ExecCompany, ExecShop, ExecUser, ExecPassword, ExecFunction, X1, X2
         const string Head = "\t1\t81\t1\t8101\t\t0\tTH01\t\t";
 
-        /// <summary>Text requests go to TestServer's dispatcher; binary ones (#RIP100) as OnlineReceive/FunctionExecute.ExecuteBinary do.</summary>
-        public class BinaryDispatcher
-        {
-            readonly TestServer.Dispatcher text = new TestServer.Dispatcher();
-
-            public void Receive(Sockets handler, StringBuilder arrivalData)
-            {
-                text.Receive(handler, arrivalData);
-            }
-
-            public void Receive(Sockets handler, byte[] arrivalText, byte[] arrivalData)
-            {
-                StringBuilder request = new StringBuilder(Encoding.UTF8.GetString(arrivalText));
-                ThreadPool.QueueUserWorkItem(_ => new Rip100s().Rip100Socket(handler, request, arrivalData));
-            }
-        }
-
         static string Upload(short group, long key, string fileName, byte[] data)
         {
             TestServer.Start();
-            object saved = OnlineDefine.ArrivedMethod;
-            OnlineDefine.ArrivedMethod = new BinaryDispatcher();
-            try
-            {
-                byte[] head = Encoding.UTF8.GetBytes("#Rip100" + Head + "81\t1\t" + group + "\t" + key + "\t" + fileName + "\t0\t/LF" + data.Length.ToString("000000000000000"));
-                return TestServer.Exchange(head.Concat(data).ToArray());
-            }
-            finally
-            {
-                OnlineDefine.ArrivedMethod = saved;
-            }
+            byte[] head = Encoding.UTF8.GetBytes("#Rip100" + Head + "81\t1\t" + group + "\t" + key + "\t" + fileName + "\t0\t/LF" + data.Length.ToString("000000000000000"));
+            return TestServer.Exchange(head.Concat(data).ToArray());
         }
 
         /// <summary>RIP200: returns the text up to /LF+length, and the bytes after it (or the text reply up to /EOT).</summary>

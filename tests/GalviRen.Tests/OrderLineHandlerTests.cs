@@ -86,10 +86,6 @@ namespace GalviRen.Tests
             Assert.Equal(new[] { "310001.2.0", "310001.1.0", "310001.3.0" }, LineKeys(byName));
         }
 
-        /// <summary>
-        /// FunctionExecute calls Rx032s.Rx030Socket for "RX032"; the test dispatcher looks for Rx032Socket,
-        /// so the request goes to that method directly over a loopback connection.
-        /// </summary>
         [Fact]
         public void Rx032ListsOpenLinesWithTheirOrderHead()
         {
@@ -97,7 +93,7 @@ namespace GalviRen.Tests
             Line(310011, 1, 0, 2, name: "天丼");
             Line(310011, 2, 0, 7);
 
-            string reply = CallDirect(Header("RX032", 1, "TC01") + "1\t0\t0\t0\t");
+            string reply = TestServer.Request(Header("RX032", 1, "TC01") + "1\t0\t0\t0\t");
             string[] rows = Rows(reply);
             Assert.Single(rows);
             string[] f = rows[0].Split('\t');
@@ -106,23 +102,6 @@ namespace GalviRen.Tests
             Assert.Equal("№7", f[24]);           // Head.TableNo
             int d = 4 + 83;
             Assert.Equal(new[] { "310011", "1", "0", "2", "天丼" }, new[] { f[d + 3], f[d + 4], f[d + 5], f[d + 6], f[d + 13] });
-        }
-
-        static string CallDirect(string request)
-        {
-            TestServer.Start();
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            using (var client = new TcpClient())
-            {
-                client.Connect(IPAddress.Loopback, ((IPEndPoint)listener.LocalEndpoint).Port);
-                Socket accepted = listener.AcceptSocket();
-                listener.Stop();
-                new GalviRen.Server.Rx032s().Rx030Socket(new Sockets { WorkSockets = accepted }, new StringBuilder(request));
-                string reply = ReadToEot(client);
-                accepted.Close();
-                return reply;
-            }
         }
 
         static string ReadToEot(TcpClient client)

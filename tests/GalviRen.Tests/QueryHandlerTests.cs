@@ -212,15 +212,6 @@ namespace GalviRen.Tests
 
         // ---------------------------------------------------------------- CS9ZZ
 
-        /// <summary>Sends CS9ZZ to Cs9zzs.Cs900Socket as FunctionExecute does (TestServer's dispatcher looks for Cs9zzSocket).</summary>
-        public class Cs9zzDispatcher
-        {
-            public void Receive(Sockets handler, StringBuilder arrivalData)
-            {
-                ThreadPool.QueueUserWorkItem(_ => new Cs9zzs().Cs900Socket(handler, new StringBuilder(arrivalData.ToString())));
-            }
-        }
-
         static Cs9zzi Cs9zz(int queryMode, params string[] queries)
         {
             var request = new Cs9zzi();
@@ -232,19 +223,9 @@ namespace GalviRen.Tests
             request.t.QueryCount = queries.Length;
             request.t.Query = queries;
 
-            TestServer.Start();
-            object dispatcher = OnlineDefine.ArrivedMethod;
-            OnlineDefine.ArrivedMethod = new Cs9zzDispatcher();
-            try
-            {
-                var reply = new Cs9zzi();
-                reply.Cs900hToStruct(TestServer.Request(request.Cs900tToString().ToString()));
-                return reply;
-            }
-            finally
-            {
-                OnlineDefine.ArrivedMethod = dispatcher;
-            }
+            var reply = new Cs9zzi();
+            reply.Cs900hToStruct(TestServer.Request(request.Cs900tToString().ToString()));
+            return reply;
         }
 
         [Fact]

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
-using GalviRen.Common;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -16,7 +14,7 @@ namespace GalviRen.Tests
     /// <summary>
     /// The server's online layer as the program starts it: the console window on its own UI thread,
     /// CSLogin's online list, and a SocketServer listening on a free loopback port whose requests
-    /// go to the handler class named by the transaction code (GalviRen.Server.Xxx00s.Xxx00Socket).
+    /// go through OnlineReceive and FunctionExecute to their handlers.
     /// </summary>
     public static class TestServer
     {
@@ -42,7 +40,7 @@ namespace GalviRen.Tests
                 ui.Start();
                 ready.WaitOne();
                 CSLogin.Online = new List<CSLogin.OnlineStruct>();
-                OnlineDefine.ArrivedMethod = new Dispatcher();
+                OnlineDefine.ArrivedMethod = new GalviRen.Server.OnlineReceive();
                 var probe = new TcpListener(IPAddress.Loopback, 0);
                 probe.Start();
                 int port = ((IPEndPoint)probe.LocalEndpoint).Port;
@@ -78,26 +76,6 @@ namespace GalviRen.Tests
                     if (text.EndsWith("/EOT")) { return text.Substring(0, text.Length - 4); }
                 }
                 return Encoding.UTF8.GetString(reply.ToArray());
-            }
-        }
-
-        /// <summary>Receives as the server's OnlineReceive does and calls the handler of the code.</summary>
-        public class Dispatcher
-        {
-            public void Receive(Sockets handler, StringBuilder arrivalData)
-            {
-                string code = arrivalData.ToString().Split('\t')[0].Trim();
-                Type type = typeof(SConsole).Assembly.GetTypes().FirstOrDefault(t =>
-                    t.Namespace == "GalviRen.Server" && string.Equals(t.Name, code + "s", StringComparison.OrdinalIgnoreCase));
-                MethodInfo method = type == null ? null : type.GetMethods().FirstOrDefault(m =>
-                    string.Equals(m.Name, code + "Socket", StringComparison.OrdinalIgnoreCase) && m.GetParameters().Length == 2);
-                if (method == null)
-                {
-                    handler.Send(code + "\t*\t0\tno handler");
-                    return;
-                }
-                object instance = Activator.CreateInstance(type);
-                ThreadPool.QueueUserWorkItem(_ => method.Invoke(instance, new object[] { handler, new StringBuilder(arrivalData.ToString()) }));
             }
         }
     }

@@ -241,7 +241,7 @@ namespace GalviRen
                   {
                       result.HKin = Hkin;
                   }
-                  result.GrandTotal = result.SubTotal + result.STax + result.HKin;
+                  result.GrandTotal = result.SubTotal + result.STax;
                   // ソートをもとに戻す
                   for (i = 0; i < ex.Length; i++)
                   {

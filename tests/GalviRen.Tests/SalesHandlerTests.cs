@@ -264,7 +264,7 @@ namespace GalviRen.Tests
             string[] f = reply.Split('\t');
             Assert.Equal(new[] { "Rx410", "", "0", "" }, f.Take(4));
             Assert.Equal("400|1200", Q("Select Concat(DPrice,'|',DTotal) From iOrderDetail Where Company=42 And OrderNo=1 And OrderNo2=1"));
-            Assert.Equal("0|0|1200", Q("Select Concat(UKin,'|',SKin,'|',HKin) From iOrderHead Where Company=42 And OrderNo=1"));
+            Assert.Equal("0|0|1200|1200", Q("Select Concat(UKin,'|',SKin,'|',HKin,'|',Total) From iOrderHead Where Company=42 And OrderNo=1"));
             Assert.Contains("\t1200\t", reply);
 
             Assert.StartsWith("Rx410\tS\t10\t", TestServer.Request(Header("Rx410", 42) + "0\t42\t1\t99\t"));

@@ -1070,12 +1070,39 @@ namespace GalviRen.Data
             }
         }
 
+        //******************************
+        //*  Name  : GetText
+        //*  Desc  : 文字列項目の読込
+        //*  Note  : ODBC (MariaDB Unicode) の文字列読込は下位バイトが D8～DB の文字(ヘ,ベ,線,揚...)
+        //*          があると末尾が欠けるので、バイトで読んで UTF-8 で戻す (NULL は DBNull)
+        //******************************
+        byte[] textBuffer;
+        object GetText(DbDataReader reader, int index)
+        {
+            if (!(reader is OdbcDataReader) || reader.GetFieldType(index) != typeof(string))
+            {
+                return reader.GetValue(index);
+            }
+            if (textBuffer == null)
+            {
+                textBuffer = new byte[262144];
+            }
+            try
+            {
+                long length = reader.GetBytes(index, 0, textBuffer, 0, textBuffer.Length);
+                return Encoding.UTF8.GetString(textBuffer, 0, (int)length);
+            }
+            catch (InvalidCastException)
+            {
+                return DBNull.Value;
+            }
+        }
         public string ToString(DbDataReader dr, ref int index)
         {
             try
             {
                 object tmp;
-                tmp = dr.GetValue(index);
+                tmp = GetText(dr, index);
                 index++;
                 if (tmp is string)
                 {
@@ -1098,7 +1125,7 @@ namespace GalviRen.Data
             try
             {
                 object tmp;
-                tmp = dr.GetValue(index);
+                tmp = GetText(dr, index);
                 index++;
                 if (tmp is string)
                 {
@@ -1121,7 +1148,7 @@ namespace GalviRen.Data
             try
             {
                 object tmp;
-                tmp = dr.GetValue(index);
+                tmp = GetText(dr, index);
                 if (tmp is string)
                 {
                     return (string)tmp;
@@ -1149,7 +1176,7 @@ namespace GalviRen.Data
                 switch (dr.GetFieldType(index).ToString())
                 {
                     case "System.String":
-                        result = dr.IsDBNull(index) ? "" : dr.GetString(index);
+                        result = Convert.ToString(GetText(dr, index));
                         break;
                     case "System.Int16":
                         result = dr.IsDBNull(index) ? "0" : dr.GetInt16(index).ToString();
@@ -1186,7 +1213,7 @@ namespace GalviRen.Data
                 switch (dr.GetFieldType(index).ToString())
                 {
                     case "System.String":
-                        return dr.IsDBNull(index) ? "" : dr.GetString(index);
+                        return Convert.ToString(GetText(dr, index));
 
                     case "System.Int16":
                         return dr.IsDBNull(index) ? "0" : dr.GetInt16(index).ToString();

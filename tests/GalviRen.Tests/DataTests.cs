@@ -13,7 +13,7 @@ namespace GalviRen.Tests
             TestData.Execute("Delete From LCodebook Where Company=91");
             var book = new LCodebook();
             book.StructInitialize(91, 702, 800);
-            book.F.Name = "現金 'cash' C:\\x\\";
+            book.F.Name = "唐揚げ ベーコン 'cash' C:\\x\\";
             book.F.N1 = 5;
             using (var data = new BData())
             {
@@ -25,7 +25,7 @@ namespace GalviRen.Tests
 
             var read = new LCodebook();
             Assert.True(read.Get(91, 702, 800));
-            Assert.Equal("現金 'cash' C:\\x\\", read.F.Name);
+            Assert.Equal("唐揚げ ベーコン 'cash' C:\\x\\", read.F.Name);
             Assert.Equal(5, read.F.N1);
 
             read.F.N1 = 6;

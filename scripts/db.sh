@@ -2,7 +2,8 @@
 # Starts a private MariaDB server for GalviRen on loopback (port GALVIREN_DB_PORT, default 3307,
 # files in GALVIREN_DB_DIR, default /tmp/galviren-db) with the settings the code needs
 # (lower_case_table_names=1, utf8mb4, NO_BACKSLASH_ESCAPES), then creates the database
-# ifpos (user ifpos, password ifpos) and loads 005_GalviRenData/schema.sql into it.
+# ifpos (user ifpos, password ifpos) and loads 005_GalviRenData/schema.sql into it; the same for
+# ifposbackup (the local backup database) and ifposcenter (the backup centre stand-in's database).
 set -euo pipefail
 top=$(cd "$(dirname "$0")/.." && pwd)
 dir=${GALVIREN_DB_DIR:-/tmp/galviren-db}
@@ -24,8 +25,10 @@ if ! mariadb-admin --socket="$sock" -u root ping >/dev/null 2>&1; then
     sleep 1
   done
 fi
-mariadb --socket="$sock" -u root -e "CREATE DATABASE IF NOT EXISTS ifpos CHARACTER SET utf8mb4;
-  CREATE USER IF NOT EXISTS 'ifpos'@'127.0.0.1' IDENTIFIED BY 'ifpos';
-  GRANT ALL ON ifpos.* TO 'ifpos'@'127.0.0.1';"
-mariadb --socket="$sock" -u root ifpos <"$top/005_GalviRenData/schema.sql"
-echo "MariaDB on 127.0.0.1:$port (socket $sock): database ifpos"
+for db in ifpos ifposbackup ifposcenter; do
+  mariadb --socket="$sock" -u root -e "CREATE DATABASE IF NOT EXISTS $db CHARACTER SET utf8mb4;
+    CREATE USER IF NOT EXISTS 'ifpos'@'127.0.0.1' IDENTIFIED BY 'ifpos';
+    GRANT ALL ON $db.* TO 'ifpos'@'127.0.0.1';"
+  mariadb --socket="$sock" -u root "$db" <"$top/005_GalviRenData/schema.sql"
+done
+echo "MariaDB on 127.0.0.1:$port (socket $sock): databases ifpos, ifposbackup, ifposcenter"

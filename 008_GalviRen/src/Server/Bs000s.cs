@@ -116,7 +116,7 @@ namespace GalviRen.Server
             
 	        try
 	        {
-                string strCon = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=E:\\FTPHome\\Users\\sampleuser\\Server\\Data\\iFPos.mdb ;Jet OLEDB:Database Password=PASSWORD_PLACEHOLDER;";
+                string strCon = Bf.GetSetting("BackupService", "CenterConnection", "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=E:\\FTPHome\\Users\\sampleuser\\Server\\Data\\iFPos.mdb ;Jet OLEDB:Database Password=PASSWORD_PLACEHOLDER;", Bf.DataFolder + "\\Common.ini");
                 update.Open(strCon);
                 update.JournalOutput = false;
                 int i;

@@ -152,10 +152,10 @@ namespace GalviRen.Server
 					}
 					
 				}
-				url = "Provider=Microsoft.Jet.OLEDB.4.0;"
+				url = Bf.GetSetting("BackupService", "LocalBackupConnection", "Provider=Microsoft.Jet.OLEDB.4.0;"
 					+ "Data Source=" + LocalBackupFolder + "\\Server\\Data\\iFPos.mdb "
 					+ ";"
-					+ "Jet OLEDB:Database Password=YOUR_DB_PASSWORD;";
+					+ "Jet OLEDB:Database Password=YOUR_DB_PASSWORD;", Bf.DataFolder+"\\Common.ini");
 				//接続確立
 				odata.JournalOutput = false;
 				odata.Open(url);

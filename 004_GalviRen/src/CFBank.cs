@@ -6,10 +6,9 @@ using System.Windows.Forms;
 using GalviRen.Controls;
 using GalviRen.Common;
 using GalviRen.Forms;
-using GalviRen.Forms.Login;
+using static GalviRen.Forms.Login;
 using GalviRen.Data;
 using GalviRen.Interface;
-using GalviRen.Valid;
 using GalviRen.Compute;
 
 namespace GalviRen

@@ -204,7 +204,7 @@ namespace GalviRen
             try
             {
                 int length = 0;
-                if (obj != null)
+                if (obj != null && Marshal.IsComObject(obj))
                 {
                     length = Marshal.ReleaseComObject(obj);
                     obj = null;

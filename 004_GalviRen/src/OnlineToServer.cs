@@ -81,7 +81,7 @@ namespace GalviRen {
 
                 //	メッセージ確認
                 if (cs010i.h.B.ResultType != "") {
-                    Forms.UForm.Message(form, cs010i.h.B);
+                    UForm.Message(form, cs010i.h.B);
                     return false;
                 }
                 return true;

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using GalviRen.Interface.CSInterface;
+using static GalviRen.Interface.CSInterface;
 using GalviRen.Interface;
 using GalviRen;
 

@@ -83,6 +83,13 @@ namespace GalviRen
 			SendTimeOut,
 			Recv100,
 			Recv101,
+			// クライアント画面での名前 (応答の受信 = Receive, 受信完了 = ReceiveEnd)
+			Cs900h = Receive,
+			EndConnect = Receive,
+			Strucrecive = Receive,
+			ServerResponse = Receive,
+			End = ReceiveEnd,
+			OperationEnd = ReceiveEnd,
 		}
 	}
 }

@@ -5,7 +5,7 @@ using System.ComponentModel;
 using FarPoint.Win.Spread;
 using System.Runtime.CompilerServices;
 using GalviRen.Common;
-using GalviRen.Forms.Login;
+using static GalviRen.Forms.Login;
 
 namespace GalviRen.Controls {
 	public class UButtonX : UserControl {
@@ -466,7 +466,7 @@ namespace GalviRen.Controls {
 			set {
 				try {
 					_displayOnly = value;
-					if( (this._type == UButtonX.Type.Shop) && ( Login.User.F.OtherShop == 1 ) ) {
+					if( (this._type == UButtonX.Type.Shop) && ( Forms.Login.User.F.OtherShop == 1 ) ) {
 						_displayOnly = true;
 					}
 					if( ( this._type == UButtonX.Type.Company ) && ( !Global.Companys ) ) {

@@ -1273,7 +1273,8 @@ namespace GalviRen.Controls
 				Goods=4,
 				User=5,
 				Manual=6,
-				ShopCode=9
+				ShopCode=9,
+				_マスタ検索=Codebook, Structure=Codebook, CodeDialog=Codebook	// 顧客画面での名前 (どれも CodeKey のコードブック)
 			}
 
 			public enum State{

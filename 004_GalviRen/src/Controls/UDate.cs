@@ -3,7 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel;
 using GalviRen.Common;
-using GalviRen.Forms.Login;
+using static GalviRen.Forms.Login;
 
 namespace GalviRen.Controls
 {
@@ -550,7 +550,8 @@ namespace GalviRen.Controls
             WYYYYMM = 4,
             SYYYY = 5,
             WYYYY = 6,
-            SDate2 = 7
+            SDate2 = 7,
+            _情報 = SDate    // 顧客画面での名前 (生年月日)
         };
 
         public enum State

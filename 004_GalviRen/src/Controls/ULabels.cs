@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using GalviRen.Common;
-using GalviRen.Forms.Login;
+using static GalviRen.Forms.Login;
 using GrapeCity.Win.Input;
 using Edit = GrapeCity.Win.Input.Edit;
 

@@ -796,6 +796,7 @@ namespace GalviRen.Controls
 
                 _first = true;
             }
+            catch (NotSupportedException) { Application.Idle -= Application_Idle; }    // キー状態が取れない (Mono)
             catch (Exception er)
             {
                 Bf.Errorlog(er, "Application_Idle(object sender, EventArgs e)");
@@ -917,9 +918,8 @@ namespace GalviRen.Controls
                 //最新のスクリーンショットを撮ります。
                 Bitmap bmp = new Bitmap(this.FindForm().Width, this.FindForm().Height);
                 Graphics g = Graphics.FromImage(bmp);
-                IntPtr hdc = g.GetHdc();
-                PrintWindow(this.FindForm().Handle, hdc, 0);
-                g.ReleaseHdc(hdc);
+                if (Bf.GetOs() >= 4) g.CopyFromScreen(this.FindForm().Location, Point.Empty, bmp.Size);    // user32 がない (Mono)
+                else { IntPtr hdc = g.GetHdc(); PrintWindow(this.FindForm().Handle, hdc, 0); g.ReleaseHdc(hdc); }
                 g.Dispose();
 
                 //フォームのクライアント領域が画面の絶対座標で矩形Rcに収められるようにする。

@@ -1,3 +1,5 @@
+using System.Drawing;
+
 namespace GalviRen.Common
 {
     //*************************************************
@@ -46,5 +48,49 @@ namespace GalviRen.Common
         public static string EditOrderNo3 = "00";
         public static string EditGoods = "0000";
         public static string EditUser = "0000";
+        public static string EditCompany = "000";
+        public static string EditUNo = "000000";
+
+        // 複数の会社を扱うか (false: 会社は入力させない)
+        public static bool Companys = false;
+
+        //*************************************************
+        //* 画面 (クライアント)
+        //*************************************************
+        // 既定のフォント
+        public static string DefaultFontName = "MS UI Gothic";
+        public static float DefaultFontSize = 9F;
+        public static Font DefaultFont
+        {
+            get { return new Font(DefaultFontName, DefaultFontSize, FontStyle.Regular, GraphicsUnit.Point, 128); }
+        }
+
+        // 画面のスタイル (0: 標準, 1・2: テーマ)
+        public static int Style = 0;
+
+        // 色
+        public static Color FormBackColor = SystemColors.Control;
+        public static Color DisableBackColor = SystemColors.Control;
+        public static Color Input3DNormalColor = SystemColors.ControlText;    // タイトルの文字
+        public static Color Input3DFocusColor = Color.Blue;                   // フォーカスのあるタイトル
+        public static Color Input3DForceColor = Color.Blue;                   // 入力必須のタイトル
+        public static Color SheetSelectionBackColor = Color.FromArgb(255, 255, 192);
+        public static Color SheetHeaderForeColor = SystemColors.ControlText;
+        public static Color SystemForeColor = Color.White;                    // システム名の表示
+        public static Color SystemMouseEnter = Color.RoyalBlue;
+        public static Color SystemMouseLeave = Color.Navy;
+        public static Color UserForeColor = Color.White;                      // 担当者の表示
+        public static Color UserMouseEnter = Color.RoyalBlue;
+        public static Color UserMouseLeave = Color.Navy;
+
+        // 入力の動作
+        public static bool InputHighLight = true;       // 入力必須のタイトルを色付け
+        public static bool GF_EasyInput = false;        // 選択時に音を鳴らす
+        public static bool RealCheck = false;           // 入力中にチェックする
+        public static bool Test = false;                // テスト時 (時計・キー状態を止める)
+
+        // メッセージ
+        public static string MESSAGE_Q_End = "終了してもよろしいですか？";
+        public static string MESSAGE_I_011 = "入力内容に誤りがあります。ステータスバーの内容を確認して下さい。";
     }
 }

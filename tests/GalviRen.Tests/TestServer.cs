@@ -50,6 +50,13 @@ namespace GalviRen.Tests
             }
         }
 
+        /// <summary>Runs code on the console window's UI thread, where client controls and dialogs live.</summary>
+        public static T OnUi<T>(Func<T> code)
+        {
+            Start();
+            return (T)OnlineDefine.Console.Invoke(code);
+        }
+
         /// <summary>Sends one request (the /EOT is added) and returns the reply up to its /EOT.</summary>
         public static string Request(string text)
         {

@@ -1136,7 +1136,7 @@ namespace GalviRen.Controls
                 {
                     _firstInput = true;
 
-                    if (System.Windows.Forms.Control.IsKeyLocked(System.Windows.Forms.Keys.Insert) == false) { inputDate.EditMode = GrapeCity.Win.Input.EditMode.Insert; }
+                    if (Bf.GetOs() >= 4 || System.Windows.Forms.Control.IsKeyLocked(System.Windows.Forms.Keys.Insert) == false) { inputDate.EditMode = GrapeCity.Win.Input.EditMode.Insert; }    // Insert キーの状態が取れない (Mono)
                     else { inputDate.EditMode = GrapeCity.Win.Input.EditMode.Replace; }
 
                     if (User.F.Flg3 == 1) { inputDate.HighlightText = GrapeCity.Win.Input.HighlightText.Select; }

@@ -241,7 +241,7 @@ namespace GalviRen.Controls
 			
 			try
 			{
-				if(Control.IsKeyLocked(System.Windows.Forms.Keys.Insert) == false)
+				if(Bf.GetOs() >= 4 || Control.IsKeyLocked(System.Windows.Forms.Keys.Insert) == false)	// Insert キーの状態が取れない (Mono)
 					this.inputMemo.EditMode=GrapeCity.Win.Input.EditMode.Insert;
 				else
 					this.inputMemo.EditMode = GrapeCity.Win.Input.EditMode.Replace;

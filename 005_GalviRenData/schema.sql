@@ -424,6 +424,25 @@ CREATE TABLE IF NOT EXISTS LGoods (
   PRIMARY KEY (Company, Goods)
 ) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
 
+-- LMenu (13 columns); no data class: the columns in the order UMenu.SetMenu first reads them by name (ODBC reads text
+-- columns forward only), key as IOCommon's delete
+CREATE TABLE IF NOT EXISTS LMenu (
+  Recid              SMALLINT NOT NULL DEFAULT 0,
+  Company            SMALLINT NOT NULL DEFAULT 0,
+  MenuId             VARCHAR(100) NOT NULL DEFAULT '',
+  MenuPage           SMALLINT NOT NULL DEFAULT 0,
+  MenuSeq            SMALLINT NOT NULL DEFAULT 0,
+  Color              VARCHAR(255) NOT NULL DEFAULT '',
+  Title              VARCHAR(255) NOT NULL DEFAULT '',
+  Attr               SMALLINT NOT NULL DEFAULT 0,
+  CallFunction       INT NOT NULL DEFAULT 0,
+  CallPath           VARCHAR(255) NOT NULL DEFAULT '',
+  Param              VARCHAR(255) NOT NULL DEFAULT '',
+  Memo               TEXT NOT NULL DEFAULT '',
+  TooltipText        VARCHAR(255) NOT NULL DEFAULT '',
+  PRIMARY KEY (Company, MenuId, MenuPage, MenuSeq)
+) ENGINE=InnoDB DEFAULT CHARSET=utf8mb4;
+
 -- LSecurityLog (14 columns); insert-only log (ANo is a per-process counter, not unique) -> no primary key; struct User -> UserCode; SMode is inserted as a quoted string
 CREATE TABLE IF NOT EXISTS LSecurityLog (
   Recid              SMALLINT NOT NULL DEFAULT 0,

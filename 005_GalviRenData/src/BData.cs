@@ -314,6 +314,7 @@ namespace GalviRen.Data
             {
 
                 bool flg;
+                textRow.Clear();
                 flg = dr.Read();
                 if (!flg)
                 {
@@ -1075,13 +1076,20 @@ namespace GalviRen.Data
         //*  Desc  : 文字列項目の読込
         //*  Note  : ODBC (MariaDB Unicode) の文字列読込は下位バイトが D8～DB の文字(ヘ,ベ,線,揚...)
         //*          があると末尾が欠けるので、バイトで読んで UTF-8 で戻す (NULL は DBNull)
+        //*          バイトは一度しか読めないので、その行の値を覚えておく
         //******************************
         byte[] textBuffer;
+        Dictionary<int, object> textRow = new Dictionary<int, object>();
         object GetText(DbDataReader reader, int index)
         {
+            object value;
             if (!(reader is OdbcDataReader) || reader.GetFieldType(index) != typeof(string))
             {
                 return reader.GetValue(index);
+            }
+            if (reader == dr && textRow.TryGetValue(index, out value))
+            {
+                return value;
             }
             if (textBuffer == null)
             {
@@ -1090,12 +1098,17 @@ namespace GalviRen.Data
             try
             {
                 long length = reader.GetBytes(index, 0, textBuffer, 0, textBuffer.Length);
-                return Encoding.UTF8.GetString(textBuffer, 0, (int)length);
+                value = Encoding.UTF8.GetString(textBuffer, 0, (int)length);
             }
             catch (InvalidCastException)
             {
-                return DBNull.Value;
+                value = DBNull.Value;
             }
+            if (reader == dr)
+            {
+                textRow[index] = value;
+            }
+            return value;
         }
         public string ToString(DbDataReader dr, ref int index)
         {

@@ -1760,7 +1760,7 @@ namespace GalviRen.Controls
 						toolStripSearch.Visible = true;
 						toolStripSort.Visible = true;
 					}
-
+					contextMenuCol.Show(SpreadList, e.X, e.Y);
 					if(SheetDoubleClick != null){
 						SheetDoubleClickEventArgs e1 = new SheetDoubleClickEventArgs();
 						e1.Button = e.Button;

@@ -3,9 +3,9 @@ namespace GalviRen
     using GalviRen.Common;
     using GalviRen.Compute;
     using GalviRen.Controls;
-    using GalviRen.Controls.SheetHandling;
+    using static GalviRen.Controls.SheetHandling;
     using GalviRen.Forms;
-    using GalviRen.Forms.App;
+    using static GalviRen.Forms.App;
     using GalviRen.Interface;
     using System;
     using System.ComponentModel;

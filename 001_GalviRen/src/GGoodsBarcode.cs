@@ -4,8 +4,6 @@ namespace GalviRen
     using GalviRen.Controls;
     using GalviRen.Data;
     using GalviRen.Interface;
-    using GalviRen.Online;
-    using GalviRen.Properties;
     using System;
     using System.ComponentModel;
     using System.Drawing;

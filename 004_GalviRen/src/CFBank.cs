@@ -852,6 +852,8 @@ namespace GalviRen
 				else
 				{
 					// 件数のみ入力された場合
+					col = "Select * From LBank ";
+					_cs900i.t.QueryMaxCount = (int)inputCount.Value;
 				}
 
 				//  01 銀行名

@@ -92,5 +92,7 @@ namespace GalviRen.Common
         // メッセージ
         public static string MESSAGE_Q_End = "終了してもよろしいですか？";
         public static string MESSAGE_I_011 = "入力内容に誤りがあります。ステータスバーの内容を確認して下さい。";
+        public static string MESSAGE_I_802 = "メニューから処理を選択して下さい。";
+        public static string MESSAGE_I_803 = "ダブルクリックで内容を表示します。右クリックでメニューを表示します。";
     }
 }

@@ -1,0 +1,29 @@
+-- Example data for ClientExample: company 131, shop 1, user 13101 (password PW131), the list layouts
+-- of the customer search (Sheet 0300) and the bank search (Sheet 0900), customers, banks, goods with
+-- barcodes and tables.  mariadb -h 127.0.0.1 -P 3307 -u ifpos -pifpos ifpos < examples/ClientExample/example.sql
+Delete From LCompany Where Company=131;
+Insert Into LCompany (Company, CompanyName) Values (131, '例示レストラン');
+Delete From LShop Where Company=131;
+Insert Into LShop (Company, Shop, ShopName) Values (131, 1, '本店');
+Delete From LUser Where UserCode=13101;
+Insert Into LUser (UserCode, Name, Company, Shop, Password, PasswordDate, `Rank`) Values (13101, '例示 担当', 131, 1, 'PW131', 20991231, 9);
+Delete From LSetting Where SCompany=131 And SSection='Sheet';
+Insert Into LSetting (SCompany, SSection, SKey1, SKey2, SValue) Values
+ (131, 'Sheet', '0300', 'Fields01', '顧客№,CustNo,60,T,C'), (131, 'Sheet', '0300', 'Fields02', '氏名,Name,160,T,L'),
+ (131, 'Sheet', '0300', 'Fields03', '連絡先,Tel,180,T,L'), (131, 'Sheet', '0300', 'Fields04', '住所,Address,220,T,L'),
+ (131, 'Sheet', '0300', 'Fields05', '登録店,Shop,80,T,L'), (131, 'Sheet', '0300', 'Fields06', 'ランク,Rank,60,T,C'),
+ (131, 'Sheet', '0300', 'Fields07', '更新,Update,120,T,C'),
+ (131, 'Sheet', '0900', 'Fields01', '銀行,Bank,50,T,R'), (131, 'Sheet', '0900', 'Fields02', '銀行名,BankName,160,T,L'),
+ (131, 'Sheet', '0900', 'Fields03', '支店,Shop,50,T,R'), (131, 'Sheet', '0900', 'Fields04', '支店名,ShopName,160,T,L');
+Delete From ICustomer Where Company=131;
+Insert Into ICustomer (Company, CustNo, Shop, PName, PNamex, JZip, JAddress1, JAddress2, JTel, CName, CZip, CAddress1) Values
+ (131, 1, 1, '山田 太郎', 'ヤマダ タロウ', '113-0001', '東京都文京区白山1-1', 'ハイツ101', '03-1111-2222', '株式会社例示', '105-0011', '東京都港区芝公園4-2'),
+ (131, 2, 1, '山本 花子', 'ヤマモト ハナコ', '150-0001', '東京都渋谷区神宮前2-2', '', '03-3333-4444', '', '', '');
+Delete From LBank Where Bank In (9901, 9902);
+Insert Into LBank (Bank, Shop, BankNamex, BankName, ShopNamex, ShopName) Values
+ (9901, 1, 'レイジギンコウ', '例示銀行', 'ホンテン', '本店'), (9901, 2, 'レイジギンコウ', '例示銀行', 'シブヤ', '渋谷支店'), (9902, 1, 'サンプルシンキン', 'サンプル信金', 'ホンテン', '本店');
+Delete From LGoods Where Company=131;
+Insert Into LGoods (Company, Goods, GoodsName, FillerX2) Values (131, 1, '生ビール', '4901234567894'), (131, 2, '烏龍茶', '4901234567900');
+Delete From ITable Where Company=131;
+Insert Into ITable (Company, Shop, FloorNo, TableNo, TableName, SeatUsing, SeatCount, X, Y, Width, Height) Values
+ (131, 1, 1, 1, 'A1', '1,2', 4, 20, 20, 100, 80), (131, 1, 1, 2, 'A2', '', 4, 140, 20, 100, 80), (131, 1, 1, 3, 'B1', '1,2,3,5', 6, 20, 120, 220, 80);

@@ -313,6 +313,7 @@ namespace GalviRen
                         s += "\r\n\r\n( 他のコンピュータでこの担当者を使用する場合はそのコンピュータでこのアプリケーションの再起動またはダウンロードを行う必要があります。)";
                         UForm.MessageInformation(this, s);
 
+                        buttonUpdate.Enabled = false;
                         this.DialogResult = DialogResult.OK;
                         break;
                 }

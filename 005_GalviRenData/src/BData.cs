@@ -1078,7 +1078,7 @@ namespace GalviRen.Data
         //*          があると末尾が欠けるので、バイトで読んで UTF-8 で戻す (NULL は DBNull)
         //*          バイトは一度しか読めないので、その行の値を覚えておく
         //******************************
-        byte[] textBuffer;
+        [ThreadStatic] static byte[] textBuffer;
         Dictionary<int, object> textRow = new Dictionary<int, object>();
         object GetText(DbDataReader reader, int index)
         {

@@ -243,13 +243,16 @@ namespace GalviRen.Data
                         recCnt = cmdd.ExecuteNonQuery();
                         break;
                     case 7:
-                        DbCommand cmdo = new OdbcCommand(sql2, (OdbcConnection)cn, (OdbcTransaction)trn);
-                        cmdo.Transaction = trn;
-                        if (timeout != 0)
+                        // コマンドはすぐ解放する (ファイナライザに任せると別スレッドから同じ接続に触れる)
+                        using (DbCommand cmdo = new OdbcCommand(sql2, (OdbcConnection)cn, (OdbcTransaction)trn))
                         {
-                            cmdo.CommandTimeout = timeout;
+                            cmdo.Transaction = trn;
+                            if (timeout != 0)
+                            {
+                                cmdo.CommandTimeout = timeout;
+                            }
+                            recCnt = cmdo.ExecuteNonQuery();
                         }
-                        recCnt = cmdo.ExecuteNonQuery();
                         break;
                 }
                 Updated = true;
@@ -283,17 +286,18 @@ namespace GalviRen.Data
                 {
                     dr.Close();
                 }
+                cmd.Dispose();  // 前の読込のコマンドを解放 (ファイナライザに任せると別スレッドから同じ接続に触れる)
                 switch (DbProduct)
                 {
                     case 0:
                     case 5:
 
-                        cm = new OleDbCommand(sql, (OleDbConnection)cn, (OleDbTransaction)trn);
+                        cmd = cm = new OleDbCommand(sql, (OleDbConnection)cn, (OleDbTransaction)trn);
                         cm.Transaction = trn;
                         dr = cm.ExecuteReader();
                         break;
                     case 7:
-                        cm = new OdbcCommand(sql, (OdbcConnection)cn, (OdbcTransaction)trn);
+                        cmd = cm = new OdbcCommand(sql, (OdbcConnection)cn, (OdbcTransaction)trn);
                         cm.Transaction = trn;
                         dr = cm.ExecuteReader();
                         break;

@@ -1,3 +1,4 @@
+using System;
 using GalviRen.Data;
 using Xunit;
 
@@ -39,6 +40,29 @@ namespace GalviRen.Tests
                 Assert.True(read.Delete(data, read.F, 0));
             }
             Assert.Equal("0", TestData.Scalar("Select Count(*) From LCodebook Where Company=91"));
+        }
+
+        /// <summary>
+        /// BData frees each statement when it is done: one left to the finalizer is freed on the finalizer's
+        /// thread while a request still uses the connection, and breaks it ("Got packets out of order").
+        /// </summary>
+        [Fact]
+        public void EachStatementIsClosedBeforeTheNextRuns()
+        {
+            using (var data = new BData())
+            {
+                data.Open();
+                data.BeginTransaction();
+                for (int i = 0; i < 3; i++)
+                {
+                    data.ExecuteReader("Select Count(*) From LCodebook Where Company=91");
+                    data.Read();
+                }
+                data.ExecuteReader("Show Session Status Like 'Com_stmt_close'");
+                data.Read();
+                Assert.Equal("3", Convert.ToString(data.dr.GetValue(1)));
+                data.Commit();
+            }
         }
     }
 }

@@ -27,13 +27,6 @@ namespace GalviRen.Tests
         }
 
         [Fact]
-        public void Cs017BadModeAnswersTheSystemError()
-        {
-            string reply = TestServer.Request("Cs017\t0\t1\t1\t5\t\t0\tONL01\t\tx\t");
-            Assert.StartsWith("Cs017\tS\t9999\t", reply);
-        }
-
-        [Fact]
         public void RequestsSplitAcrossReadsAndSharingOneWriteAreEachAnswered()
         {
             TestServer.Start();

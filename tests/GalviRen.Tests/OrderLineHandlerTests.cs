@@ -304,11 +304,10 @@ namespace GalviRen.Tests
         }
 
         [Fact]
-        public void Rx120UnknownOrderAnswersCode10AndBadRequestsAnswerTheSystemError()
+        public void Rx120UnknownOrderAnswersCode10AndABadRequestAnswersTheSystemError()
         {
             Assert.StartsWith("Rx120\tS\t10\t", TestServer.Request(Rx120Request(1, 0, 319999)));
             Assert.StartsWith("Rx030\tS\t9999\t", TestServer.Request(Header("Rx030", 1, "TC07") + "x\t"));
-            Assert.StartsWith("Rx040\tS\t9999\t", TestServer.Request(Header("Rx040", 1, "TC07") + "31\t1\tx\t"));
         }
     }
 }

@@ -160,26 +160,24 @@ namespace GalviRen.Tests
         {
             TestServer.Start();
             TestData.Execute("Delete From LTerminal Where TermId='TA06'");
-
+            // ローカルのライセンスが無い時は15日の試用
+            string saved = Bf.GetRegistory("License");
+            Bf.PutRegistory("License", "");
             var lic100i = new Lic100i();
-            lic100i.Lic100hToStruct(TestServer.Request(Lic100Request((short)MODENO.SEARCH_U, "TA06", "", 13, 1106, "TA06")));
+            try
+            {
+                lic100i.Lic100hToStruct(TestServer.Request(Lic100Request((short)MODENO.SEARCH_U, "TA06", "", 13, 1106, "TA06")));
+            }
+            finally
+            {
+                Bf.PutRegistory("License", saved);
+            }
 
             Assert.Equal("1", TestData.Scalar("Select Count(*) From LTerminal Where TermId='TA06'"));
             Assert.Equal("", lic100i.h.B.ResultType);
             Assert.Equal(9, lic100i.h.Online);
-            string local = Bf.GetRegistory("License");
-            if (string.IsNullOrEmpty(local))
-            {
-                // ローカルのライセンスが無い時は15日の試用
-                Assert.Equal(DateTime.Today.AddDays(15).ToString("yyyyMMdd"), lic100i.h.Data.LimitDate.ToString());
-                Assert.Equal(new[] { 1, 3, 3 }, new[] { lic100i.h.Data.LimitPC, lic100i.h.Data.LimitHTerm, lic100i.h.Data.LimitSOrder });
-            }
-            else
-            {
-                var stored = new ILicense();
-                stored.StringToFields(local);
-                Assert.Equal(stored.F.LimitDate, lic100i.h.Data.LimitDate);
-            }
+            Assert.Equal(DateTime.Today.AddDays(15).ToString("yyyyMMdd"), lic100i.h.Data.LimitDate.ToString());
+            Assert.Equal(new[] { 1, 3, 3 }, new[] { lic100i.h.Data.LimitPC, lic100i.h.Data.LimitHTerm, lic100i.h.Data.LimitSOrder });
         }
 
         [Fact]

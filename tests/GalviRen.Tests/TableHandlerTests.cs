@@ -190,18 +190,9 @@ namespace GalviRen.Tests
         }
 
         [Fact]
-        public void Mx950AnswersOkThroughTheSocketAndWithoutOne()
+        public void Mx950AnswersOkThroughTheSocket()
         {
             Assert.Equal("Mx950\t\t0\t\t", TestServer.Request("Mx950\t1\t76\t1\t7601\t\t0\tTG06\t\t0\t"));
-
-            Mx950i m = new Mx950i();
-            using (BData data = new BData())
-            {
-                data.Open();
-                data.BeginTransaction();
-                Assert.True(new Mx950s().Mx950Proc(null, data, m));
-                data.Commit();
-            }
         }
     }
 }

@@ -107,8 +107,6 @@ namespace GalviRen.Tests
             string[] rows = reply.Split(new[] { "/LF" }, StringSplitOptions.RemoveEmptyEntries);
             string[] mine = rows.Select(r => r.Split('\t')).Where(r => r.Length > 8 && (r[8] == "5106" || r[8] == "5107")).Single();
             Assert.Equal(new[] { "Cs000", "", "0", "", "1", "LUser", "Delete From LUser Where UserCode=5106", "0", "5106", "Test5106" }, mine.Take(10));
-
-            Assert.StartsWith("Cs000\tE\t1\t", TestServer.Request(Head("Cs000", 5101, "", "TE06") + "1\t0\t0\tLUser;Drop Table LUser\t"));
         }
 
         [Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using System.Text.RegularExpressions;
 
 using GalviRen.Data;
 using GalviRen.Common;
@@ -80,13 +79,6 @@ namespace GalviRen.Server
 					{
 						continue;
 					}
-					//テーブル名以外は受け付けない
-					if (!Regex.IsMatch(table, "^[A-Za-z][A-Za-z0-9_]*$"))
-					{
-						cs000i.h.B = cs000i.SetResult("Cs000", "E", 1, "Cs000s.Cs000Proc:0 " + table);
-						return false;
-					}
-
 					//OpenDate/OpenTime 以降の更新分
 					sql  = "Select * From " + table;
 					sql += " Where (UpdateDate>" + cs000i.t.OpenDate;

@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Threading;
 using GalviRen.Common;
 using GalviRen.Data;
 using GalviRen.Interface;
@@ -74,8 +75,12 @@ namespace GalviRen.Tests
                 Assert.Equal("4|5|1102", TestData.Scalar("Select Concat(Flg15,'|',Flg16,'|',UpdateUser) From LShop Where Company=11 And Shop=1"));
                 Assert.Equal("Cs081\t\t0\t\t11\t1\t4\t5\t20240401\t90000\t20240402\t230000\t", ReadPush(terminal));
 
+                // 届かない端末はオンライン一覧から外れる
+                terminal.Stop();
                 Assert.Equal("Cs080\t\t0\t\t", TestServer.Request("Cs080\t3\t11\t1\t1102\t\t0\tTA02\t\t2\t6\t9\t"));
                 Assert.Equal("6|5", TestData.Scalar("Select Concat(Flg15,'|',Flg16) From LShop Where Company=11 And Shop=1"));
+                for (int i = 0; i < 100 && CSLogin.Online.Exists(o => o.RequestPort == port); i++) { Thread.Sleep(100); }
+                Assert.False(CSLogin.Online.Exists(o => o.RequestPort == port));
             }
             finally
             {

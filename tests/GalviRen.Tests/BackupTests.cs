@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
@@ -48,7 +49,7 @@ namespace GalviRen.Tests
         }
 
         /// <summary>The goods row 'old' in ifpos and in the backup database, then MX170 renames it through the socket.</summary>
-        static void ChangeGoods(string database, short company, string x1)
+        static void ChangeGoods(string database, short company, string x1, string goodsName = "限定")
         {
             foreach (string db in new[] { "ifpos", database })
             {
@@ -60,12 +61,12 @@ namespace GalviRen.Tests
                 ExecUser = 9101, ExecPassword = "", X1 = x1, X2 = "" };
             m.t.Company = company;
             m.t.Count = 1;
-            m.t.Detail = new[] { new Mx170i.PriceStruct { Mode = 3, Goods = 601, Stock = 30, NewCount = 12, NowCount = 4, GStatus = 1, GoodsName = "限定" } };
+            m.t.Detail = new[] { new Mx170i.PriceStruct { Mode = 3, Goods = 601, Stock = 30, NewCount = 12, NowCount = 4, GStatus = 1, GoodsName = goodsName } };
 
             string reply = TestServer.Request(m.Mx170tToString().ToString());
 
             Assert.StartsWith("Mx170\t\t0\t\t1\tUpdate LGoods", reply, StringComparison.OrdinalIgnoreCase);
-            Assert.Equal("限定,4,30,12,1", TestData.Scalar(GoodsSql + company));
+            Assert.Equal(goodsName + ",4,30,12,1", TestData.Scalar(GoodsSql + company));
         }
 
         /// <summary>Reads until the value is expected or 20 seconds have passed.</summary>
@@ -106,27 +107,41 @@ namespace GalviRen.Tests
             }
         }
 
+        /// <summary>
+        /// The centre started as its user starts it (stubs/BackupCenter/Start, the data folder named in Happycat21.ini)
+        /// gets each committed change: the program's one BsRequest sends the next journal once the last reply is in.
+        /// </summary>
         [Fact]
-        public void CenterBackupSendsTheCommittedChangeToTheCentre()
+        public void CenterBackupSendsEachCommittedChangeToTheStartedCentre()
         {
             TestServer.Start();
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
-            string port = ((IPEndPoint)probe.LocalEndpoint).Port.ToString();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             Bf.PutSetting("Backup Center", "port", port, Bf.Systemini);
             Bf.PutSetting("BackupService", "CenterConnection", Connection("ifposcenter"), Bf.DataFolder + "\\Common.ini");
-            var center = new BackupCenter();
-            center.Start();
+            string happycat = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Happycat21.ini");
+            string saved = File.Exists(happycat) ? File.ReadAllText(happycat) : null;
+            File.WriteAllText(happycat, "[DataFolder]\niFPos Ver2.1.0.0=" + Bf.LocalPath(Bf.DataFolder) + "\n");
+            string exe = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+                "../../../../../stubs/BackupCenter/Start/bin/Debug/net48/BackupCenterStart.exe"));
+            Process center = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false });
             BData.JournalCenter = new List<BData.QueryStock>();     // Program.AppInitialize (CenterBackup=TRUE)
             Global.BackupCenter = true;
+            var backup = new BsRequest();                           // Application.Idle の処理
             try
             {
-                ChangeGoods("ifposcenter", 92, "TI02");
-
-                new BsRequest().BackupIdleEvent(null, EventArgs.Empty);
-
-                Assert.Equal("限定,4,30,12,1", Poll(() => Scalar("ifposcenter", GoodsSql + 92), "限定,4,30,12,1"));
+                ProgramTests.WaitForPort(port);
+                foreach (string name in new[] { "限定", "限定二" })
+                {
+                    ChangeGoods("ifposcenter", 92, "TI02", name);
+                    Assert.Equal(name + ",4,30,12,1", Poll(() =>
+                    {
+                        backup.BackupIdleEvent(null, EventArgs.Empty);
+                        return Scalar("ifposcenter", GoodsSql + 92);
+                    }, name + ",4,30,12,1"));
+                }
                 // the centre's success reply takes the sent queries off the journal
                 Assert.Equal("0", Poll(() => { lock (BData.SyncLock) { return BData.JournalCenter.Count.ToString(); } }, "0"));
             }
@@ -134,7 +149,8 @@ namespace GalviRen.Tests
             {
                 BData.JournalCenter = null;
                 Global.BackupCenter = false;
-                center.Stop();
+                center.Kill();
+                if (saved == null) { File.Delete(happycat); } else { File.WriteAllText(happycat, saved); }
                 Bf.PutSetting("Backup Center", "port", "9", Bf.Systemini);
             }
         }

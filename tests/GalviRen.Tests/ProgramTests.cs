@@ -57,7 +57,7 @@ namespace GalviRen.Tests
             }
         }
 
-        static void WaitForPort(int port)
+        internal static void WaitForPort(int port)
         {
             for (int i = 0; i < 600; i++)
             {

@@ -31,6 +31,7 @@ namespace GalviRen.Tests
         {
             User(5101, "PW51", 20991231);
             TestData.Execute("Delete From LTerminal Where TermId='TE01'");
+            TestData.Execute("Insert into LTerminal (TermId) Values ('TE01')");
             TestData.Execute("Delete From LSystemLog Where RStep='Login' And Comment1='User=5101'");
             string login = Head("Cs010", 0, "", "TE01") + "2\t5101\tPW51\t0\t\t1.0\t";
             string today = Bf.SysDate().ToString();
@@ -44,7 +45,7 @@ namespace GalviRen.Tests
             Assert.Equal("1", Q("Select Count(*) From LSecurityLog Where UserCode=5101 And SMode=10 And Result=0"));
             Assert.Equal("1", Q("Select Count(*) From LSystemLog Where RStep='Login' And Comment1='User=5101'"));
 
-            // 2回目: 既存の端末行を更新し、前回ログインを Before へ
+            // 2回目: 前回ログインを Before へ
             TestData.Execute("Update LTerminal Set OnlineStatus=0 Where TermId='TE01'");
             Assert.StartsWith("Cs010\t\t0\t", TestServer.Request(login));
             Assert.Equal(today + "|127.0.0.1", Q("Select Concat(BeforeDate,'|',BeforeAddress) From LUser Where UserCode=5101"));
@@ -109,18 +110,23 @@ namespace GalviRen.Tests
             Assert.Equal(new[] { "Cs000", "", "0", "", "1", "LUser", "Delete From LUser Where UserCode=5106", "0", "5106", "Test5106" }, mine.Take(10));
         }
 
+        /// <summary>A login from a terminal that has no LTerminal row registers it only while CS930 has the auto entry on.</summary>
         [Fact]
-        public void Cs930TurnsTheLicenceAutoEntryOnAndOff()
+        public void Cs930TurnsTheLicenceAutoEntryForLoginsOnAndOff()
         {
             User(5103, "PW51", 20991231);
+            TestData.Execute("Delete From LTerminal Where TermId In ('TE08','TE09')");
             string tail = "\t\t\t\t0\t0\t0\t0\t0\t0\t";
 
             Assert.StartsWith("Cs930\t\t0\t", TestServer.Request(Head("Cs930", 5103, "PW51", "TE07") + "100" + tail));
-            Assert.True(Cs010s.LicenseEntry);
+            Assert.StartsWith("Cs010\t\t0\t", TestServer.Request(Head("Cs010", 0, "", "TE08") + "2\t5103\tPW51\t0\t\t1.0\t"));
             Assert.StartsWith("Cs930\tS\t9971\t", TestServer.Request(Head("Cs930", 5103, "BAD", "TE07") + "109" + tail));
             Assert.True(Cs010s.LicenseEntry);
             Assert.StartsWith("Cs930\t\t0\t", TestServer.Request(Head("Cs930", 5103, "PW51", "TE07") + "109" + tail));
-            Assert.False(Cs010s.LicenseEntry);
+            Assert.StartsWith("Cs010\tS\t9\t", TestServer.Request(Head("Cs010", 0, "", "TE09") + "2\t5103\tPW51\t0\t\t1.0\t"));
+
+            Assert.Equal("TE08", Q("Select Group_Concat(TermId) From LTerminal Where TermId In ('TE08','TE09')"));
+            Assert.Equal("1|1", Q("Select Concat(Sum(Result=0),'|',Sum(Result=8)) From LSecurityLog Where UserCode=5103 And SMode=10"));
         }
     }
 }

@@ -39,6 +39,8 @@ namespace GalviRen.Tests
         {
             TestServer.Start();
             User(user, password);
+            TestData.Execute("Delete From LTerminal Where TermId='" + serial + "'");
+            TestData.Execute("Insert into LTerminal (TermId) Values ('" + serial + "')");
             Global.Company = Company;
             Global.Shop = 1;
             Login.User = new LUser();

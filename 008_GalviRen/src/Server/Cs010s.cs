@@ -157,6 +157,12 @@ namespace GalviRen.Server
                 }
                 else
                 {
+                    // 未登録の端末はライセンスの自動登録中だけ登録する
+                    if (!LicenseEntry)
+                    {
+                        cs010i.h.B = cs010i.SetResult("Cs010", "S", 9, "(Cs010Proc:3) ( Termid:" + cs010i.t.B.X1 + " )");
+                        return false;
+                    }
                     lTerminal.F.Attr = cs010i.t.B.ExecuteMode;
                     lTerminal.F.CreateDate = _currDate;
                     lTerminal.F.CreateTime = _currTime;

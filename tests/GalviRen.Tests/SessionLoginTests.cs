@@ -80,6 +80,8 @@ namespace GalviRen.Tests
             Assert.Equal("NEWPW|52|3|4|12345678", Q("Select Concat(Password,'|',Company,'|',Shop,'|',Desk,'|',Flg1,Flg2,Flg3,Flg4,Flg5,Flg6,Flg7,Flg8) From LUser Where UserCode=5102"));
 
             Assert.StartsWith("Cs011\tE\t2\t", TestServer.Request(Head("Cs011", 5102, "NEWPW", "TE04") + "5102\t3\tX\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t\t"));
+            // 実行する担当者のパスワードが違えば変えない
+            Assert.StartsWith("Cs011\tS\t9971\t", TestServer.Request(Head("Cs011", 5102, "WRONG", "TE04") + "5102\t1\tBADPW\t20990101\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t0\t\t"));
             Assert.Equal("NEWPW", Q("Select Password From LUser Where UserCode=5102"));
         }
 

@@ -33,6 +33,7 @@ namespace GalviRen.Server
         public void Cs011Socket(Sockets ssocket, StringBuilder requestData)
         {
             BData bData = new BData();
+            LSecurityLog lSecurityLog = new LSecurityLog();
             Cs011i cs011i = new Cs011i();
 
             try
@@ -47,6 +48,14 @@ namespace GalviRen.Server
                 cs011i.h.B.ResultMessage = "";
 
                 CSLogin.Update(cs011i.t.B.X1, _currAddress, _currPort, cs011i.t.B.ExecCompany, cs011i.t.B.ExecShop, cs011i.t.B.ExecUser, OnlineDefine.RequestPort, (int)cs011i.t.B.ExecuteMode);
+
+                // 実行する担当者のパスワード確認
+                short ret = lSecurityLog.CheckUser(cs011i.t.B.ExecUser, cs011i.t.B.ExecPassword);
+                if (ret != 0)
+                {
+                    ssocket.Send(cs011i.SetResultString("Cs011", "S", ret, ""), false);
+                    return;
+                }
 
                 bData.Open();
                 bData.BeginTransaction();

@@ -104,7 +104,7 @@ namespace GalviRen.Tests
             Assert.Equal(new[] { "310011", "1", "0", "2", "天丼" }, new[] { f[d + 3], f[d + 4], f[d + 5], f[d + 6], f[d + 13] });
         }
 
-        static string ReadToEot(TcpClient client)
+        internal static string ReadToEot(TcpClient client)
         {
             client.ReceiveTimeout = 30000;
             var bytes = new System.Collections.Generic.List<byte>();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -372,8 +373,9 @@ namespace GalviRen.Tests
         // ---------------------------------------------------------------- Rx940s
 
         [Fact]
-        public void Rx940MovesStaleOpenLinesOfDeliveredOrdersToDone()
+        public void Rx940MovesStaleOpenLinesOfDeliveredOrdersToDoneOrderByOrder()
         {
+            TestServer.Start();
             Clean(44);
             Company(44);
             Shop(44);
@@ -387,26 +389,42 @@ namespace GalviRen.Tests
             Detail(44, 2, 1, 1, 1, 1, 500, 500, ordered: old);
             Head(44, 3, 7, fDeliveryDate: TDate);                                 // 配膳済み伝票
             Detail(44, 3, 1, 2, 1, 1, 500, 500, ordered: old);
+            Head(44, 4, 1, fDeliveryDate: TDate);                                 // 次の伝票
+            Detail(44, 4, 1, 1, 1, 1, 500, 500, ordered: old);
+            var pos = new TcpListener(IPAddress.Loopback, 0);                     // 伝票ごとの Rx110 を受ける POS
+            pos.Start();
+            lock (CSLogin.Online) { CSLogin.Online.RemoveAll(o => o.IpAddress == "127.0.0.1"); }
+            CSLogin.Insert("TD02", "127.0.0.1", "0", 44, 1, 4101, ((IPEndPoint)pos.LocalEndpoint).Port.ToString(), 4);
 
             short company = Global.Company, shop = Global.Shop;
             Bf.PutSetting("Batch", "AutoDelivery", 1, Bf.Systemini);
+            var pushes = new List<string>();
             try
             {
                 Global.Company = 44;
                 Global.Shop = 1;
                 new Rx940s().Execute(null);
+                for (int i = 0; i < 2 && pos.Server.Poll(10000000, SelectMode.SelectRead); i++)
+                {
+                    using (TcpClient terminal = pos.AcceptTcpClient()) { pushes.Add(OrderLineHandlerTests.ReadToEot(terminal)); }
+                }
             }
             finally
             {
                 Global.Company = company;
                 Global.Shop = shop;
                 Bf.PutSetting("Batch", "AutoDelivery", 0, Bf.Systemini);
+                pos.Stop();
+                lock (CSLogin.Online) { CSLogin.Online.RemoveAll(o => o.IpAddress == "127.0.0.1"); }
             }
 
             Assert.Equal("1:7,2:1,3:1", Q("Select Group_Concat(OrderNo2, ':', DStatus Order By OrderNo2) From iOrderDetail Where Company=44 And OrderNo=1"));
             Assert.NotEqual("0", Q("Select CompDate From iOrderDetail Where Company=44 And OrderNo=1 And OrderNo2=1"));
             Assert.Equal("1", Q("Select DStatus From iOrderDetail Where Company=44 And OrderNo=2"));
             Assert.Equal("2", Q("Select DStatus From iOrderDetail Where Company=44 And OrderNo=3"));
+            Assert.Equal("7", Q("Select DStatus From iOrderDetail Where Company=44 And OrderNo=4"));
+            // 伝票ごとに自分の行だけ (OrderNo:DetailCount)
+            Assert.Equal(new[] { "1:1", "4:1" }, pushes.Select(p => p.Split('\t')).Select(f => f[8] + ":" + f[4]).OrderBy(x => x));
         }
     }
 }

@@ -74,6 +74,7 @@ namespace GalviRen.Server
                 while (get.Read())
                 {
                     iorderhead.F = iorderhead.DataToStruct(get);
+                    rx042i = new Rx042i();      // 伝票ごとの行
                     query  = "Select * From IOrderDetail ";
                     query += " Where Company=" + iorderhead.F.Company;
                     query += " And   Shop=" + iorderhead.F.Shop;

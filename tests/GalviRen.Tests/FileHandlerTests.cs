@@ -16,7 +16,7 @@ namespace GalviRen.Tests
         // Baset: Transaction, ExecuteMode, ExecCompany, ExecShop, ExecUser, ExecPassword, ExecFunction, X1, X2
         const string Head = "\t1\t81\t1\t8101\t\t0\tTH01\t\t";
 
-        static string Upload(short group, long key, string fileName, byte[] data)
+        internal static string Upload(short group, long key, string fileName, byte[] data)
         {
             TestServer.Start();
             byte[] head = Encoding.UTF8.GetBytes("#Rip100" + Head + "81\t1\t" + group + "\t" + key + "\t" + fileName + "\t0\t/LF" + data.Length.ToString("000000000000000"));
@@ -24,7 +24,7 @@ namespace GalviRen.Tests
         }
 
         /// <summary>RIP200: returns the text up to /LF+length, and the bytes after it (or the text reply up to /EOT).</summary>
-        static string Download(string fields, out byte[] data)
+        internal static string Download(string fields, out byte[] data)
         {
             TestServer.Start();
             data = null;

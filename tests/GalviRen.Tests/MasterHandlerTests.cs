@@ -214,12 +214,16 @@ namespace GalviRen.Tests
             Clear(22, "LGoods", "LGListHead", "LGList", "LGMenu");
             TestData.Execute("Insert into LGoods (Company, Goods, GoodsName) Values (22, 203, 'old')");
             TestData.Execute("Insert into LGMenu (Company, Shop, TimeKbn, Goods, GGroupName) Values (22, 1, 1, 203, 'old')");
-            Directory.CreateDirectory(GoodsFolder(203));
+            // 商品の画像 (RIP100 グループ 3, キー = 商品番号)
+            Assert.Equal("Rip100\t\t0\t\tgoods.png\t", FileHandlerTests.Upload(3, 203, "goods.png", new byte[] { 1, 2, 3 }));
             if (Directory.Exists(GoodsFolder(204))) { Directory.Delete(GoodsFolder(204), true); }
 
             string moved = TestServer.Request(Mx110Request(2, 204, 203, "it's new").Mx110tToString().ToString());
 
             Assert.StartsWith("Mx110\t\t0\t\t", moved);
+            byte[] image;
+            Assert.Equal("#Rip200\t\t0\t\t81\t3\t204\tgoods.png\t", FileHandlerTests.Download("81\t3\t204\tgoods.png\t", out image));
+            Assert.Equal(new byte[] { 1, 2, 3 }, image);
             Assert.Equal("204", TestData.Scalar("Select Group_Concat(Goods) From LGoods Where Company=22"));
             Assert.Equal("it's new", TestData.Scalar("Select GGroupName From LGMenu Where Company=22 And Goods=204"));
             Assert.Equal("0", Count("LGMenu Where Company=22 And Goods=203"));

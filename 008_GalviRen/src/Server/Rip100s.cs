@@ -48,6 +48,7 @@ namespace GalviRen.Server
 
         /// <summary>
         /// ファイルの保存フォルダ  (グループのフォルダ\会社\追加キー)
+        /// 商品 (グループ 3) は Mx110s が削除・移動する商品フォルダ\商品番号 (キー = 商品番号)
         /// </summary>
         /// <returns> フォルダ (グループが不正な場合は "") </returns>
         public static string FileFolder(short company, short group, long key)
@@ -56,6 +57,10 @@ namespace GalviRen.Server
             if (folder == "")
             {
                 return "";
+            }
+            if (group == 3)
+            {
+                return folder + "\\" + key.ToString("0000");
             }
             return folder + "\\" + company.ToString("0000") + "\\" + key.ToString("00000000000000");
         }

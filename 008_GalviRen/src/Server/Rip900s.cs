@@ -85,7 +85,7 @@ namespace GalviRen.Server
                         ExecLGoods = false;
                         Bf.Putfile(Bf.EventType.Information, "Rip900s.Execute LGoods Start.");
 
-                        // 会社ごとのファイル
+                        // 商品フォルダ\0000 のファイル (商品のファイルは会社で分けない: Rip100s.FileFolder)
                         Dictionary<string, StringBuilder> files = new Dictionary<string, StringBuilder>();
                         get.ExecuteReader("Select * From LGoods Order by Company, Goods");
                         while (get.Read())

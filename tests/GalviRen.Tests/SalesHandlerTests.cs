@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -13,7 +14,7 @@ using Xunit;
 namespace GalviRen.Tests
 {
     /// <summary>RX170/172 (payee and payout slip), RX400/410/420 (in-store ordering link), RX480/485 (customer call),
-    /// RX930 (sales summary) and Rx940s (auto delivery). Companies 41..45 (49 = missing company), terminal TD01, user 4101.</summary>
+    /// RX930 (sales summary), Rx940s (auto delivery) and the RX900 close. Companies 41..46 (49 = missing company), terminal TD01, user 4101.</summary>
     public class SalesHandlerTests
     {
         const int TDate = 20240501;
@@ -425,6 +426,43 @@ namespace GalviRen.Tests
             Assert.Equal("7", Q("Select DStatus From iOrderDetail Where Company=44 And OrderNo=4"));
             // 伝票ごとに自分の行だけ (OrderNo:DetailCount)
             Assert.Equal(new[] { "1:1", "4:1" }, pushes.Select(p => p.Split('\t')).Select(f => f[8] + ":" + f[4]).OrderBy(x => x));
+        }
+
+        // ---------------------------------------------------------------- RX900
+
+        /// <summary>The close (Mode 1010) runs to its last step: the Batch.ini save file in its folder, the image folders cleared.</summary>
+        [Fact]
+        public void Rx900CloseWritesTheBatchSaveFileAndClearsTheImageFolders()
+        {
+            TestServer.Start();
+            Clean(46);
+            Company(46);
+            Shop(46);
+            TestData.Execute("Delete From LUser Where UserCode=4601");
+            TestData.Execute("Insert into LUser (UserCode, Name, Company, Shop, Password, PasswordDate) Values (4601, 'T', 46, 1, 'PW', 20991231)");
+            string batch = Bf.DataFolder + "\\Server\\Batch.ini";
+            Bf.PutSetting("SaveAndDelete", "SaveFilePath", "%ExePath\\Save", batch);
+            Bf.PutSetting("SaveAndDelete", "0001Save", "Select ShopName From LShop Where Company=46", batch);
+            Bf.PutSetting("SaveAndDelete", "0001FileName", "shop46.txt", batch);
+            string save = Path.Combine(Bf.LocalPath(Bf.DataFolder), "Save", "shop46.txt");
+            string image = Path.Combine(Bf.LocalPath(OnlineDefine.Console.GetEtcFolder()), "0046");
+            Directory.CreateDirectory(image);
+            string reply;
+            try
+            {
+                // Mode, Company, Shop, GDate, Backup, Exec1..8 (Exec8=1: 未清算チェックなし)
+                reply = TestServer.Request("Rx900\t3\t46\t1\t4601\tPW\t0\tTD01\t\t1010\t46\t1\t" + TDate + "\t\t0\t0\t0\t0\t0\t0\t0\t1");
+            }
+            finally
+            {
+                File.Delete(Bf.LocalPath(batch));
+            }
+
+            Assert.Contains("\t閉店処理は正常に完了しました。\t", reply);
+            Assert.Equal(TDate + "", Q("Select CloseDate From LShop Where Company=46"));
+            Assert.Equal("S", File.ReadAllText(save).Trim());
+            Assert.False(Directory.Exists(image));
+            File.Delete(save);
         }
     }
 }

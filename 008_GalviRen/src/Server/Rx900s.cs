@@ -240,7 +240,7 @@ namespace GalviRen.Server
                 string fileName = "";
                 string path = "";
                 str2 = str2.Replace("%ExePath", Bf.DataFolder);
-                if (!Directory.Exists(str2))
+                if (!Directory.Exists(Bf.LocalPath(str2)))
                 {
                     Bf.CreateFolder(str2);
                 }
@@ -263,7 +263,7 @@ namespace GalviRen.Server
                             fileName = fileName.Replace("@Month-03", num3.ToString("00000000").Substring(0, 6));
                         }
                         path = str2 + @"\" + fileName;
-                        writer = new StreamWriter(path, true);
+                        writer = new StreamWriter(Bf.LocalPath(path), true);
                         str = str.Replace("@SysDate", Bf.SysDate().ToString());
                         str = str.Replace("@SysTime", Bf.SysTime().ToString());
                         str = str.Replace("@Days-001", date.DaySub(Bf.SysDate(), 1).ToString());
@@ -1003,7 +1003,7 @@ namespace GalviRen.Server
                 this.Rx900Send(ssocket, rx900i, 9, 8, 90, "I", "イメージフォルダ再構成を開始します。");
                 OnlineDefine.Console.DisplayMessage("");
                 OnlineDefine.Console.DisplayMessage("イメージフォルダ再構成開始");
-                string[] directories = Directory.GetDirectories(OnlineDefine.Console.GetEtcFolder() + @"\");
+                string[] directories = Directory.GetDirectories(Bf.LocalPath(OnlineDefine.Console.GetEtcFolder() + @"\"));
                 try
                 {
                     foreach (string str3 in directories)

@@ -41,8 +41,9 @@ namespace GalviRen.Tests
                 server = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false });
                 WaitForPort(port);
                 Assert.StartsWith("System Test\tシステムテスト\tｼｽﾃﾑﾃｽﾄ\t" + Bf.SysDate() + "\t", Send(port, "SYSTEM TEST\t"));
-                Assert.StartsWith("Cs017\t\t0\t\t0\t127.0.0.1\t", Send(port, "Cs017\t0\t1\t1\t5\t\t0\tPRG01\t\t9\t1\t1\t0\t"));
+                // 端末の要求は開始処理 (AppStart: オンライン一覧, DataCheck) の後
                 for (int i = 0; i < 300 && TestData.Scalar("Select Count(*) From LCodebook Where Company=1 And Key1=702 And Key2=800") == "0"; i++) { Thread.Sleep(100); }
+                Assert.StartsWith("Cs017\t\t0\t\t0\t127.0.0.1\t", Send(port, "Cs017\t0\t1\t1\t5\t\t0\tPRG01\t\t9\t1\t1\t0\t"));
                 Thread.Sleep(2000);
                 Assert.Equal("Terminate Accept", Send(port, "SYSTEM TERMINATE\t"));
                 Assert.True(server.WaitForExit(30000));

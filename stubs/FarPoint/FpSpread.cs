@@ -59,6 +59,13 @@ namespace FarPoint.Win.Spread
                 if (_grid.IsCurrentCellDirty && _grid.CurrentCell is DataGridViewCheckBoxCell) _grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
             };
             _grid.CellMouseClick += (o, e) => CellClick?.Invoke(this, ClickArgs(e));
+            _grid.MouseClick += (o, e) =>
+            {
+                // Mono's grid raises its cell events for data cells only: the corner and the headers are reported here
+                var hit = _grid.HitTest(e.X, e.Y);
+                if (hit.Type == DataGridViewHitTestType.TopLeftHeader || hit.Type == DataGridViewHitTestType.ColumnHeader || hit.Type == DataGridViewHitTestType.RowHeader)
+                    CellClick?.Invoke(this, new CellClickEventArgs(this, Math.Max(0, hit.RowIndex), Math.Max(0, hit.ColumnIndex), e.X, e.Y, e.Button, hit.RowIndex < 0, hit.ColumnIndex < 0));
+            };
             _grid.CellMouseDoubleClick += (o, e) => CellDoubleClick?.Invoke(this, ClickArgs(e));
             _grid.CellEnter += (o, e) =>
             {

@@ -311,7 +311,12 @@ namespace GalviRen.Tests
         static void ExportToExcel(USheet sheet, string file)
         {
             Func<int> closed;
-            CFPrint f = Modal<CFPrint, int>(() => { sheet.PrintRequest(); return 0; }, out closed);
+            CFPrint f = Modal<CFPrint, int>(() =>
+            {
+                UiSheetDialogTests.GridClick(sheet, 0, 0, true, true);      // 左上の角を右クリックし、メニューの印刷
+                UiSheetDialogTests.MenuClick(sheet, "contextMenuHead", "toolStripPrint");
+                return 0;
+            }, out closed);
             TestServer.OnUi(() =>
             {
                 Find<RadioButton>(f, "radioExcel").Checked = true;

@@ -129,16 +129,20 @@ namespace GalviRen.Tests
 
         static string[] Column(USheet sheet, int col) { return Enumerable.Range(0, sheet.RowCount).Select(r => sheet.GetText(r, col)).ToArray(); }
 
-        /// <summary>A mouse click on the grid as the spread reports it (row/column header flags).</summary>
-        static void GridClick(USheet sheet, int row, int col, bool columnHeader, bool rowHeader)
+        /// <summary>A right click on the grid inside the spread: on the column header and/or the row header of the cell.</summary>
+        internal static void GridClick(USheet sheet, int row, int col, bool columnHeader, bool rowHeader)
         {
-            FarPoint.Win.Spread.FpSpread spread = sheet.GetSheet();
-            var click = (FarPoint.Win.Spread.CellClickEventHandler)typeof(FarPoint.Win.Spread.FpSpread)
-                .GetField("CellClick", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(spread);
-            click(spread, new FarPoint.Win.Spread.CellClickEventArgs(spread, row, col, 20, 10, MouseButtons.Right, columnHeader, rowHeader));
+            DataGridView grid = sheet.GetSheet().Controls.OfType<DataGridView>().Single();
+            int x = rowHeader ? grid.RowHeadersWidth / 2 : grid.GetColumnDisplayRectangle(col, true).X + 5;
+            int y = columnHeader ? grid.ColumnHeadersHeight / 2 : grid.GetRowDisplayRectangle(row, true).Y + 5;
+            MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (int msg in new[] { 0x204, 0x205 })     // WM_RBUTTONDOWN, WM_RBUTTONUP
+            {
+                wndProc.Invoke(grid, new object[] { Message.Create(grid.Handle, msg, (IntPtr)(msg == 0x204 ? 2 : 0), (IntPtr)(y << 16 | x)) });
+            }
         }
 
-        static void MenuClick(USheet sheet, string menu, string item)
+        internal static void MenuClick(USheet sheet, string menu, string item)
         {
             var strip = (ContextMenuStrip)typeof(USheet).GetField(menu, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(sheet);
             Assert.True(strip.Visible, menu + " is not shown");
@@ -228,7 +232,8 @@ namespace GalviRen.Tests
                         .On<CFMessage>(m => { messages.Add(Find<Label>(m, "labelMessage").Text); Click(m, "buttonYes"); })
                         .Start())
                     {
-                        sheet.PrintRequest();
+                        GridClick(sheet, 0, 0, true, true);
+                        MenuClick(sheet, "contextMenuHead", "toolStripPrint");
                         sheet.FindForm().Close();
                         if (d.Left != 0) { messages.Add(d.Unexpected); }
                         return d.Left;

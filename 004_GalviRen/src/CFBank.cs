@@ -848,6 +848,7 @@ namespace GalviRen
 				{
 					// 何も条件を入力しない場合
 					col = "Select * From LBank ";
+					_cs900i.t.QueryMaxCount = 0;
 				}
 				else
 				{

@@ -194,6 +194,41 @@ namespace GalviRen.Tests
         }
 
         [Fact]
+        public void CFBankSearchesWithoutALimitOnceTheCountIsZero()
+        {
+            Client(10110, "PW110", "UA09");
+            BankLayout();
+            Bank(104, 1, "ｷﾞﾝｺｳD", "銀行Ｄ", "ﾎﾝﾃﾝ", "本店");
+            Bank(104, 2, "ｷﾞﾝｺｳD", "銀行Ｄ", "ﾎｸﾌﾞ", "北部");
+            Bank(104, 3, "ｷﾞﾝｺｳD", "銀行Ｄ", "ﾎﾘｴ", "堀江");
+
+            using (var answers = Answers.Start())
+            {
+                CFBank f = TestServer.OnUi(() => new CFBank());
+                Func<DialogResult> result;
+                Modal<CFBank, DialogResult>(() => f.Start(1), out result);
+                USheet sheet = Find<USheet>(f, "uSheet");
+                var rows = new List<int>();
+                foreach (int count in new[] { 2, 0 })
+                {
+                    TestServer.OnUi(() =>
+                    {
+                        Find<UNumeric>(f, "inputCount").Value = count;
+                        Find<UNumeric>(f, "inputBank").Text = "104";
+                        Find<UText>(f, "inputShopNamex").Text = "ﾎ";
+                        Find<UButton>(f, "buttonSearch").PerformClick();
+                        return 0;
+                    });
+                    Until(() => Find<UButton>(f, "buttonSearch").Enabled && sheet.RowCount > 0);
+                    rows.Add(TestServer.OnUi(() => sheet.RowCount));
+                }
+                TestServer.OnUi(() => { f.Close(); return 0; });
+                Assert.Equal(new[] { 2, 3 }, rows);
+                Assert.Empty(answers.Messages);
+            }
+        }
+
+        [Fact]
         public void CFPasswordChecksTheUserThroughCs010AndChangesThePasswordThroughCs011()
         {
             Client(10102, "PW102", "UA02");

@@ -453,6 +453,19 @@ namespace FarPoint.Win.Spread
                 return;
             }
             if (r >= s.RowCount || c >= s.ColumnCount) return;
+            var text = s.CellTypeAt(r, c) as TextCellType;
+            if (text != null && text.Multiline)
+            {
+                // Mono's grid draws with an ellipsis in the cell less 2 pixels, which leaves out a line that does not fit whole
+                bool sel = (e.State & DataGridViewElementStates.Selected) != 0;
+                e.PaintBackground(e.ClipBounds, sel);
+                int a = (int)Math.Log((int)e.CellStyle.Alignment, 2);     // 1 << (y * 4 + x), as Alignment() makes it
+                using (var br = new SolidBrush(sel ? e.CellStyle.SelectionForeColor : e.CellStyle.ForeColor))
+                using (var f = new StringFormat { Alignment = (StringAlignment)(a % 4), LineAlignment = (StringAlignment)(a / 4) })
+                    g.DrawString(Convert.ToString(e.FormattedValue), e.CellStyle.Font, br, b, f);
+                e.Handled = true;
+                return;
+            }
             var check = s.CellTypeAt(r, c) as CheckBoxCellType;
             if (check == null || check.Caption.Length == 0) return;
             bool selected = (e.State & DataGridViewElementStates.Selected) != 0;

@@ -170,11 +170,13 @@ namespace GalviRen.Tests
                 Form form = Host(barcode);
                 barcode.Initialize();
                 Type(Find<UText>(barcode, "inputBarcode"), "4901234567894");
-                string result = Find<ULabel>(barcode, "labelGoods").Text + "|" + Find<UNumeric>(barcode, "inputGoods").Value + "|" + Find<UText>(barcode, "inputBarcode").Text;
+                UNumeric goods = Find<UNumeric>(barcode, "inputGoods");
+                string result = Find<ULabel>(barcode, "labelGoods").Text + "|" + goods.Value + "|" + Find<UText>(barcode, "inputBarcode").Text
+                    + "|" + (goods.Controls.OfType<TextBox>().Single().Right <= goods.ClientSize.Width);     // 右寄せの商品コードが枠の内に見える
                 form.Close();
                 return result;
             });
-            Assert.Equal("生ビール|1311|", seen);
+            Assert.Equal("生ビール|1311||True", seen);
             Assert.Equal((short)1311, ((LGoods.StructLGoods)scanned).Goods);
         }
 

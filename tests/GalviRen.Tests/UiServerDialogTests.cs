@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -190,6 +191,57 @@ namespace GalviRen.Tests
                 Assert.Equal(DialogResult.OK, result());
                 Assert.Empty(answers.Messages);
                 Assert.Equal("101|銀行Ａ|2|駅前|1|1234567|ﾃｽﾄ", f.Bank + "|" + f.BankName + "|" + f.Shop + "|" + f.ShopName + "|" + f.Type + "|" + f.Account + "|" + f.AccountName);
+            }
+        }
+
+        /// <summary>Dark pixels in the lowest quarter of a cell as the grid paints it, where a two-line cell has its second line.</summary>
+        static int InkAtTheBottom(USheet sheet, int row, int col)
+        {
+            DataGridView grid = sheet.GetSheet().Controls.OfType<DataGridView>().Single();
+            Rectangle cell = grid.GetCellDisplayRectangle(col, row, false);
+            using (var bitmap = new Bitmap(grid.Width, grid.Height))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    typeof(Control).GetMethod("OnPaint", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                        .Invoke(grid, new object[] { new PaintEventArgs(g, grid.ClientRectangle) });
+                }
+                int ink = 0;
+                for (int y = cell.Bottom - cell.Height / 4; y < cell.Bottom - 1; y++)
+                {
+                    for (int x = cell.Left; x < cell.Right - 1; x++) { ink += bitmap.GetPixel(x, y).R + bitmap.GetPixel(x, y).G + bitmap.GetPixel(x, y).B < 600 ? 1 : 0; }
+                }
+                return ink;
+            }
+        }
+
+        [Fact]
+        public void CFBankShowsTheTypedBankCodeAndBothLinesOfTheBankName()
+        {
+            Client(10109, "PW109", "UA08");
+            BankLayout();
+            Bank(103, 1, "ｷﾞﾝｺｳC", "銀行Ｃ", "ﾎﾝﾃﾝ", "本店");
+
+            using (var answers = Answers.Start())
+            {
+                CFBank f = TestServer.OnUi(() => new CFBank());
+                Func<DialogResult> result;
+                Modal<CFBank, DialogResult>(() => f.Start(1), out result);
+                USheet sheet = Find<USheet>(f, "uSheet");
+                TestServer.OnUi(() =>
+                {
+                    Find<UNumeric>(f, "inputBank").Text = "103";
+                    Find<UNumeric>(f, "inputShop").Text = "1";
+                    Find<UButton>(f, "buttonSearch").PerformClick();
+                    return 0;
+                });
+                Until(() => Find<UButton>(f, "buttonSearch").Enabled && sheet.RowCount > 0);
+                // 銀行コードの入力欄は銀行の枠の内にあり (右寄せの数字が見える)、銀行名のセルは二行目 (銀行Ｃ) も描く
+                UNumeric bank = Find<UNumeric>(f, "inputBank");
+                Assert.InRange(TestServer.OnUi(() => bank.Controls.OfType<TextBox>().Single().Right), 1, TestServer.OnUi(() => bank.ClientSize.Width));
+                Assert.True(TestServer.OnUi(() => InkAtTheBottom(sheet, 0, 1)) > 10);
+                TestServer.OnUi(() => { f.Close(); return 0; });
+                Assert.Empty(answers.Messages);
             }
         }
 

@@ -82,7 +82,7 @@ namespace GalviRen.Controls
 			this.Controls.Add(this.inputText);
 			this.Controls.Add(this.labelCaption);
 			this.Size = new Size(200, 18);
-			this.Resize += new EventHandler(this.UText_Resize);
+			this.Layout += new LayoutEventHandler(this.UText_Resize);	// 縮尺 (Scale) 中の Resize では子が縮尺前なので、レイアウト時に並べる
 			this.ResumeLayout(false);
 		}
 

@@ -79,7 +79,6 @@ class MainForm : Form
         });
         Add("GGoodsBarcode バーコード", () => Window("バーコード", new GGoodsBarcode(), c =>
             ((GGoodsBarcode)c).InputResult += (s, e) => status.SetText(e.Value is LGoods.StructLGoods ? "商品 " + ((LGoods.StructLGoods)e.Value).Goods : e.ControlName)));
-        Add("GTable テーブル", () => Tables());
 
         // 入力部品 (値はステータスバーに出す)
         FlowLayoutPanel parts = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true };
@@ -127,24 +126,5 @@ class MainForm : Form
         form.Controls.Add(new UStatus());
         form.Show(this);
         start(control);
-    }
-
-    // 店舗のテーブル (ITable) を並べる
-    void Tables()
-    {
-        Panel floor = new Panel { Size = new Size(640, 420) };
-        using (BData data = new BData())
-        {
-            data.ExecuteReader("Select * From ITable Where Company=" + Global.Company + " And Shop=" + Global.Shop + " Order By TableNo");
-            while (data.Read())
-            {
-                GTable table = new GTable();
-                table.SetData(new ITable().DataToStruct(data));
-                table.TableSelected += (s, e) => status.SetText("テーブル " + ((ITable)e.Table).F.TableName + " 使用中の席: " + e.GTable.SeatText);
-                floor.Controls.Add(table);
-            }
-            data.Close();
-        }
-        Window("テーブル", floor, c => { });
     }
 }

@@ -1,6 +1,6 @@
 -- Example data for ClientExample: company 131, shop 1, user 13101 (password PW131), the list layouts
--- of the customer search (Sheet 0300) and the bank search (Sheet 0900), customers, banks, goods with
--- barcodes and tables.  mariadb -h 127.0.0.1 -P 3307 -u ifpos -pifpos ifpos < examples/ClientExample/example.sql
+-- of the customer search (Sheet 0300) and the bank search (Sheet 0900), customers, banks and goods with
+-- barcodes.  mariadb -h 127.0.0.1 -P 3307 -u ifpos -pifpos ifpos < examples/ClientExample/example.sql
 Delete From LCompany Where Company=131;
 Insert Into LCompany (Company, CompanyName) Values (131, '例示レストラン');
 Delete From LShop Where Company=131;
@@ -24,6 +24,3 @@ Insert Into LBank (Bank, Shop, BankNamex, BankName, ShopNamex, ShopName) Values
  (9901, 1, 'レイジギンコウ', '例示銀行', 'ホンテン', '本店'), (9901, 2, 'レイジギンコウ', '例示銀行', 'シブヤ', '渋谷支店'), (9902, 1, 'サンプルシンキン', 'サンプル信金', 'ホンテン', '本店');
 Delete From LGoods Where Company=131;
 Insert Into LGoods (Company, Goods, GoodsName, FillerX2) Values (131, 1, '生ビール', '4901234567894'), (131, 2, '烏龍茶', '4901234567900');
-Delete From ITable Where Company=131;
-Insert Into ITable (Company, Shop, FloorNo, TableNo, TableName, SeatUsing, SeatCount, X, Y, Width, Height) Values
- (131, 1, 1, 1, 'A1', '1,2', 4, 20, 20, 100, 80), (131, 1, 1, 2, 'A2', '', 4, 140, 20, 100, 80), (131, 1, 1, 3, 'B1', '1,2,3,5', 6, 20, 120, 220, 80);

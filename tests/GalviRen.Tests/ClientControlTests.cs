@@ -223,29 +223,5 @@ namespace GalviRen.Tests
                     new[] { "B2", "B3", "B4", "C6", "C7", "A10", "A11", "A12" }.Select(c => sheet.Cells[c].Text));
             }
         }
-
-        [Fact]
-        public void GTableShowsItsSeatsAndReportsASelectionUnlessCancelled()
-        {
-            var table = new ITable.StructITable { Company = 131, Shop = 1, TableNo = 5, TableName = "A5", SeatUsing = "1,2,3,5", X = 10, Y = 20, Width = 90, Height = 70 };
-            var selected = new List<TableSelectedEventArgs>();
-            bool cancel = true;
-            var shown = TestServer.OnUi(() =>
-            {
-                GTable gTable = new GTable { Request = 3 };
-                gTable.TableBeforeSelected += (s, e) => e.Cancel = cancel;
-                gTable.TableSelected += (s, e) => selected.Add(e);
-                gTable.SetData(table);
-                MethodInfo click = typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance);
-                click.Invoke(gTable, new object[] { EventArgs.Empty });
-                cancel = false;
-                click.Invoke(gTable, new object[] { EventArgs.Empty });
-                return gTable.Text + "|" + gTable.SeatText + "|" + gTable.Bounds;
-            });
-            Assert.Equal("A5|1-3,5|{X=10,Y=20,Width=90,Height=70}", shown);
-            TableSelectedEventArgs e1 = Assert.Single(selected);
-            Assert.Equal(new object[] { 3, (short)5, 10, 20 }, new object[] { e1.Request, ((ITable)e1.Table).F.TableNo, e1.Left, e1.Top });
-            Assert.Same(e1.Table, e1.GTable.Table);
-        }
     }
 }

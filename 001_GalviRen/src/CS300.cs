@@ -59,6 +59,7 @@ namespace GalviRen
                 this.Text = "顧客編集  顧客№ : " + custNo.ToString(Global.EditOrderNo);
             }
             this.gCS100.SetData(ref _iCustomer);
+            this.gCS100.DisplayOnly = false;    // 新規・編集とも入力できるようにする (デザイナでは表示のみ)
         }
 
         private void buttonUpdate_Click(object sender, EventArgs e)

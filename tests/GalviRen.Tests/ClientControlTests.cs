@@ -157,6 +157,31 @@ namespace GalviRen.Tests
         }
 
         [Fact]
+        public void CS300SavesANewCustomerTypedIntoItsFieldsThroughCs320()
+        {
+            Client();
+            TestData.Execute("Delete From ICustomer Where Company=131");
+            TestData.Execute("Delete From LCompany Where Company=131");
+            TestData.Execute("Insert into LCompany (Company, LastCustNo) Values (131, 40)");
+            var messages = TestServer.OnUi(() => Answering(() =>
+            {
+                CS300 cs = new CS300();
+                cs.Start(false, 1, 0);
+                // 氏名・カナ・電話をキーで入力し、登録を押す
+                foreach (string[] field in new[] { new[] { "inputPName", "小林 四郎\r" }, new[] { "inputPNamex", "ｺﾊﾞﾔｼ ｼﾛｳ\r" }, new[] { "inputJTel", "03-5555-6666\r" } })
+                {
+                    Find<Control>(cs, field[0]).Controls.OfType<TextBox>().First().Focus();
+                    UiControlTests.Type(field[1]);
+                }
+                cs.Controls.OfType<Panel>().SelectMany(p => p.Controls.OfType<Button>()).First(b => b.Text == "登録(&U)").PerformClick();
+            }));
+            Assert.Equal(new[] { "顧客№ : 0041 を登録しました。" }, messages);
+            ICustomer saved = new ICustomer();
+            Assert.True(saved.Get(131, 41));
+            Assert.Equal(new object[] { "小林 四郎", "ｺﾊﾞﾔｼ ｼﾛｳ", "03-5555-6666", 13101 }, new object[] { saved.F.PName, saved.F.PNamex, saved.F.JTel, saved.F.CreateUser });
+        }
+
+        [Fact]
         public void GGoodsBarcodeFindsTheGoodsOfAScannedBarcode()
         {
             Client();

@@ -73,7 +73,7 @@ namespace GalviRen.Tests
         }
 
         /// <summary>Types into the focused control; "\r" is the Enter key (no WM_CHAR when a key handler took it).</summary>
-        static void Type(string text)
+        internal static void Type(string text)
         {
             foreach (char ch in text)
             {

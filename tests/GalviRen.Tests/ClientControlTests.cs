@@ -206,46 +206,35 @@ namespace GalviRen.Tests
         }
 
         [Fact]
-        public void GEnvelopeFillsTheEnvelopeTemplateIntoANewWorkbook()
+        public void CSCustomerSavesTheEnvelopeFromTheShippedTemplateInAFreshDataFolder()
         {
             Client();
-            string folder = Path.Combine(Path.GetTempPath(), "galviren-envelope-" + Path.GetRandomFileName());
-            Directory.CreateDirectory(folder + "/base");
-            Directory.CreateDirectory(folder + "/out");
-            Global.DocumentBase = folder + "/base";
-            Global.Document = folder + "/out";
-            using (var package = new ExcelPackage(new FileInfo(folder + "/base/封筒宛名.xls")))
+            // 出荷したデータフォルダ (002_GalviRen/iFPos) をそのまま置いた新しい環境
+            string shipped = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../002_GalviRen/iFPos"));
+            string data = Path.Combine(Path.GetTempPath(), "galviren-envelope-" + Path.GetRandomFileName());
+            foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
             {
-                var sheet = package.Workbook.Worksheets.Add("Sheet1");
-                sheet.Cells["B2"].Value = "#ZIP";
-                sheet.Cells["B3"].Value = "#ADDRESS1";
-                sheet.Cells["B4"].Value = "#ADDRESS2";
-                sheet.Cells["C6"].Value = "#NAME";
-                sheet.Cells["C7"].Value = "#NAME2";
-                sheet.Cells["A10"].Value = "#CUSTNO";
-                sheet.Cells["A11"].Value = "#MEMO";
-                sheet.Cells["A12"].Value = "控え";
-                package.Save();
+                Directory.CreateDirectory(Path.GetDirectoryName(data + file.Substring(shipped.Length)));
+                File.Copy(file, data + file.Substring(shipped.Length));
             }
+            Global.DocumentBase = data + "\\DocumentBase";
+            Global.Document = data + "\\Document";
             var customer = new ICustomer.StructICustomer { CustNo = 7, HKKbn = 1, PName = "高橋 三郎", JZip = "100-0001", JAddress1 = "千代田区1-1",
                 CName = "株式会社テスト", CZip = "105-0011", CAddress1 = "港区芝公園4-2", CAddress2 = "8F" };
 
             TestServer.OnUi(() => Answering(() =>
             {
-                GEnvelope envelope = new GEnvelope();
-                Host(envelope);
-                envelope.Initialize();
-                envelope.SetData(customer);
-                envelope.ExecuteUpdate(13101, "PW", 1, 7);
+                CSCustomer window = new CSCustomer();
+                window.Start(null, 1, customer, null);
+                window.Controls.OfType<Button>().First(b => b.Text == "Excel(&X)").PerformClick();
             }));
 
-            string[] files = Directory.GetFiles(folder + "/out", "封筒宛名_*.xls");
+            string[] files = Directory.GetFiles(data + "/Document", "封筒宛名_*.xls");
             Assert.Single(files);
             using (var package = new ExcelPackage(new FileInfo(files[0])))
             {
                 var sheet = package.Workbook.Worksheets["Sheet1"];
-                Assert.Equal(new[] { "105-0011", "港区芝公園4-2", "8F", "株式会社テスト", "高橋 三郎  様", "C0007", "", "控え" },
-                    new[] { "B2", "B3", "B4", "C6", "C7", "A10", "A11", "A12" }.Select(c => sheet.Cells[c].Text));
+                Assert.Equal(new[] { "105-0011", "港区芝公園4-2", "8F", "株式会社テスト", "高橋 三郎  様", "C0007" }, Enumerable.Range(1, 6).Select(r => sheet.Cells[r, 1].Text));
             }
         }
     }

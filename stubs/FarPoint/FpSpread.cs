@@ -456,13 +456,20 @@ namespace FarPoint.Win.Spread
             var text = s.CellTypeAt(r, c) as TextCellType;
             if (text != null && text.Multiline)
             {
-                // Mono's grid draws with an ellipsis in the cell less 2 pixels, which leaves out a line that does not fit whole
+                // Mono's grid draws with an ellipsis in the cell less 2 pixels, which leaves out a line that does not fit whole.
+                // Each line is drawn here; lines taller than the cell allows (the fallback font's, for Japanese) are set closer.
                 bool sel = (e.State & DataGridViewElementStates.Selected) != 0;
                 e.PaintBackground(e.ClipBounds, sel);
                 int a = (int)Math.Log((int)e.CellStyle.Alignment, 2);     // 1 << (y * 4 + x), as Alignment() makes it
+                string[] lines = Convert.ToString(e.FormattedValue).Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+                float line = lines.Max(l => g.MeasureString(l + " ", e.CellStyle.Font).Height), pitch = Math.Min(line, (b.Height - 1f) / lines.Length);
+                float top = b.Y + (b.Height - 1 - pitch * lines.Length) * (a / 4) / 2f - (line - pitch) / 2;
+                var state = g.Save();
+                g.SetClip(b, CombineMode.Intersect);
                 using (var br = new SolidBrush(sel ? e.CellStyle.SelectionForeColor : e.CellStyle.ForeColor))
-                using (var f = new StringFormat { Alignment = (StringAlignment)(a % 4), LineAlignment = (StringAlignment)(a / 4) })
-                    g.DrawString(Convert.ToString(e.FormattedValue), e.CellStyle.Font, br, b, f);
+                using (var f = new StringFormat(StringFormatFlags.NoWrap | StringFormatFlags.NoClip) { Alignment = (StringAlignment)(a % 4), Trimming = StringTrimming.EllipsisCharacter })
+                    for (int i = 0; i < lines.Length; i++) g.DrawString(lines[i], e.CellStyle.Font, br, new RectangleF(b.X, top + i * pitch, b.Width, line), f);
+                g.Restore(state);
                 e.Handled = true;
                 return;
             }

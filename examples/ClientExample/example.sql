@@ -2,7 +2,7 @@
 -- of the customer search (Sheet 0300) and the bank search (Sheet 0900), customers, banks and goods with
 -- barcodes.  mariadb -h 127.0.0.1 -P 3307 -u ifpos -pifpos ifpos < examples/ClientExample/example.sql
 Delete From LCompany Where Company=131;
-Insert Into LCompany (Company, CompanyName) Values (131, '例示レストラン');
+Insert Into LCompany (Company, CompanyName, LastCustNo) Values (131, '例示レストラン', 2);
 Delete From LShop Where Company=131;
 Insert Into LShop (Company, Shop, ShopName) Values (131, 1, '本店');
 Delete From LUser Where UserCode=13101;

@@ -59,6 +59,13 @@ namespace FarPoint.Win.Spread
                 if (_grid.IsCurrentCellDirty && _grid.CurrentCell is DataGridViewCheckBoxCell) _grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
             };
             _grid.CellMouseClick += (o, e) => CellClick?.Invoke(this, ClickArgs(e));
+            _grid.MouseClick += (o, e) =>
+            {
+                // Mono's grid raises its cell events for data cells only: the corner and the headers are reported here
+                var hit = _grid.HitTest(e.X, e.Y);
+                if (hit.Type == DataGridViewHitTestType.TopLeftHeader || hit.Type == DataGridViewHitTestType.ColumnHeader || hit.Type == DataGridViewHitTestType.RowHeader)
+                    CellClick?.Invoke(this, new CellClickEventArgs(this, Math.Max(0, hit.RowIndex), Math.Max(0, hit.ColumnIndex), e.X, e.Y, e.Button, hit.RowIndex < 0, hit.ColumnIndex < 0));
+            };
             _grid.CellMouseDoubleClick += (o, e) => CellDoubleClick?.Invoke(this, ClickArgs(e));
             _grid.CellEnter += (o, e) =>
             {
@@ -446,6 +453,26 @@ namespace FarPoint.Win.Spread
                 return;
             }
             if (r >= s.RowCount || c >= s.ColumnCount) return;
+            var text = s.CellTypeAt(r, c) as TextCellType;
+            if (text != null && text.Multiline)
+            {
+                // Mono's grid draws with an ellipsis in the cell less 2 pixels, which leaves out a line that does not fit whole.
+                // Each line is drawn here; lines taller than the cell allows (the fallback font's, for Japanese) are set closer.
+                bool sel = (e.State & DataGridViewElementStates.Selected) != 0;
+                e.PaintBackground(e.ClipBounds, sel);
+                int a = (int)Math.Log((int)e.CellStyle.Alignment, 2);     // 1 << (y * 4 + x), as Alignment() makes it
+                string[] lines = Convert.ToString(e.FormattedValue).Split(new[] { "\r\n", "\n" }, StringSplitOptions.None);
+                float line = lines.Max(l => g.MeasureString(l + " ", e.CellStyle.Font).Height), pitch = Math.Min(line, (b.Height - 1f) / lines.Length);
+                float top = b.Y + (b.Height - 1 - pitch * lines.Length) * (a / 4) / 2f - (line - pitch) / 2;
+                var state = g.Save();
+                g.SetClip(b, CombineMode.Intersect);
+                using (var br = new SolidBrush(sel ? e.CellStyle.SelectionForeColor : e.CellStyle.ForeColor))
+                using (var f = new StringFormat(StringFormatFlags.NoWrap | StringFormatFlags.NoClip) { Alignment = (StringAlignment)(a % 4), Trimming = StringTrimming.EllipsisCharacter })
+                    for (int i = 0; i < lines.Length; i++) g.DrawString(lines[i], e.CellStyle.Font, br, new RectangleF(b.X, top + i * pitch, b.Width, line), f);
+                g.Restore(state);
+                e.Handled = true;
+                return;
+            }
             var check = s.CellTypeAt(r, c) as CheckBoxCellType;
             if (check == null || check.Caption.Length == 0) return;
             bool selected = (e.State & DataGridViewElementStates.Selected) != 0;

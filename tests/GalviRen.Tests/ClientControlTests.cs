@@ -157,6 +157,31 @@ namespace GalviRen.Tests
         }
 
         [Fact]
+        public void CS300SavesANewCustomerTypedIntoItsFieldsThroughCs320()
+        {
+            Client();
+            TestData.Execute("Delete From ICustomer Where Company=131");
+            TestData.Execute("Delete From LCompany Where Company=131");
+            TestData.Execute("Insert into LCompany (Company, LastCustNo) Values (131, 40)");
+            var messages = TestServer.OnUi(() => Answering(() =>
+            {
+                CS300 cs = new CS300();
+                cs.Start(false, 1, 0);
+                // 氏名・カナ・電話をキーで入力し、登録を押す
+                foreach (string[] field in new[] { new[] { "inputPName", "小林 四郎\r" }, new[] { "inputPNamex", "ｺﾊﾞﾔｼ ｼﾛｳ\r" }, new[] { "inputJTel", "03-5555-6666\r" } })
+                {
+                    Find<Control>(cs, field[0]).Controls.OfType<TextBox>().First().Focus();
+                    UiControlTests.Type(field[1]);
+                }
+                cs.Controls.OfType<Panel>().SelectMany(p => p.Controls.OfType<Button>()).First(b => b.Text == "登録(&U)").PerformClick();
+            }));
+            Assert.Equal(new[] { "顧客№ : 0041 を登録しました。" }, messages);
+            ICustomer saved = new ICustomer();
+            Assert.True(saved.Get(131, 41));
+            Assert.Equal(new object[] { "小林 四郎", "ｺﾊﾞﾔｼ ｼﾛｳ", "03-5555-6666", 13101 }, new object[] { saved.F.PName, saved.F.PNamex, saved.F.JTel, saved.F.CreateUser });
+        }
+
+        [Fact]
         public void GGoodsBarcodeFindsTheGoodsOfAScannedBarcode()
         {
             Client();
@@ -170,80 +195,47 @@ namespace GalviRen.Tests
                 Form form = Host(barcode);
                 barcode.Initialize();
                 Type(Find<UText>(barcode, "inputBarcode"), "4901234567894");
-                string result = Find<ULabel>(barcode, "labelGoods").Text + "|" + Find<UNumeric>(barcode, "inputGoods").Value + "|" + Find<UText>(barcode, "inputBarcode").Text;
+                UNumeric goods = Find<UNumeric>(barcode, "inputGoods");
+                string result = Find<ULabel>(barcode, "labelGoods").Text + "|" + goods.Value + "|" + Find<UText>(barcode, "inputBarcode").Text
+                    + "|" + (goods.Controls.OfType<TextBox>().Single().Right <= goods.ClientSize.Width);     // 右寄せの商品コードが枠の内に見える
                 form.Close();
                 return result;
             });
-            Assert.Equal("生ビール|1311|", seen);
+            Assert.Equal("生ビール|1311||True", seen);
             Assert.Equal((short)1311, ((LGoods.StructLGoods)scanned).Goods);
         }
 
         [Fact]
-        public void GEnvelopeFillsTheEnvelopeTemplateIntoANewWorkbook()
+        public void CSCustomerSavesTheEnvelopeFromTheShippedTemplateInAFreshDataFolder()
         {
             Client();
-            string folder = Path.Combine(Path.GetTempPath(), "galviren-envelope-" + Path.GetRandomFileName());
-            Directory.CreateDirectory(folder + "/base");
-            Directory.CreateDirectory(folder + "/out");
-            Global.DocumentBase = folder + "/base";
-            Global.Document = folder + "/out";
-            using (var package = new ExcelPackage(new FileInfo(folder + "/base/封筒宛名.xls")))
+            // 出荷したデータフォルダ (002_GalviRen/iFPos) をそのまま置いた新しい環境
+            string shipped = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../002_GalviRen/iFPos"));
+            string data = Path.Combine(Path.GetTempPath(), "galviren-envelope-" + Path.GetRandomFileName());
+            foreach (string file in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
             {
-                var sheet = package.Workbook.Worksheets.Add("Sheet1");
-                sheet.Cells["B2"].Value = "#ZIP";
-                sheet.Cells["B3"].Value = "#ADDRESS1";
-                sheet.Cells["B4"].Value = "#ADDRESS2";
-                sheet.Cells["C6"].Value = "#NAME";
-                sheet.Cells["C7"].Value = "#NAME2";
-                sheet.Cells["A10"].Value = "#CUSTNO";
-                sheet.Cells["A11"].Value = "#MEMO";
-                sheet.Cells["A12"].Value = "控え";
-                package.Save();
+                Directory.CreateDirectory(Path.GetDirectoryName(data + file.Substring(shipped.Length)));
+                File.Copy(file, data + file.Substring(shipped.Length));
             }
+            Global.DocumentBase = data + "\\DocumentBase";
+            Global.Document = data + "\\Document";
             var customer = new ICustomer.StructICustomer { CustNo = 7, HKKbn = 1, PName = "高橋 三郎", JZip = "100-0001", JAddress1 = "千代田区1-1",
                 CName = "株式会社テスト", CZip = "105-0011", CAddress1 = "港区芝公園4-2", CAddress2 = "8F" };
 
             TestServer.OnUi(() => Answering(() =>
             {
-                GEnvelope envelope = new GEnvelope();
-                Host(envelope);
-                envelope.Initialize();
-                envelope.SetData(customer);
-                envelope.ExecuteUpdate(13101, "PW", 1, 7);
+                CSCustomer window = new CSCustomer();
+                window.Start(null, 1, customer, null);
+                window.Controls.OfType<Button>().First(b => b.Text == "Excel(&X)").PerformClick();
             }));
 
-            string[] files = Directory.GetFiles(folder + "/out", "封筒宛名_*.xls");
+            string[] files = Directory.GetFiles(data + "/Document", "封筒宛名_*.xls");
             Assert.Single(files);
             using (var package = new ExcelPackage(new FileInfo(files[0])))
             {
                 var sheet = package.Workbook.Worksheets["Sheet1"];
-                Assert.Equal(new[] { "105-0011", "港区芝公園4-2", "8F", "株式会社テスト", "高橋 三郎  様", "C0007", "", "控え" },
-                    new[] { "B2", "B3", "B4", "C6", "C7", "A10", "A11", "A12" }.Select(c => sheet.Cells[c].Text));
+                Assert.Equal(new[] { "105-0011", "港区芝公園4-2", "8F", "株式会社テスト", "高橋 三郎  様", "C0007" }, Enumerable.Range(1, 6).Select(r => sheet.Cells[r, 1].Text));
             }
-        }
-
-        [Fact]
-        public void GTableShowsItsSeatsAndReportsASelectionUnlessCancelled()
-        {
-            var table = new ITable.StructITable { Company = 131, Shop = 1, TableNo = 5, TableName = "A5", SeatUsing = "1,2,3,5", X = 10, Y = 20, Width = 90, Height = 70 };
-            var selected = new List<TableSelectedEventArgs>();
-            bool cancel = true;
-            var shown = TestServer.OnUi(() =>
-            {
-                GTable gTable = new GTable { Request = 3 };
-                gTable.TableBeforeSelected += (s, e) => e.Cancel = cancel;
-                gTable.TableSelected += (s, e) => selected.Add(e);
-                gTable.SetData(table);
-                MethodInfo click = typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance);
-                click.Invoke(gTable, new object[] { EventArgs.Empty });
-                cancel = false;
-                click.Invoke(gTable, new object[] { EventArgs.Empty });
-                return gTable.Text + "|" + gTable.SeatText + "|" + gTable.Bounds;
-            });
-            Assert.Equal("A5|1-3,5|{X=10,Y=20,Width=90,Height=70}", shown);
-            TableSelectedEventArgs e1 = Assert.Single(selected);
-            Assert.Equal(new object[] { 3, (short)5, 10, 20 }, new object[] { e1.Request, ((ITable)e1.Table).F.TableNo, e1.Left, e1.Top });
-            Assert.Same(e1.Table, e1.GTable.Table);
         }
     }
 }

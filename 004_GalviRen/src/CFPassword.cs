@@ -385,6 +385,12 @@ namespace GalviRen
                     _inputPassword = cfUser.Password;
 
                 }
+                else
+                {
+                    //ログイン担当者が実行する (消去ボタンと同じ)
+                    _inputUser = Login.User.F.User;
+                    _inputPassword = Login.User.F.Password;
+                }
 
                 //パスワードを新規登録または置き換える場合
                 if (ExecuteUpdate(_inputUser,_inputPassword) == false) return;

@@ -314,8 +314,9 @@ namespace GalviRen.Tests
             }
         }
 
+        /// <summary>Opened for the logged-in user (no CFUser): refused while the two entries differ, changed by that user once they match.</summary>
         [Fact]
-        public void CFPasswordKeepsThePasswordWhenTheTwoEntriesDiffer()
+        public void CFPasswordOfTheLoggedInUserChangesOnlyWhenTheTwoEntriesMatch()
         {
             Client(10108, "PW108", "UA07");
 
@@ -323,18 +324,22 @@ namespace GalviRen.Tests
             {
                 Func<int> result;
                 CFPassword f = Modal<CFPassword, int>(() => new CFPassword().Start(null, 10108), out result);
-                TestServer.OnUi(() =>
+                string kept = TestServer.OnUi(() =>
                 {
                     Find<UText>(f, "inputNewPassword").Text = "new108";
                     Find<UText>(f, "inputNewPassword2").Text = "new180";
                     Find<UButton>(f, "buttonUpdate").PerformClick();
-                    Find<UButton>(f, "buttonEnd").PerformClick();
-                    return 0;
+                    string password = TestData.Scalar("Select Password From LUser Where UserCode=10108");
+                    Find<UText>(f, "inputNewPassword2").Text = "new108";
+                    Find<UButton>(f, "buttonUpdate").PerformClick();
+                    return password;
                 });
-                Assert.Equal(1, result());
+                Assert.Equal(0, result());
+                Assert.Equal("PW108", kept);
                 Assert.Equal("パスワードが一致しません。入力して下さい。", answers.Messages.First());
+                Assert.StartsWith("パスワードを変更しました。", answers.Messages.Last());
             }
-            Assert.Equal("PW108", TestData.Scalar("Select Password From LUser Where UserCode=10108"));
+            Assert.Equal("NEW108", TestData.Scalar("Select Password From LUser Where UserCode=10108"));
         }
 
         [Fact]

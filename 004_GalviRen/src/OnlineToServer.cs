@@ -57,7 +57,7 @@ namespace GalviRen {
                 cs010i.t.User = user;
                 cs010i.t.Password = password;
                 cs010i.t.OldUser = 0;
-                cs010i.t.RequestPort = "";
+                cs010i.t.RequestPort = OnlineDefine.MyPort;
                 cs010i.t.Version = System.Windows.Forms.Application.ProductVersion.Trim();
 
                 cs010i.t.B.Transaction = "Cs010";

@@ -131,6 +131,49 @@ namespace GalviRen.Data
 		}
 
 		/// <summary>
+		/// 메모리 상주 (ArrayList) 작성 : UCombo (Shop), CFCodeList2 가 읽는다
+		/// </summary>
+		public bool Load()
+		{
+			BData data = new BData();
+			int cnt = 0;
+			try
+			{
+				Bf.Putfile(Bf.EventType.NORMAL, "Memory Loading Start.(LShop)");
+				data.ExecuteReader("Select Count(*) From LShop");
+				if (data.Read())
+				{
+					cnt = data.ToInt32(0);
+				}
+				data.Close();
+				if (cnt == 0)
+				{
+					return false;
+				}
+				ArrayList = new StructLShop[cnt];
+				ArrayIndex = 0;
+				data.ExecuteReader("Select * From LShop Order by Company, Shop");
+				while (data.Read())
+				{
+					ArrayList[ArrayIndex] = DataToStruct(data);
+					ArrayIndex++;
+				}
+				Bf.Putfile(Bf.EventType.NORMAL, "Memory Loading Normal Terminated.(LShop Count=" + ArrayIndex.ToString() + ")");
+				return true;
+			}
+			catch (Exception ex)
+			{
+				Bf.Errorlog(ex);
+				Bf.Putfile(Bf.EventType.EXCEPTION, "Memory Loading Abnormal Terminated.(LShop)");
+				return false;
+			}
+			finally
+			{
+				data.Close();
+			}
+		}
+
+		/// <summary>
 		/// 데이타 리이스를 구조물로 이동
 		/// </summary>
 		public StructLShop DataToStruct(BData data)

@@ -27,6 +27,8 @@ static class Program
         // クライアントの部品は OnlineDefine.Secondary* へ送る: System.ini の primary ipaddress/port を使う
         OnlineDefine.SecondaryIpAddress = Bf.GetSetting("System", "primary ipaddress", "127.0.0.1", Bf.Systemini);
         OnlineDefine.SecondaryPort = Bf.GetSetting("System", "primary port", "7788", Bf.Systemini);
+        // このクライアントのポート (ログインで登録され、サーバーからの押し込みの宛先になる)
+        OnlineDefine.MyPort = Bf.GetSetting("Client Socket", "Port", "7789", Bf.Systemini);
         Login.SerialNo = args.Length > 2 ? args[2] : Environment.MachineName;
 
         // ログイン (Cs010c) と Login の中身
@@ -45,7 +47,10 @@ static class Program
         Global.Shop = Login.User.F.Shop;
         Login.Company.Get(Global.Company);
         Login.Shop.Get(Global.Company, Global.Shop);
+        // 部品とダイアログが引くメモリテーブル
         Login.SCodebook.Load();
+        Login.SCompany.Load();
+        Login.SShop.Load();
 
         Application.Run(new MainForm());
     }
@@ -61,13 +66,40 @@ class MainForm : Form
         Text = "GalviRen クライアント例  " + Login.User.F.Name + " (" + Global.Company + "-" + Global.Shop + ")";
         Font = new Font(Global.DefaultFontName, Global.DefaultFontSize);
         ClientSize = new Size(1000, 700);
-        Add("CFBank 銀行検索", () => new CFBank().Start(0));
+        Add("CFBank 銀行検索", () =>
+        {
+            CFBank f = new CFBank { Input = true };     // UBank と同じく入力ありのダイアログ
+            if (f.Start(1) == DialogResult.OK) status.SetText("CFBank = " + f.BankName + " " + f.ShopName + " " + f.TypeName + " " + f.Account);
+        });
         Add("CFPassword パスワード変更", () => new CFPassword().Start(this, Login.User.F.User));
         Add("CFSetting 利用者設定", () => new CFSetting().Start(this));
-        Add("CFSelect 詳細選択", () => { var d = new USelect.DataStruct { Select = new short[6], SelectName = new string[6] }; new CFSelect().Start(1, 203, ref d); });
-        Add("CFCalendar 日付", () => { int d = Bf.SysDate(), t = 0; new CFCalendar().Start(this, this, 100, 100, "日付", 0, ref d, ref t); });
-        Add("CFCalendar2 期間", () => { int f = Bf.SysDate(), t = Bf.SysDate(); new CFCalendar2().Start(this, this, 100, 100, "期間", "期間", ref f, ref t); });
-        Add("CFCalc 電卓", () => { long v = 0; new CFCalc().Start(this, this, 100, 100, "電卓", "確定", ref v); });
+        Add("CFSelect 詳細選択", () =>
+        {
+            var d = new USelect.DataStruct { Select = new short[6], SelectName = new string[6] };
+            if (new CFSelect().Start(0, 151, ref d) == DialogResult.OK)
+                status.SetText("CFSelect = " + (d.Mode == 2 ? d.FromName + "～" + d.ToName : string.Join(",", d.SelectName, 0, d.SelectCount)));
+        });
+        Add("CFCalendar 日時", () =>
+        {
+            CFCalendar f = new CFCalendar();
+            f.InputResult += (s, e) => status.SetText("CFCalendar = " + e.Value);
+            int d = Bf.SysDate(), t = Bf.SysTime();
+            f.Start(this, buttons, 100, 100, "日時", 1, ref d, ref t);
+        });
+        Add("CFCalendar2 期間", () =>
+        {
+            CFCalendar2 f = new CFCalendar2();
+            f.InputResult += (s, e) => status.SetText("CFCalendar2 = " + e.Value);
+            int from = Bf.SysDate(), to = Bf.SysDate();
+            f.Start(this, buttons, 100, 100, "期間", "期間", ref from, ref to);
+        });
+        Add("CFCalc 電卓", () =>
+        {
+            CFCalc f = new CFCalc();
+            f.InputResult += (s, e) => status.SetText("CFCalc = " + e.Value);
+            long v = 0;
+            f.Start(this, buttons, 100, 100, "電卓", "確定", ref v);
+        });
         Add("CFVersion", () => CFVersion.Single.ShowDialog(this));
         Add("GCustomer 顧客検索 (USheet 印刷・Excel)", () => Window("顧客検索", new GCustomer { Height = 480 }, c => ((GCustomer)c).Initialize()));
         Add("CS300/GCS100 顧客登録", () => new CS300().Start(false, 1, 0));
@@ -93,7 +125,13 @@ class MainForm : Form
         UCheckBox check = new UCheckBox { Text = "UCheckBox", Width = 120 };
         UBank bank = new UBank();
         ULabels labels = new ULabels { Caption = "ULabels", CaptionWidth = 80, Width = 240, Text = Login.Shop.F.ShopName };
-        parts.Controls.AddRange(new Control[] { text, numeric, tel, zip, combo, date, radio, check, labels, memo, bank });
+        UButtonX amount = new UButtonX { Caption = "UButtonX", CaptionWidth = 80, Width = 240, InputType = UButtonX.Type.Money };
+        UButtonX type = new UButtonX { Caption = "UButtonX", CaptionWidth = 80, Width = 240, InputType = UButtonX.Type.Codebook, CodeKey = 151 };
+        UPanel panel = new UPanel { TitleText = "UPanel", Size = new Size(240, 60) };
+        UMenu menu = new UMenu { Row = 3, Col = 2, Size = new Size(240, 200) };
+        parts.Controls.AddRange(new Control[] { text, numeric, tel, zip, combo, date, radio, check, labels, amount, type, memo, bank, panel, menu });
+        menu.SetMenu(Global.Company, "M131", Login.User.F.Rank);
+        menu.ButtonSelected += (s, e) => status.SetText("UMenu = " + e.Name + " (" + e.Function + ")");
         for (int i = 0; i < 3; i++) radio.SetText(i, new[] { "店内", "持帰", "配達" }[i]);
         foreach (Control c in parts.Controls)
         {

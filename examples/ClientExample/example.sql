@@ -1,12 +1,22 @@
--- Example data for ClientExample: company 131, shop 1, user 13101 (password PW131), the list layouts
--- of the customer search (Sheet 0300) and the bank search (Sheet 0900), customers, banks and goods with
--- barcodes.  mariadb -h 127.0.0.1 -P 3307 -u ifpos -pifpos ifpos < examples/ClientExample/example.sql
+-- Example data for ClientExample: company 131, shop 1, user 13101 (password 1310), its terminal UD01,
+-- the list layouts of the customer search (Sheet 0300) and the bank search (Sheet 0900), codes (預金種別),
+-- a menu, customers, banks and goods with barcodes.
+--   mariadb -h 127.0.0.1 -P 3307 -u ifpos -pifpos ifpos < examples/ClientExample/example.sql
 Delete From LCompany Where Company=131;
 Insert Into LCompany (Company, CompanyName, LastCustNo) Values (131, '例示レストラン', 2);
 Delete From LShop Where Company=131;
 Insert Into LShop (Company, Shop, ShopName) Values (131, 1, '本店');
 Delete From LUser Where UserCode=13101;
-Insert Into LUser (UserCode, Name, Company, Shop, Password, PasswordDate, `Rank`) Values (13101, '例示 担当', 131, 1, 'PW131', 20991231, 9);
+Insert Into LUser (UserCode, Name, Company, Shop, Password, PasswordDate, `Rank`) Values (13101, '例示 担当', 131, 1, '1310', 20991231, 9);
+Delete From LTerminal Where TermId='UD01';
+Insert Into LTerminal (TermId, Company, Shop) Values ('UD01', 131, 1);
+Delete From LCodebook Where Company=131 And (Key1=151 Or (Key1=10 And Key2=151));
+Insert Into LCodebook (Company, Key1, Key2, CName) Values (131, 10, 151, '預金種別'), (131, 151, 1, '普通'), (131, 151, 2, '当座'), (131, 151, 4, '貯蓄');
+Delete From LMenu Where Company=131 And MenuId='M131';
+Insert Into LMenu (Company, MenuId, MenuPage, MenuSeq, Color, Title, Attr, CallFunction, CallPath, Param, Memo, TooltipText) Values
+ (131, 'M131', 1, 0, 'B', '受付', 0, 0, '', '', '', ''), (131, 'M131', 1, 1, 'R', '注文', 0, 101, 'G101', 'F5', '', '注文を入力します'),
+ (131, 'M131', 1, 2, 'B', '会計', 0, 102, 'G102', 'F6', '', ''), (131, 'M131', 2, 0, 'B', '管理', 0, 0, '', '', '', ''),
+ (131, 'M131', 2, 1, 'G', '売上', 0, 201, 'G201', '', '', '');
 Delete From LSetting Where SCompany=131 And SSection='Sheet';
 Insert Into LSetting (SCompany, SSection, SKey1, SKey2, SValue) Values
  (131, 'Sheet', '0300', 'Fields01', '顧客№,CustNo,60,T,C'), (131, 'Sheet', '0300', 'Fields02', '氏名,Name,160,T,L'),

@@ -156,7 +156,7 @@ namespace GalviRen.Tests
             Bank(101, 1, "ｷﾞﾝｺｳA", "銀行Ａ", "ﾎﾝﾃﾝ", "本店");
             Bank(101, 2, "ｷﾞﾝｺｳA", "銀行Ａ", "ｴｷﾏｴ", "駅前");
             Bank(102, 2, "ｷﾞﾝｺｳB", "銀行Ｂ", "ｴｷﾏｴ", "駅前");
-            TestData.Execute("Delete From LCodebook Where Company=" + Company + " And Key1=151");
+            TestData.Execute("Delete From LCodebook Where Key1=151");     // LCodebook.Load の索引は Key1 ごと: 他社の 151 (例示データ) を除く
             TestData.Execute("Insert into LCodebook (Company,Key1,Key2,CName) Values (" + Company + ",151,1,'普通'),(" + Company + ",151,2,'当座')");
             Login.SCodebook.Load();
 
@@ -348,14 +348,7 @@ namespace GalviRen.Tests
             Client(10104, "PW104", "UA03");
             TestData.Execute("Delete From LShop Where Company=" + Company);
             TestData.Execute("Insert into LShop (Company,Shop,ShopName) Values (" + Company + ",1,'本店'),(" + Company + ",2,'駅前店')");
-            var shops = new List<LShop.StructLShop>();
-            using (var data = new BData())
-            {
-                data.ExecuteReader("Select * From LShop Where Recid=0 Order By Company, Shop");
-                while (data.Read()) { shops.Add(new LShop().DataToStruct(data)); }
-            }
-            LShop.ArrayList = shops.ToArray();
-            LShop.ArrayIndex = shops.Count;
+            Assert.True(Login.SShop.Load());      // クライアントの開始時の読込
 
             using (var answers = Answers.Start())
             {

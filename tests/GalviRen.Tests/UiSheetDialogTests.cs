@@ -306,7 +306,7 @@ namespace GalviRen.Tests
 
         static void Codes()
         {
-            TestData.Execute("Delete From LCodebook Where Company=" + Company + " And Key1 In (10,1210)");
+            TestData.Execute("Delete From LCodebook Where Key1 In (10,1210)");     // LCodebook.Load の索引は Key1 ごと: 他社の行を除く
             foreach (var c in new[] { "10,1210,'取引区分'", "1210,1,'現金'", "1210,3,'掛'", "1210,5,'カード'" })
             {
                 TestData.Execute("Insert into LCodebook Values (0," + Company + "," + c

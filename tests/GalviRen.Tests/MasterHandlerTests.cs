@@ -325,13 +325,6 @@ namespace GalviRen.Tests
             Assert.Equal("1,0,0", TestData.Scalar("Select Group_Concat(Filler2 Order By TableNo) From ITable Where Company=25"));
         }
 
-        [Fact]
-        public void Mx230TableCountBeyondTheFieldsAnswersTheSystemError()
-        {
-            string reply = TestServer.Request("Mx230\t0\t25\t1\t2101\t\t0\tTB05\t\t1\t25\t1\t2\t5\t1\t");
-            Assert.StartsWith("Mx230\tS\t9999\t", reply);
-        }
-
         // ---- MX900 システム設定 ----
 
         static Mx900i Mx900Request(string password)

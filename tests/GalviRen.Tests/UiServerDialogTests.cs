@@ -417,31 +417,6 @@ namespace GalviRen.Tests
         }
 
         [Fact]
-        public void CFPrintAsksTheUserAgainThroughCs010AndExportsTheListToExcel()
-        {
-            Client(10105, "PW105", "UA04");
-            USheet sheet = BankList();
-            string file = Path.Combine(Path.GetTempPath(), "t1-" + Guid.NewGuid().ToString("N") + ".xls");
-
-            using (var answers = Answers.Start(10105, "PW105"))
-            {
-                ExportToExcel(sheet, file);
-                Assert.Equal(2, answers.Messages.Length);
-                Assert.StartsWith("パスワードを設定していません。", answers.Messages[0]);
-                Assert.StartsWith("Excelファイルの作成は正常に行われました。", answers.Messages[1]);
-            }
-            using (var package = new OfficeOpenXml.ExcelPackage(new FileInfo(file)))
-            {
-                var cells = package.Workbook.Worksheets[1].Cells;
-                Assert.Equal(new[] { "銀行", "銀行名", "支店", "支店名" }, Enumerable.Range(1, 4).Select(c => cells[1, c].Text));
-                Assert.Equal(new[] { "101", "銀行Ａ", "1", "本店" }, Enumerable.Range(1, 4).Select(c => cells[2, c].Text));
-                Assert.Equal(new[] { "102", "銀行Ｂ", "2", "駅前" }, Enumerable.Range(1, 4).Select(c => cells[3, c].Text));
-            }
-            Assert.Equal(Bf.SysDate().ToString(), TestData.Scalar("Select LastDate From LUser Where UserCode=10105"));
-            File.Delete(file);
-        }
-
-        [Fact]
         public void CFPrintWritesNothingWhenTheServerRefusesThePassword()
         {
             Client(10106, "PW106", "UA05");

@@ -38,6 +38,7 @@ namespace GalviRen.Tests
             Bf.PutSetting("System", "secondary port", TestServer.Port.ToString(), Bf.Systemini);
             OnlineDefine.SecondaryIpAddress = "127.0.0.1";
             OnlineDefine.SecondaryPort = TestServer.Port.ToString();
+            OnlineDefine.MyPort = "7788";       // OnlineInitialize の既定値 ([Server Socket] port)
         }
 
         static void Setting(string key1, string key2, string value)
@@ -216,6 +217,8 @@ namespace GalviRen.Tests
             TestData.Execute("Insert into LUser Values (0,12101,'UC User','',121,1,0,'','','PW121',20991231"
                 + ",'',0,0,0,0,0,0,0,0,'',0,0,0,0,0,0,0,0,0,0,0,0,0,0,0,0,'',0,0,'',''"
                 + ",20200102,101010,'10.1.1.1',0,0,'',0,0,0,0,0,0)");
+            TestData.Execute("Delete From LTerminal Where TermId='UC01'");
+            TestData.Execute("Insert into LTerminal (TermId) Values ('UC01')");
             string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "UC01一覧.xls");
             File.Delete(file);
             var messages = new List<string>();

@@ -61,7 +61,7 @@ namespace GalviRen.Server
                 while (socket.Receive(buffer) > 0) { }   // 送信側が切るまで待つ
             }
             catch (Exception ex) { Bf.Errorlog(ex, "BackupCenter"); }
-            finally { socket.Close(); }
+            // 閉じない: 応答は非同期送信で、その完了 (Sockets.SendCallback) がソケットを使う (SocketServer も閉じない)
         }
     }
 }

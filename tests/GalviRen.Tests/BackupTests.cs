@@ -149,7 +149,7 @@ namespace GalviRen.Tests
             {
                 BData.JournalCenter = null;
                 Global.BackupCenter = false;
-                center.Kill();
+                if (!center.HasExited) { center.Kill(); }
                 if (saved == null) { File.Delete(happycat); } else { File.WriteAllText(happycat, saved); }
                 Bf.PutSetting("Backup Center", "port", "9", Bf.Systemini);
             }

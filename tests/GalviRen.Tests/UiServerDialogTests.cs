@@ -242,6 +242,15 @@ namespace GalviRen.Tests
                 UNumeric bank = Find<UNumeric>(f, "inputBank");
                 Assert.InRange(TestServer.OnUi(() => bank.Controls.OfType<TextBox>().Single().Right), 1, TestServer.OnUi(() => bank.ClientSize.Width));
                 Assert.True(TestServer.OnUi(() => InkAtTheBottom(sheet, 0, 1)) > 10);
+                // 行を選ぶと、現在の銀行内容の銀行・支店コード (ULabels、右寄せ) も枠の内に見える
+                TestServer.OnUi(() => { DoubleClick(sheet, 0, 1); return 0; });
+                foreach (string name in new[] { "labelBank", "labelShop" })
+                {
+                    ULabels label = Find<ULabels>(f, name);
+                    GrapeCity.Win.Input.Edit code = Find<GrapeCity.Win.Input.Edit>(label, "TextData");
+                    Assert.Equal(name == "labelBank" ? "0103" : "001", TestServer.OnUi(() => label.Text));
+                    Assert.InRange(TestServer.OnUi(() => code.Right), 1, TestServer.OnUi(() => label.ClientSize.Width));
+                }
                 TestServer.OnUi(() => { f.Close(); return 0; });
                 Assert.Empty(answers.Messages);
             }

@@ -267,7 +267,7 @@ namespace GalviRen.Controls {
             this.Name = "ULabels";
             this.Size = new System.Drawing.Size(150, 18);
             this.Load += new System.EventHandler(this.ULabels_Load);
-            this.Resize += new System.EventHandler(this.ULabels_Resize);
+            this.Layout += new System.Windows.Forms.LayoutEventHandler(this.ULabels_Resize);   // 縮尺 (Scale) 中の Resize では子が縮尺前なので、レイアウト時に並べる
             ((System.ComponentModel.ISupportInitialize)(this.TextData)).EndInit();
             this.ResumeLayout(false);
 

@@ -1,6 +1,9 @@
 // Replacement for FarPoint Spread (see Types.cs): printing. PrintInfo holds a sheet's print settings;
 // SheetPrinter lays the sheet out in pages (row pages, then column bands when it is too wide) and
 // draws them on a System.Drawing.Printing.PrintDocument: header text, column and row headers, cells.
+// Mono's printer Graphics places text in points whatever the page unit (lines and fills follow the unit), so a
+// printed page is set in points, scaled to 1/100 inch, with its fonts larger by as much and kept in the proportion
+// to the sheet that the screen and the preview show (PageFont). A preview is drawn on an image in 1/100 inch.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -85,6 +88,9 @@ namespace FarPoint.Win.Spread
         private float[] _widths;
         private float _scale;
         private int _next, _total;
+        private readonly Dictionary<Font, Font> _fonts = new Dictionary<Font, Font>();
+        private const float PointsPerUnit = 0.72F;     // points in 1/100 inch
+        private float _fontSize = 1;                   // on a printed page 96 / 72: a font's pixels at 96 to the inch, as 1/100 inch
 
         private SheetPrinter(FpSpread spread, SheetView sheet)
         {
@@ -100,8 +106,21 @@ namespace FarPoint.Win.Spread
             doc.DefaultPageSettings.Margins = new Margins(m.Left, m.Right, m.Top, m.Bottom);
             doc.DefaultPageSettings.Landscape = p.Landscape(doc);
             doc.BeginPrint += (o, e) => { p._pages = null; p._next = 0; };
+            doc.EndPrint += (o, e) => { foreach (var f in p._fonts.Values) f.Dispose(); p._fonts.Clear(); };
             doc.PrintPage += p.PrintPage;
             return doc;
+        }
+
+        /// <summary>
+        /// f for a printed page, in points scaled by 0.72 to 1/100 inch: as large to the sheet (whose sizes are pixels,
+        /// printed as 1/100 inch) as on the screen and in the preview, which draw fonts at 96 pixels to the inch.
+        /// </summary>
+        private Font PageFont(Font f)
+        {
+            if (_fontSize == 1) return f;
+            Font page;
+            if (!_fonts.TryGetValue(f, out page)) _fonts[f] = page = new Font(f.FontFamily, f.SizeInPoints * _fontSize, f.Style, GraphicsUnit.Point, f.GdiCharSet);
+            return page;
         }
 
         private bool HasRule<T>() { return _pi.UseSmartPrint && _pi.SmartPrintRules != null && _pi.SmartPrintRules.OfType<T>().Any(); }
@@ -177,14 +196,17 @@ namespace FarPoint.Win.Spread
         private void PrintPage(object sender, PrintPageEventArgs e)
         {
             var g = e.Graphics;
-            g.PageUnit = GraphicsUnit.Display;
+            var state = g.Save();
+            bool printer = !((PrintDocument)sender).PrintController.IsPreview;
+            _fontSize = printer ? 96F / 72 : 1;
+            g.PageUnit = printer ? GraphicsUnit.Point : GraphicsUnit.Display;
+            if (printer) g.ScaleTransform(PointsPerUnit, PointsPerUnit);
             RectangleF area = e.MarginBounds;
             if (_pages == null) Layout(g, area);
             if (_pages.Count == 0) { e.HasMorePages = false; return; }
             var page = _pages[_next];
             int number = _next + 1 + Math.Max(0, (_pi.PageStart > 0 ? _pi.PageStart : 1) - 1);
             float top = area.Y + DrawHeader(g, area, number, _total);
-            var state = g.Save();
             g.TranslateTransform(area.X, top);
             g.ScaleTransform(_scale, _scale);
             DrawSheet(g, page);
@@ -195,7 +217,7 @@ namespace FarPoint.Win.Spread
         private void DrawSheet(Graphics g, int[] page)
         {
             float rhw = RowHeaderWidth, chh = ColumnHeaderHeight;
-            var font = _spread.Font;
+            var font = PageFont(_spread.Font);
             Func<int, float> width = i => i >= page[2] && i < page[3] ? _widths[i] : 0;
             if (chh > 0)
             {
@@ -233,7 +255,7 @@ namespace FarPoint.Win.Spread
             if (_pi.ShowColor && !back.IsEmpty) using (var b = new SolidBrush(back)) g.FillRectangle(b, rect);
             var fore = _pi.ShowColor ? _s.ForeColorAt(r, c) : Color.Black;
             if (fore.IsEmpty) fore = Color.Black;
-            var font = _s.FontAt(r, c);
+            var font = PageFont(_s.FontAt(r, c));
             var type = _s.CellTypeAt(r, c);
             var inner = RectangleF.Inflate(rect, -2, -1);
             if (type is CheckBoxCellType)
@@ -275,7 +297,7 @@ namespace FarPoint.Win.Spread
             {
                 if (sb.Length == 0) return;
                 var style = (bold ? FontStyle.Bold : 0) | (under ? FontStyle.Underline : 0);
-                lines[lines.Count - 1].Add(new Run { Text = sb.ToString(), Font = new Font(name, size, style) });
+                lines[lines.Count - 1].Add(new Run { Text = sb.ToString(), Font = new Font(name, size * _fontSize, style) });
                 sb.Clear();
             };
             var code = new Regex("\\G/(?:(fn|fz)\"([^\"]*)\"|(fb|fu)([01])|(pc)|(p)|(n)|(/))");
@@ -304,7 +326,7 @@ namespace FarPoint.Win.Spread
             float h = 0;
             foreach (var line in HeaderLines(page, count))
             {
-                h += line.Count == 0 ? _spread.Font.GetHeight(g) : line.Max(x => x.Font.GetHeight(g));
+                h += line.Count == 0 ? PageFont(_spread.Font).GetHeight(g) : line.Max(x => x.Font.GetHeight(g));
                 line.ForEach(x => x.Font.Dispose());
             }
             return h + 8;
@@ -318,7 +340,7 @@ namespace FarPoint.Win.Spread
             g.SetClip(area);
             foreach (var line in HeaderLines(page, count))
             {
-                float x = area.X, h = line.Count == 0 ? _spread.Font.GetHeight(g) : line.Max(r => r.Font.GetHeight(g));
+                float x = area.X, h = line.Count == 0 ? PageFont(_spread.Font).GetHeight(g) : line.Max(r => r.Font.GetHeight(g));
                 foreach (var run in line)
                 {
                     float w = g.MeasureString(run.Text, run.Font, PointF.Empty, StringFormat.GenericTypographic).Width;

@@ -209,8 +209,8 @@ namespace GalviRen.Tests
             Assert.Equal(150f, outcome);
         }
 
-        [Fact]
-        public void PrintDialogExportsTheListToAnExcelFileAfterTheUserIsCheckedByTheServer()
+        /// <summary>The user 12101 and the terminal UC01 that CFPrint's user check (CS010) asks the server for.</summary>
+        static void PrintUser()
         {
             Client();
             TestData.Execute("Delete From LUser Where UserCode=12101");
@@ -219,6 +219,12 @@ namespace GalviRen.Tests
                 + ",20200102,101010,'10.1.1.1',0,0,'',0,0,0,0,0,0)");
             TestData.Execute("Delete From LTerminal Where TermId='UC01'");
             TestData.Execute("Insert into LTerminal (TermId) Values ('UC01')");
+        }
+
+        [Fact]
+        public void PrintDialogExportsTheListToAnExcelFileAfterTheUserIsCheckedByTheServer()
+        {
+            PrintUser();
             string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "UC01一覧.xls");
             File.Delete(file);
             var messages = new List<string>();
@@ -254,6 +260,53 @@ namespace GalviRen.Tests
                 Assert.Equal("1", TestData.Scalar("Select OnlineStatus From LTerminal Where TermId='UC01'"));
             }
             finally { File.Delete(file); }
+        }
+
+        /// <summary>
+        /// 印刷(P): the list goes to the default printer, a cups-pdf queue (.ci/run sets it up), whose page lands as
+        /// a PDF in ~/PDF; its text holds the page header, every column header and both rows.
+        /// </summary>
+        [Fact]
+        public void PrintDialogPrintsTheWholeListOnTheDefaultPrinter()
+        {
+            PrintUser();
+            var folder = new DirectoryInfo(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "PDF"));
+            DateTime start = DateTime.Now.AddSeconds(-1);
+            int left = TestServer.OnUi(() =>
+            {
+                USheet sheet = Sheet("4711|Banana", "5822|Apple");
+                sheet.SetPrint(true, "UC01一覧", "");
+                using (var d = new Dialogs()
+                    .On<CFPrint>(f => Click(f, "buttonPrint"))
+                    .On<CFUser>(u => { Find<TextBox>(u, "inputPassword").Text = "PW121"; Click(u, "buttonOK"); })
+                    .Start())
+                {
+                    GridClick(sheet, 0, 0, true, true);
+                    MenuClick(sheet, "contextMenuHead", "toolStripPrint");
+                    sheet.FindForm().Close();
+                    return d.Left;
+                }
+            });
+            Assert.Equal(0, left);
+            string[] expected = { "PAGE:", "コード", "名前", "4711", "Banana", "5822", "Apple" };
+            string text = "";
+            // cups-pdf writes the file a while after the job: read it until it holds the list, or the time is up
+            for (DateTime deadline = DateTime.Now.AddSeconds(30); DateTime.Now < deadline && !expected.All(text.Contains); System.Threading.Thread.Sleep(200))
+            {
+                folder.Refresh();
+                FileInfo pdf = folder.Exists ? folder.GetFiles("*.pdf").Where(f => f.LastWriteTime >= start).OrderBy(f => f.LastWriteTime).LastOrDefault() : null;
+                if (pdf == null) { continue; }
+                using (var p = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("pdftotext", "-layout \"" + pdf.FullName + "\" -")
+                    { UseShellExecute = false, RedirectStandardOutput = true }))
+                {
+                    text = p.StandardOutput.ReadToEnd();
+                    p.WaitForExit();
+                }
+            }
+            foreach (string seen in expected)
+            {
+                Assert.True(text.Contains(seen), "not on the printed page: " + seen + "\n" + text);
+            }
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace GalviRen
 		/// <summary>
 		/// 部門変換コード
 		/// </summary>
-		LCodebook.StructLCodebook[] depTable;
+		LCodebook.StructLCodebook[] depTable = new LCodebook.StructLCodebook[0];
 		/// <summary>
 		/// コンソール
 		/// </summary>
@@ -159,6 +159,7 @@ namespace GalviRen
 				//部門変換
 				string sqlBuilder = "Select * From LCodebook Where Company = " + company + " And Key1=650 And Recid=0";
 				bData.ExecuteReader(sqlBuilder);
+				depTable = new LCodebook.StructLCodebook[0];
 				int i = 0;
 				while (bData.Read())
 				{

@@ -51,8 +51,6 @@ namespace GalviRen
             {
                 try
                 {
-                    if (!this.Visible) return;
-
                     _displayOnly = value;
 
                     if (!_displayOnly)
@@ -277,6 +275,7 @@ namespace GalviRen
                         if (inputPNamex.Text == "")
                             return inputPNamex.SetError(inputPNamex.Caption + "を入力して下さい。");
                     }
+                    if (inputPName.Text == "" || inputPNamex.Text == "") return false;
                 }
 
                 if (radioCompany.Checked)
@@ -288,6 +287,7 @@ namespace GalviRen
                         if (inputCNamex.Text == "")
                             return inputCNamex.SetError(inputCNamex.AliasName + "を入力して下さい。");
                     }
+                    if (inputCName.Text == "" || inputCNamex.Text == "") return false;
                 }
 
 

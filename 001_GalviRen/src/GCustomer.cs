@@ -173,6 +173,7 @@ namespace GalviRen
             }
             catch (Exception exception)
             {
+                UStatusBar.FormUnLock(this.ParentForm);
                 return UForm.MessageError(this.ParentForm, exception);
             }
         }

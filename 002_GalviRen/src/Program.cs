@@ -39,10 +39,12 @@ namespace GalviRen
                 if (!AppInitialize())
                 {
                     Application.Exit();
+                    return;
                 }
                 if (!GlobalInitialize())
                 {
                     Application.Exit();
+                    return;
                 }
 
                 bool createdNew;
@@ -288,13 +290,12 @@ namespace GalviRen
         {
             LGoods X = new LGoods();
             LCodebook XX = new LCodebook();
+            BData DR = new BData();
+            BData DU = new BData();
 
             try
             {
                 OnlineDefine.Console.DisplayMessage("データチェックを開始しました。");
-
-                BData DR = new BData();
-                BData DU = new BData();
 
                 DR.Open();
                 DR.BeginTransaction();
@@ -610,6 +611,8 @@ namespace GalviRen
             catch (System.Exception Ex)
             {
                 Bf.Errorlog(Ex, "Program.DataCheck");
+                DU.Close();
+                DR.Close();
             }
         }
 

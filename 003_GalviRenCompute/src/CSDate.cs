@@ -291,7 +291,7 @@ namespace GalviRen.Compute
                 wReturn.HH = wSpan.Hours;
                 wReturn.MM = wSpan.Minutes;
                 wReturn.SS = wSpan.Seconds;
-                wReturn.Display = wReturn.HH.ToString("##,##0") + ":" + wReturn.MM.ToString("#0");
+                wReturn.Display = (wReturn.Days * 24 + wReturn.HH).ToString("##,##0") + ":" + wReturn.MM.ToString("#0");
 
                 wReturn.Result = true;
                 return wReturn;
@@ -393,7 +393,7 @@ namespace GalviRen.Compute
                     int wSubCnt = 0;
 
                     //無限ループ対策として99回で強制的に抜ける
-                    for (; wSubCnt < 99 && leap.UTDays + leap.UEDays + leap.NTDays + leap.NEDays < wTDays + wEDays; wSubCnt++)
+                    for (; wSubCnt < 99 && leap.UTDays + leap.UEDays + leap.NTDays + leap.NEDays < tDays + eDays; wSubCnt++)
                     {
                         wChainDay = wBase - wSubCnt * 10000;
 
@@ -412,9 +412,9 @@ namespace GalviRen.Compute
                         }
                         else
                         {
-                            if (GetYear(wChainDay) > GetYear(wBase))
+                            if (GetYear(wChainDay) > GetYear(wHDay))
                             {
-                                wSubDays = DaySum(Convert.ToInt32(GetYear(wChainDay) + "0101"), Convert.ToInt32(GetYear(wChainDay) + "1231"));
+                                wSubDays = DaySum(Convert.ToInt32(GetYear(wChainDay) + "0101"), Convert.ToInt32(GetYear(wChainDay) + "1231")) + 1;
                             }
                             else
                             {
@@ -896,6 +896,7 @@ namespace GalviRen.Compute
                         {
                             case 0:
                                 {
+                                    if (wDay > DayMax(wYear, wMonth)) wDay = DayMax(wYear, wMonth);
                                     return Convert.ToInt32(wYear.ToString("0000") + wMonth.ToString("00") + wDay.ToString("00"));
                                 }
                             case 1:
@@ -975,6 +976,7 @@ namespace GalviRen.Compute
                         {
                             case 0:
                                 {
+                                    if (wDay > DayMax(wYear, wMonth)) wDay = DayMax(wYear, wMonth);
                                     return Convert.ToInt32(wYear.ToString("0000") + wMonth.ToString("00") + wDay.ToString("00"));
                                 }
                             case 1:

@@ -146,7 +146,7 @@ namespace GalviRen.Server
 					
 						CSDate Date = new CSDate();
 						CSDate.StructElaps Elaps = Date.ComputeElapsTime(BeforeSendDate, BeforeSendTime, SysDate, SysTime);
-						ElapsMinute = Elaps.HH*60+Elaps.MM;
+						ElapsMinute = (Elaps.Days*24+Elaps.HH)*60+Elaps.MM;
 
 						if (Mail[i].Interval > ElapsMinute)	continue;
 						if (Mx930Summary(mode, Mail[i].Company, Mail[i].Shop, Mail[i]) == false)  continue;

@@ -116,7 +116,7 @@ namespace GalviRen {
                         inputHH.AddItem(itm, hh.ToString("00") + "時");
                         itm += 10000;
                         if (itm > 235959) {
-                            itm = 1;
+                            itm = 0;
                         }
                     }
 

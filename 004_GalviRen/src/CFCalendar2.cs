@@ -275,7 +275,7 @@ namespace GalviRen
                     }
                 }
 
-                buttonUpdate.Enabled = e.Result;
+                buttonUpdate.Enabled = result;
 
                 if (e.Complete == true)
                 {

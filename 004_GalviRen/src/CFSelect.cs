@@ -570,7 +570,7 @@ namespace GalviRen
 			{
 				this._uc.DisplayOnlys(panelRange, false);
 				this._uc.DisplayOnlys(panelSelect, true);
-				checkBoxNotSelect.Visible = true;
+				checkBoxNotSelect.Visible = _notSelectVisible;
 			}
 			catch(Exception ex)
 			{
@@ -584,7 +584,7 @@ namespace GalviRen
 			{
 				this._uc.DisplayOnlys(panelRange, true);
 				this._uc.DisplayOnlys(panelSelect, false);
-				checkBoxNotSelect.Visible = true;
+				checkBoxNotSelect.Visible = _notSelectVisible;
 			}
 			catch(Exception ex)
 			{

@@ -360,6 +360,12 @@ namespace GalviRen
 				_cs011i.t.User         = GalviRen.Forms.Login.User.F.User;
 				_cs011i.t.Company      = inputCompany.Code;
 				_cs011i.t.Shop         = inputShop.Code;
+				_cs011i.t.Desk         = Login.User.F.Desk;
+				_cs011i.t.Flg1         = Login.User.F.Flg1;
+				_cs011i.t.Flg2         = Login.User.F.Flg2;
+				_cs011i.t.Flg5         = Login.User.F.Flg5;
+				_cs011i.t.Flg7         = Login.User.F.Flg7;
+				_cs011i.t.Flg8         = Login.User.F.Flg8;
 				_cs011i.t.Flg3         = (checkHighLightText.Checked ? (short) 1 : (short) 0);
 				_cs011i.t.Flg4         = (checkArrival.Checked       ? (short) 1 : (short) 0);
 				_cs011i.t.Flg6         = (checkDropDown.Checked      ? (short) 1 : (short) 0);
@@ -403,6 +409,7 @@ namespace GalviRen
 				if(_cs011i.h.B.ResultType != "")
 				{
 					UForm.Message(this, _cs011i.h.B);
+					_uc.FormEnabled(this, true);
 					buttonUpdate.Enabled = true;
 					return;
 				}

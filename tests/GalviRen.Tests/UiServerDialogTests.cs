@@ -355,6 +355,8 @@ namespace GalviRen.Tests
         public void CFSettingSavesTheUsersShopAndFlagsThroughCs011()
         {
             Client(10104, "PW104", "UA03");
+            TestData.Execute("Update LUser Set Desk=3, Flg7=1 Where UserCode=10104");
+            Login.User.Get(10104);
             TestData.Execute("Delete From LShop Where Company=" + Company);
             TestData.Execute("Insert into LShop (Company,Shop,ShopName) Values (" + Company + ",1,'本店'),(" + Company + ",2,'駅前店')");
             Assert.True(Login.SShop.Load());      // クライアントの開始時の読込
@@ -374,7 +376,7 @@ namespace GalviRen.Tests
                     return 0;
                 });
                 Assert.Equal(DialogResult.OK, result());
-                Assert.Equal("101|2|0|1|0|1", TestData.Scalar("Select Concat(Company,'|',Shop,'|',Flg1,'|',Flg3,'|',Flg4,'|',Flg6) From LUser Where UserCode=10104"));
+                Assert.Equal("101|2|0|1|0|1|3|1", TestData.Scalar("Select Concat(Company,'|',Shop,'|',Flg1,'|',Flg3,'|',Flg4,'|',Flg6,'|',Desk,'|',Flg7) From LUser Where UserCode=10104"));
                 Assert.Equal(2, Login.User.F.Shop);
                 Assert.StartsWith("担当者設定が正常に完了しました。", answers.Messages.Single());
             }

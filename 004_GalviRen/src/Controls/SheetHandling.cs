@@ -99,11 +99,11 @@ namespace GalviRen.Controls
                 {
                     if (DisplayRow == true)
                     {
-                        SpreadList.Sheets[sheetNo].RowCount = 0;
+                        SpreadList.Sheets[sheetNo].RowCount = RowCount = 0;
                     }
                     else
                     {
-                        SpreadList.Sheets[sheetNo].ColumnCount = 0;
+                        SpreadList.Sheets[sheetNo].ColumnCount = ColumnCount = 0;
                     }
                 }
                 if (function != 0)
@@ -617,7 +617,7 @@ namespace GalviRen.Controls
         {
             try
             {
-                SpreadList.ActiveSheet.Rows.Remove(row, removeCount);
+                SpreadList.Sheets[SheetNo].Rows.Remove(row, removeCount);
                 RowCount = SpreadList.Sheets[SheetNo].RowCount;
             }
             catch (System.Exception excep)
@@ -648,7 +648,7 @@ namespace GalviRen.Controls
 				}
 				if (colHeaderText != "")
 				{
-                    SpreadList.Sheets[SheetNo].RowHeader.Columns[ColumnCount].Label = colHeaderText;
+                    SpreadList.Sheets[SheetNo].ColumnHeader.Columns[ColumnCount].Label = colHeaderText;
 				}
 				for (int i = 0; i < RowCount; i++)
 				{
@@ -788,7 +788,7 @@ namespace GalviRen.Controls
                 P.NowCount = Bf.GetSetting(section, "NowCount", 0, Bf.Optionini);
                 P.FixedCol = Bf.GetSetting(section, "FixedCol", 0, Bf.Optionini);
                 P.ColSave = Bf.GetSetting(section, "ColSave", 0, Bf.Optionini);
-                P.ColWidth = new int[SpreadList.ActiveSheet.ColumnCount];
+                P.ColWidth = new int[SpreadList.Sheets[SheetNo].ColumnCount];
                 string sColWidth = Bf.GetSetting(section, "ColWidth", "", Bf.Optionini);
                 if (sColWidth != "")
                 {
@@ -805,7 +805,7 @@ namespace GalviRen.Controls
                 P.RowHeight = Bf.GetSetting(section, "RowHeight", 0, Bf.Optionini);
                 P.TopRow = Bf.GetSetting(section, "TopRow", 0, Bf.Optionini);
                 int ctrlCount = Bf.GetSetting(section, "ConditionCount", 12, Bf.Optionini);
-                P.Flag = new int[ctrlCount + 12];
+                P.Flag = new int[Math.Max(ctrlCount, P.Flag.Length)];
                 for (int i = 0; i < ctrlCount; i++)
                 {
                     P.Flag[i] = Bf.GetSetting(section, "Condition" + i.ToString(), 0, Bf.Optionini);

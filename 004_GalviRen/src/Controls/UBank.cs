@@ -711,7 +711,7 @@ namespace GalviRen.Controls
 					inputBank2.Text = name+ "  "+_account +"  "+ _accountName;   //入力結果
 				}
 
-                if (_displayOnly == false){SetError(_statusMessage);};
+                if (_displayOnly == false){State checkStatus = _status; SetError(_statusMessage); _status = checkStatus;};
 				return ret;
 			}
 			catch(Exception ex)

@@ -213,6 +213,7 @@ namespace GalviRen.Controls {
 					}
 				}
 
+				if( this._type != Type.Money && this._type != Type.People && this._type != Type.Count ) buttonSelect.Text = "";
 				switch( this._type ) {
 					case Type.Codebook:
 						if( SCodebook.Get( Global.Company, this._codeKey1, this._code ) ) {

@@ -557,7 +557,7 @@ namespace GalviRen.Controls
 
 		private int _dayWidth = 26;
 
-		[System.ComponentModel.DefaultValue(18)]
+		[System.ComponentModel.DefaultValue(26)]
 		[System.ComponentModel.Description("日を表示する幅を指定します。")]
 		[System.ComponentModel.Category("Users")]
 		public int DayWidth

@@ -387,12 +387,15 @@ namespace GalviRen.Controls
 		{
 			try
 			{
-				for(int i = 0; i < 42; i++)
+				for(int j = 0; j < labeld.GetLength(0); j++)
 				{
-					StructDay sday = (StructDay)labeld[month - 1,i].Tag;
-					if(sday.Day == day)
+					for(int i = 0; i < 42; i++)
 					{
-						return sday;
+						StructDay sday = (StructDay)labeld[j,i].Tag;
+						if(sday.Year == year && sday.Month == month && sday.Day == day)
+						{
+							return sday;
+						}
 					}
 				}
 				return new StructDay();
@@ -601,18 +604,21 @@ namespace GalviRen.Controls
 		{
 			try
 			{
-				for(int i = 0; i < 42; i++)
+				for(int j = 0; j < labeld.GetLength(0); j++)
 				{
-					StructDay sday;
-					sday = new StructDay();
-
-					sday = (StructDay)labeld[month - 1,i].Tag;
-					if(sday.Day == day)
+					for(int i = 0; i < 42; i++)
 					{
-						sday.Holiday = true;
-						labeld[month - 1,i].BackColor = System.Drawing.Color.LightPink;
-						labeld[month - 1,i].Tag = sday;
-						break;
+						StructDay sday;
+						sday = new StructDay();
+
+						sday = (StructDay)labeld[j,i].Tag;
+						if(sday.Year == year && sday.Month == month && sday.Day == day)
+						{
+							sday.Holiday = true;
+							labeld[j,i].BackColor = System.Drawing.Color.LightPink;
+							labeld[j,i].Tag = sday;
+							return;
+						}
 					}
 				}
 			}

@@ -260,6 +260,7 @@ namespace GalviRen.Controls
                 }
                 catch (Exception ex)
                 {
+                    _internal = false;
                     Bf.Errorlog(ex);
                 }
 			}
@@ -307,6 +308,7 @@ namespace GalviRen.Controls
                 {
                     Bf.Errorlog(ex);
                     inputDate.Number = 0;
+                    _internal = false;
                 }
 			}
 		}

@@ -66,7 +66,7 @@ namespace GalviRen.Controls
 		private void DrawPanel(Graphics g)
 		{
 			Rectangle r = ClientRectangle;
-			if((r.Width <= 0) || (r.Height <= 0))
+			if((r.Width <= 4) || (r.Height <= 4))
 			{
 				return;
 			}

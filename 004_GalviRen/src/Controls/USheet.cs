@@ -838,7 +838,7 @@ namespace GalviRen.Controls
 					for (int p = 0;p < SpreadList.Sheets[_sheetNo].RowHeader.ColumnCount;p++){
 						wResult = Forms.Login.SSetting.Get(Global.Company , keyId , keyName , "RowHeaderWidth" + (p + 1), "").Split(Convert.ToChar(","));
 						SpreadList.Sheets[_sheetNo].RowHeader.Columns[p].Width = Bf.ToInt32(wResult[0]);
-						switch (wResult[1].Trim().ToUpper())
+						switch ((wResult.Length > 1 ? wResult[1] : "").Trim().ToUpper())
 						{
 							case "C":
 								SpreadList.Sheets[_sheetNo].RowHeader.Columns[p].HorizontalAlignment = CellHorizontalAlignment.Center;
@@ -2167,9 +2167,6 @@ namespace GalviRen.Controls
 			}
 			set{
 				try{
-					if(!Visible){
-						return;
-					}
 					if(_displayOnly == value){
 						return;
 					}

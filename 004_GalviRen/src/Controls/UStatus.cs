@@ -1073,6 +1073,10 @@ namespace GalviRen.Controls
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                Application.Idle -= Application_Idle;
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();

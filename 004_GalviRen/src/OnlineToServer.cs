@@ -308,6 +308,9 @@ namespace GalviRen {
                 }
                 cs910i.Cs910hToStruct((string)recvList[0]);
 
+                if (cs910i.h.B.ResultType != "" && cs910i.h.B.ResultType != null) {
+                    return false;
+                }
                 return true;
 
             } catch (System.Exception e) {

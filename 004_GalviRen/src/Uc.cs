@@ -658,7 +658,6 @@ namespace GalviRen
                     {
                         case "U":
                         case "G":
-                            if (enabled==false)
                             {
                                 DisplayOnly((Control)mControl, bDisplay);
                             

@@ -533,6 +533,12 @@ namespace GalviRen.Data
                     case "System.Decimal":
                         result = dr.IsDBNull(index) ? 0 : Convert.ToInt32(dr.GetDecimal(index));
                         break;
+                    case "System.Byte":
+                        result = dr.IsDBNull(index) ? 0 : Convert.ToInt32(dr.GetByte(index));
+                        break;
+                    case "System.Boolean":
+                        result = dr.IsDBNull(index) ? 0 : Convert.ToInt32(dr.GetBoolean(index));
+                        break;
                 }
                 return result;
             }
@@ -1213,6 +1219,11 @@ namespace GalviRen.Data
                     case "System.Decimal":
                         result = dr.IsDBNull(index) ? "0" : dr.GetDecimal(index).ToString();
                         break;
+                    case "System.DateTime":
+                    case "System.TimeSpan":
+                    case "System.Boolean":
+                        result = dr.IsDBNull(index) ? "" : dr.GetValue(index).ToString();
+                        break;
                 }
                 return result;
             }
@@ -1251,7 +1262,7 @@ namespace GalviRen.Data
                         return dr.IsDBNull(index) ? "0" : dr.GetDecimal(index).ToString();
                 }
                 Bf.Putfile(Bf.EventType.Err, "Type Not Found.FieldName=" + dr.GetName(index) + ".Type=" + dr.GetFieldType(index));
-                return dr.IsDBNull(index) ? "" : dr.GetString(index);
+                return dr.IsDBNull(index) ? "" : dr.GetValue(index).ToString();
 
 
             }

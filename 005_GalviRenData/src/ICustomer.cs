@@ -1000,6 +1000,7 @@ namespace GalviRen.Data
 				if (data.Read()) 
 				{
 					invoice = data.ToInt32(0);
+					data.dr.Close();
 					if (invoice > 999999)
 					{
 						// update invoice
@@ -1020,6 +1021,7 @@ namespace GalviRen.Data
 				}
 				else
 				{
+					data.dr.Close();
 					GalviRen.Common.Bf.Putfile(0,"ISummay.UpdateTNo:Get Error.Company=" + company + ".CustNo=" + custNo);
 				}
 				return true;

@@ -156,6 +156,12 @@ namespace GalviRen.Data
 			return s;
 		}
 
+		// 画像の16進リテラル (空の画像は空文字列)
+		private static string HexText(byte[] image)
+		{
+			return (image == null || image.Length == 0) ? "''" : "0x" + BitConverter.ToString(image).Replace("-", "");
+		}
+
 		public bool Insert(BData update, StructIImage fields)
 		{
 			StringBuilder sb = new StringBuilder("");
@@ -171,14 +177,14 @@ namespace GalviRen.Data
 				sb.Append("," + fields.Key2);
 				sb.Append("," + fields.Key3);
 				sb.Append("," + fields.Key4);
-				sb.Append(",0x"+BitConverter.ToString(fields.Image1).Replace("-", ""));
-				sb.Append(",0x" + BitConverter.ToString(fields.Image2).Replace("-", ""));
-				sb.Append(",0x" + BitConverter.ToString(fields.Image3).Replace("-", ""));
-				sb.Append(",0x" + BitConverter.ToString(fields.Image4).Replace("-", ""));
-				sb.Append(",0x" + BitConverter.ToString(fields.Image5).Replace("-", ""));
-				sb.Append(",0x" + BitConverter.ToString(fields.Image6).Replace("-", ""));
-				sb.Append(",0x" + BitConverter.ToString(fields.Image7).Replace("-", ""));
-				sb.Append(",0x" + BitConverter.ToString(fields.Image8).Replace("-", ""));
+				sb.Append("," + HexText(fields.Image1));
+				sb.Append("," + HexText(fields.Image2));
+				sb.Append("," + HexText(fields.Image3));
+				sb.Append("," + HexText(fields.Image4));
+				sb.Append("," + HexText(fields.Image5));
+				sb.Append("," + HexText(fields.Image6));
+				sb.Append("," + HexText(fields.Image7));
+				sb.Append("," + HexText(fields.Image8));
 				sb.Append(")");
 				var cmd = update.cn.CreateCommand();
 				cmd.CommandText = sb.ToString();

@@ -344,7 +344,7 @@ public class LCalendar
 				return false;
 			}
 
-			if (F.CYear != year)
+			if (F.CYear != year || F.Company != company || F.Attr != attr)
 			{
 				if (!ArrayUsing)
 				{

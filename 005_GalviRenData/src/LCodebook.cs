@@ -171,11 +171,7 @@ namespace GalviRen.Data
                             GetStatus = true;
                             return GetStatus;
                         }
-                        if (ArrayList[index].Key1 > key1)
-                        {
-                            break;
-                        }
-                        if (ArrayList[index].Key2 > key2)
+                        if (ArrayList[index].Company > company || (ArrayList[index].Company == company && ArrayList[index].Key1 > key1))
                         {
                             break;
                         }
@@ -224,7 +220,7 @@ namespace GalviRen.Data
                                 GetStatus = true;
                             }
                         }
-                        if (ArrayList[index].Key1 > key1)
+                        if (ArrayList[index].Company > company || (ArrayList[index].Company == company && ArrayList[index].Key1 > key1))
                         {
                             if (mode == 2 && previousKey2 != 0)
                             {
@@ -285,7 +281,10 @@ namespace GalviRen.Data
                     if (key1 != ArrayList[ArrayIndex].Key1)
                     {
                         key1 = ArrayList[ArrayIndex].Key1;
-                        key1Array[ArrayList[ArrayIndex].Key1] = ArrayIndex;
+                        if (key1Array[ArrayList[ArrayIndex].Key1] == 0 && ArrayList[0].Key1 != ArrayList[ArrayIndex].Key1)
+                        {
+                            key1Array[ArrayList[ArrayIndex].Key1] = ArrayIndex;
+                        }
                     }
 
                     ArrayIndex++;

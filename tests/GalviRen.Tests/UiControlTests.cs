@@ -280,6 +280,8 @@ namespace GalviRen.Tests
         public void UCombo_ListsTheCodebookCacheAndReturnsThePickedCode()
         {
             SeedCodebook(113, 811, "1,'ランチ',0,''", "2,'ディナー',0,'R'", "3,'廃止',1,''");
+            SeedCodebook(114, 700, "1,'他社',0,''");       // 後の会社にも同じ区分
+            TestData.Execute("Insert into LCodebook (Company, Key1, Key2, CName) Values (114, 811, 1, '他社')");
             Global.Company = 113;
             new LCodebook().Load();
             var results = new List<InputResultEventArgs>();

@@ -537,7 +537,7 @@ namespace GalviRen.Controls
                                 this.inputCode.Items.Add(li1);
                             }
                         }
-                        if (Data.LCodebook.ArrayList[i].Key1 > this._codeKey1)
+                        if (Data.LCodebook.ArrayList[i].Company > Common.Global.Company || (Data.LCodebook.ArrayList[i].Company == Common.Global.Company && Data.LCodebook.ArrayList[i].Key1 > this._codeKey1))
                         {
                             break;
                         }

@@ -618,15 +618,19 @@ namespace GalviRen.Data
 					GalviRen.Common.Bf.Putfile(Bf.EventType.EXCEPTION,"LCompany.UpdateCustNo:LCompany Get Error.company="+company);
 					return false;
 				}
-				F.LastCustNo++;
-				custNo     = F.LastCustNo;
 				sql.Append("Update LCompany Set");
-				sql.Append(" LCompany.LastCustNo="+F.LastCustNo.ToString());
+				sql.Append(" LCompany.LastCustNo=LCompany.LastCustNo + 1");
 				sql.Append(" Where LCompany.Company="+F.Company);
 				if(!data.Execute(sql.ToString()))
 				{
 					return false;
 				}
+				if(!Get(data,company))
+				{
+					GalviRen.Common.Bf.Putfile(Bf.EventType.EXCEPTION,"LCompany.UpdateCustNo:LCompany Get Error.company="+company);
+					return false;
+				}
+				custNo     = F.LastCustNo;
 				return true; 
 			}
 			catch (Exception ex)
@@ -660,6 +664,12 @@ namespace GalviRen.Data
 				if(F.LastSNo[index-1] > 99999999)
 				{
 					F.LastSNo[index-1]=1;
+					sql=new StringBuilder("Update LCompany Set LCompany."+lastSNoType+"=1");
+					sql.Append(" Where LCompany.Company="+company);
+					if(!data.Execute(sql.ToString()))
+					{
+						return false;
+					}
 				}
 				lastSNo       =F.LastSNo[index-1];
 				return true; 

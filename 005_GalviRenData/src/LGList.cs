@@ -106,7 +106,8 @@ namespace GalviRen.Data
                     if (ArrayList[rx].Company == company
                         && ArrayList[rx].Goods == goods
                         && ArrayList[rx].Attr == attr
-                        && ArrayList[rx].SubGoods == subGoods)
+                        && ArrayList[rx].SubGoods == subGoods
+                        && ArrayList[rx].Recid == 0)
                     {
                         this.F = ArrayList[rx];
                         return GetStatus = true;

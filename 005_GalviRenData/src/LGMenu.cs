@@ -118,7 +118,7 @@ namespace GalviRen.Data
 				GetStatus = true;
 				for (int i = 0;i < ArrayIndex;i++)
 				{
-					if (ArrayList[i].Company == company && ArrayList[i].Shop == shop && ArrayList[i].TimeKbn == timeKbn && ArrayList[i].GGroup1 == ggroup1 && ArrayList[i].GGroup2 == ggroup2 && ArrayList[i].GGroup3 == ggroup3 && ArrayList[i].Goods == goods)
+					if (ArrayList[i].Recid == 0 && ArrayList[i].Company == company && ArrayList[i].Shop == shop && ArrayList[i].TimeKbn == timeKbn && ArrayList[i].GGroup1 == ggroup1 && ArrayList[i].GGroup2 == ggroup2 && ArrayList[i].GGroup3 == ggroup3 && ArrayList[i].Goods == goods)
 					{
 						F = ArrayList[i];
 						return (GetStatus = true);
@@ -572,6 +572,9 @@ namespace GalviRen.Data
 					sql.Append(" Where LGMenu.Company=" + fields.Company);
 					sql.Append("   And LGMenu.Shop=" + fields.Shop);
 					sql.Append("   And LGMenu.TimeKbn=" + fields.TimeKbn);
+					sql.Append("   And LGMenu.GGroup1=" + fields.GGroup1.ToString());
+					sql.Append("   And LGMenu.GGroup2=" + fields.GGroup2.ToString());
+					sql.Append("   And LGMenu.GGroup3=" + fields.GGroup3.ToString());
 					sql.Append("   And LGMenu.Goods=" + fields.Goods);
 				}
 				return sql;

@@ -42,7 +42,7 @@ namespace GalviRen.Data
                         return 9970;
 		            }
  	                if(password == "********"){
-                        return 0; 
+                        return 9971; 
 		            }
 		            if(GetLUser.F.Password != password){
                         return 9971;     // パスワードが違います

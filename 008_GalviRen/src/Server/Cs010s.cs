@@ -54,8 +54,10 @@ namespace GalviRen.Server
                 cs010i.h.B.ResultCode = 0;
                 cs010i.h.B.ResultMessage = "";
 
-                // ログインする担当者のパスワード確認
-                short ret = lSecurityLog.CheckUser(cs010i.t.User, cs010i.t.Password);
+                // ログインする担当者のパスワード確認 (CFPassword の照会 "********" は実行担当者で確認)
+                short ret = (cs010i.t.Password == "********")
+                    ? lSecurityLog.CheckUser(cs010i.t.B.ExecUser, cs010i.t.B.ExecPassword)
+                    : lSecurityLog.CheckUser(cs010i.t.User, cs010i.t.Password);
                 if (ret != 0)
                 {
                     cs010i.h.B = cs010i.SetResult("Cs010", "S", ret, "");

@@ -48,7 +48,7 @@ namespace GalviRen.Data
 
 			try
 			{
-				string aSql = "Select SValue from LSetting Where SCompany=" + company + "  And Skey1='" + Quote(key1) + "' And SKey2='" + Quote(key2) + "' And Recid=0";
+				string aSql = "Select SValue from LSetting Where SCompany=" + company + " And SSection='" + Quote(section) + "' And Skey1='" + Quote(key1) + "' And SKey2='" + Quote(key2) + "' And Recid=0";
 				data.ExecuteReader(aSql);
 				if (data.dr.Read())
 				{
@@ -333,8 +333,8 @@ namespace GalviRen.Data
 			public string SKey1;
 			public int Index;
 		}
-		private StructKey[] arrayKey;
-		private int arrayKeyIndex = 0;
+		private static StructKey[] arrayKey;
+		private static int arrayKeyIndex = 0;
 
 		/*==============================================================
 		 * 프로그램 실행때 Local Setting을 파라메타를 메모리에 Loding 시킴
@@ -369,7 +369,7 @@ namespace GalviRen.Data
 				while(aData.Read())
 				{
 					ArrayList[ArrayIndex] = DataToStruct(aData);
-					if (key1 != ArrayList[ArrayIndex].SKey1)
+					if (key1 != ArrayList[ArrayIndex].SKey1 || (arrayKeyIndex > 0 && (arrayKey[arrayKeyIndex - 1].SCompany != ArrayList[ArrayIndex].SCompany || arrayKey[arrayKeyIndex - 1].SSection != ArrayList[ArrayIndex].SSection)))
 					{
 						arrayKey[arrayKeyIndex].SCompany = ArrayList[ArrayIndex].SCompany;
 						arrayKey[arrayKeyIndex].SSection = ArrayList[ArrayIndex].SSection;
@@ -523,7 +523,6 @@ namespace GalviRen.Data
 						aCon = aData.ToString(0) + "\r\n" + aData.ToString(1);
 					}
 					aData.Close();
-					return aCon;
 				}
 				if (message != "")
 				{

@@ -41,10 +41,10 @@ namespace GalviRen.Tests
             OnlineDefine.MyPort = "7788";       // OnlineInitialize の既定値 ([Server Socket] port)
         }
 
-        static void Setting(string key1, string key2, string value)
+        static void Setting(string section, string key1, string key2, string value)
         {
             TestData.Execute("Delete From LSetting Where SCompany=" + Company + " And SKey1='" + key1 + "' And SKey2='" + key2 + "'");
-            TestData.Execute("Insert into LSetting Values (0," + Company + ",'Setting','" + key1 + "','" + key2 + "','" + value
+            TestData.Execute("Insert into LSetting Values (0," + Company + ",'" + section + "','" + key1 + "','" + key2 + "','" + value
                 + "','','','','','','','','','','','',0,0,0,0,0,0)");
         }
 
@@ -109,8 +109,8 @@ namespace GalviRen.Tests
         /// <summary>A list of function 0300 whose layout (two columns) is defined in LSetting, filled with rows "code|name".</summary>
         static USheet Sheet(params string[] rows)
         {
-            Setting("0300", "Fields01", "コード,CODE,60,,R");
-            Setting("0300", "Fields02", "名前,NAME,100,,L");
+            Setting("Sheet", "0300", "Fields01", "コード,CODE,60,,R");
+            Setting("Sheet", "0300", "Fields02", "名前,NAME,100,,L");
             var sheet = new USheet();
             sheet.Function = App.FunctionID.CUSTOMER_VIEW;
             Host(sheet);
@@ -450,8 +450,8 @@ namespace GalviRen.Tests
         public void AboutBoxShowsTheCompanySettingsAndComesBackAfterClosing()
         {
             Client();
-            Setting("Common", "UserName", "UC商事");
-            Setting("Common", "CopyRight", "UC 2026");
+            Setting("Setting", "Common", "UserName", "UC商事");
+            Setting("Setting", "Common", "CopyRight", "UC 2026");
             var result = TestServer.OnUi(() =>
             {
                 CFVersion about = CFVersion.Single;

@@ -234,6 +234,10 @@ namespace GalviRen.Data
 							F = ArrayList[i];
 							return GetStatus = true;
 						}
+						else if( ArrayList[i].Company < company)
+							continue;
+						else if( ArrayList[i].Company > company)
+							break;
 						else if( ArrayList[i].Shop < shop)
 							continue;
 						else if( ArrayList[i].Shop > shop)
@@ -241,7 +245,7 @@ namespace GalviRen.Data
 						else if( ArrayList[i].Key1 > key1)
 							break;
 						else if( ArrayList[i].Key2 > key2)
-							break;
+							continue;
 					}
 				}
 				GetStatus = StructInitialize(company,shop,key1,key2);
@@ -288,7 +292,7 @@ namespace GalviRen.Data
 						}
 					}
 					
-					if(ArrayList[i].Shop == shop && ArrayList[i].Key1 > key1)
+					if(ArrayList[i].Company == company && ArrayList[i].Shop == shop && ArrayList[i].Key1 > key1)
 					{
 						if(mode == 2 && nextNumber != 0)
 							return true;
@@ -296,6 +300,8 @@ namespace GalviRen.Data
 						return GetStatus = StructInitialize(company,shop,key1,key2);
 					}
 				}
+				if(mode == 2 && nextNumber != 0)
+					return true;
 				GetStatus = StructInitialize(company,shop,key1,key2);
 			}
 			catch(System.Exception e)
@@ -327,6 +333,8 @@ namespace GalviRen.Data
 					return false;
 
 				key1Array = new int[9999];
+				for(int i=0;i<key1Array.Length;i++)
+					key1Array[i] = -1;
 				ArrayList = new StructLShopCode[recordCount];
 
 				string Sql = "Select * From LShopCode"
@@ -340,7 +348,7 @@ namespace GalviRen.Data
 				{
 					ArrayList[ArrayIndex] = DataToStruct(data);
 
-					if(luKey1!=ArrayList[ArrayIndex].Key1)
+					if(key1Array[ArrayList[ArrayIndex].Key1] == -1)
 					{
 						luKey1=ArrayList[ArrayIndex].Key1;
 						key1Array[ArrayList[ArrayIndex].Key1] = ArrayIndex;

@@ -553,6 +553,7 @@ namespace GalviRen.Controls
                     }
 
                     int i1 = Data.LShopCode.key1Array[this._codeKey1];
+                    if (i1 < 0) i1 = Data.LShopCode.ArrayIndex;
 
                             _edit = "000";
                             if (GalviRen.Forms.Login.SShopCode.Get(Common.Global.Company, GalviRen.Forms.Login.User.F.Shop, 10, this._codeKey1) == true)
@@ -604,7 +605,8 @@ namespace GalviRen.Controls
 
                                     }
                                 }
-                                if (Data.LShopCode.ArrayList[i].Key1 > this._codeKey1)
+                                if (Data.LShopCode.ArrayList[i].Company > Common.Global.Company || (Data.LShopCode.ArrayList[i].Company == Common.Global.Company
+                                    && (Data.LShopCode.ArrayList[i].Shop > GalviRen.Forms.Login.User.F.Shop || (Data.LShopCode.ArrayList[i].Shop == GalviRen.Forms.Login.User.F.Shop && Data.LShopCode.ArrayList[i].Key1 > this._codeKey1))))
                                 {
                                     break;
                                 }

@@ -344,7 +344,7 @@ namespace GalviRen.Data
             StringBuilder sb = new StringBuilder("");
             try
             {
-                sb.Append("Update "+this.tableName+" Set");
+                sb.Append("Update "+this.tableName+" LSlipData Set");
                 sb.Append(" LSlipData.Recid=" + fields.Recid.ToString());
                 sb.Append(",LSlipData.Company=" + fields.Company.ToString());
                 sb.Append(",LSlipData.SDate=" + fields.SDate.ToString());
@@ -373,11 +373,11 @@ namespace GalviRen.Data
                 sb.Append(",LSlipData.CustNo=" + fields.CustNo.ToString());
                 sb.Append(",LSlipData.CreditShop=" + fields.CreditShop.ToString());
                 sb.Append(",LSlipData.CreditNo=" + fields.CreditNo.ToString());
-                sb.Append(",LSlipData.TInvoice=" + fields.Goods.ToString());
+                sb.Append(",LSlipData.Goods=" + fields.Goods.ToString());
 
                 sb.Append(" Where LSlipData.Company=" + fields.Company);
                 sb.Append("   And LSlipData.SDate=" + fields.SDate);
-                sb.Append("   And LSlipData.JKbn=" + fields.SKbn.ToString());
+                sb.Append("   And LSlipData.SKbn=" + fields.SKbn.ToString());
                 sb.Append("   And LSlipData.Invoice=" + fields.Invoice);
                 sb.Append("   And LSlipData.Invoice2=" + fields.Invoice2);
 
@@ -399,7 +399,7 @@ namespace GalviRen.Data
             try
             {
 
-                sb.Append("Delete From " + tableName + " ");
+                sb.Append("Delete LSlipData From " + tableName + " LSlipData ");
 
                 if (mode == 0)
                 {

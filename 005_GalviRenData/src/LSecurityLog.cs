@@ -133,6 +133,7 @@ namespace GalviRen.Data
         public static int    ANo=0;
 		public bool	Write(	short company,short shop,int sMode,int user,short regiNo,
 							int jKin,int rKin,int oturi,short result,string comment,string callMethod){
+			BData	data = null;
 			try{
                 F.Recid       =  0;
                 F.Company     = company;
@@ -148,7 +149,7 @@ namespace GalviRen.Data
                 F.Oturi       = oturi;
                 F.Result      = result;
                 F.Comment     = comment;
-				BData	data = new BData();
+				data = new BData();
 				data.Open();
 				data.BeginTransaction();
 				if(this.Insert(data) == false){
@@ -160,6 +161,10 @@ namespace GalviRen.Data
 				data.Close();
 				return true;
 			}catch(Exception err){
+				if(data != null){
+					try{ data.Rollback(); }catch(Exception){}
+					try{ data.Close(); }catch(Exception){}
+				}
 				GetStatus = Bf.Errorlog(err);
                 throw err;
 			}

@@ -152,8 +152,9 @@ namespace GalviRen.Data
              string comment1,string comment2,string comment3,string comment4,
              short mailsend
              ){
+			BData	data = null;
 			try{
-				BData	data = new BData();
+				data = new BData();
 				data.Open();
 				data.BeginTransaction();
 				bool r = Write(data
@@ -170,6 +171,10 @@ namespace GalviRen.Data
 				}
 				return r;
             }catch(Exception err){
+				if(data != null){
+					try{ data.Rollback(); }catch(Exception){}
+					try{ data.Close(); }catch(Exception){}
+				}
 				GetStatus = Bf.Errorlog(err);
                 throw err;
 			}

@@ -88,7 +88,7 @@ namespace GalviRen.Interface
 				sb.Append(t.User.ToString()+Common.Global.SplitChar);
 				sb.Append(t.Password+Common.Global.SplitChar);
 				sb.Append(t.OldUser.ToString()+Common.Global.SplitChar);
-				sb.Append(t.RequestPort.ToString()+Common.Global.SplitChar);
+				sb.Append(t.RequestPort+Common.Global.SplitChar);
 				sb.Append(t.Version+Common.Global.SplitChar);
 				return sb;
 			}

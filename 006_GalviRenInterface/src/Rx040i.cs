@@ -117,7 +117,7 @@ namespace GalviRen.Interface
                 // 伝票状態
                 t.DStatus = (strAry.Length == start) ? (short)0 : Convert.ToInt16(strAry[start++]);
                 //受付商品
-                t.SGoods = (strAry.Length == start) ? 0 : Convert.ToInt16(strAry[start++]);
+                t.SGoods = (strAry.Length == start) ? 0 : Convert.ToInt32(strAry[start++]);
                 //プリント日
                 t.PrintDate = (strAry.Length == start) ? 0 : Convert.ToInt32(strAry[start++]);
                 //処理時間

@@ -152,7 +152,7 @@ namespace GalviRen.Interface
                     // 伝票状態
                     t.Order[i].DStatus = (strAry.Length == start) ? (short)0 : Convert.ToInt16(strAry[start++]);
                     //受付商品
-                    t.Order[i].SGoods = (strAry.Length == start) ? (short)0 : Convert.ToInt16(strAry[start++]);
+                    t.Order[i].SGoods = (strAry.Length == start) ? 0 : Convert.ToInt32(strAry[start++]);
                 }
 
             }

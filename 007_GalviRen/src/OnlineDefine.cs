@@ -159,7 +159,7 @@ namespace GalviRen
 				{
 					if(customPort == 1)
 					{
-                        MyPort2 = Convert.ToInt32(Bf.ToInt32(MyPort) + Bf.SysTimeMMSS()).ToString("0000");
+                        MyPort2 = Convert.ToInt32(Bf.ToInt32(MyPort2) + Bf.SysTimeMMSS()).ToString("0000");
 					}
 				}
 

@@ -88,6 +88,7 @@ namespace GalviRen
 			try
 			{
 				_form = form;
+				_cancel = false;
 				_onlineName = onlineName;
 				_receiveCount = 0;
 				_receiveCount2 = 0;
@@ -119,6 +120,7 @@ namespace GalviRen
 			try
 			{
 				_form = form;
+				_cancel = false;
 				_onlineName = onlineName;
 				_receiveCount = 0;
 				_receiveCount2 = 0;

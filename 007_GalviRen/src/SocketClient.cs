@@ -53,6 +53,7 @@ namespace GalviRen
 		private int _textLength = 0;
 		private int _allLength = 0;
 		private int _recvLength = 0;
+		private System.Text.Decoder _decoder = System.Text.Encoding.UTF8.GetDecoder();
 
 
 
@@ -99,6 +100,7 @@ namespace GalviRen
 					System.Net.Sockets.SocketType.Stream ,
 					System.Net.Sockets.ProtocolType.Tcp
 				);
+				ConnectDone.Reset();
 				Sock.BeginConnect( ipEnd, new AsyncCallback( ConnectCallback), Sock );
 				Sock.SendTimeout = 3000;
 				Sock.ReceiveTimeout = 3000;
@@ -195,6 +197,7 @@ namespace GalviRen
 				}
 
 				GalviRen.Socketc ss = new Socketc();
+				ss.ReceiveArray = new ArrayList(128);
 
 				//データ送信
 				SendDone.Reset();
@@ -207,6 +210,7 @@ namespace GalviRen
 				//受信
 				Receive( Sock , ss );
 				ReceiveDone.WaitOne();
+				response = ss.ReceiveArray;
 				Status = true;
 			}
 			catch(Exception ex)
@@ -536,6 +540,8 @@ namespace GalviRen
 			catch (Exception ex)
 			{
 				Status = GalviRen.Common.Bf.Errorlog(ex , "SocketClient.Send(StringBuilder SendData, bool ControlCharacterSet)");
+				SendDone.Set();
+				LockDone.Set();
 				//オンラインイベント
 				SendEvent( OnlineActionEventArgs.Type.Error , "" , null , null , 0 , 0 , "","サーバーコンピュータへの送信でエラーが発生しました。\r\n ("+ ex.Message + ")");
 			}
@@ -562,6 +568,8 @@ namespace GalviRen
 			catch (Exception ex)
 			{
 				Status = GalviRen.Common.Bf.Errorlog(ex , "SocketClient.Send(byte[] bytearray");
+				SendDone.Set();
+				LockDone.Set();
 				//オンラインイベント
 				SendEvent( OnlineActionEventArgs.Type.Error , "" , null , null , 0 , 0 , "","サーバーコンピュータへの送信でエラーが発生しました。\r\n ("+ ex.Message + ")");
 			}
@@ -606,6 +614,8 @@ namespace GalviRen
 				client.ReceiveTimeout = 2000;
 				client.ReceiveBufferSize = 65534;
 				State.WorkSockets = client;
+				_recvCount = 0;
+				_decoder = System.Text.Encoding.UTF8.GetDecoder();
 
 				//1つのTCP/IP接続で受信し得る最大バイト数。
 				//asyncCallback：非同期操作に関連付けられたコールバック。
@@ -616,6 +626,7 @@ namespace GalviRen
 			catch(Exception ex)
 			{
 				Status = GalviRen.Common.Bf.Errorlog(ex , "SocketClient.Receive");
+				ReceiveDone.Set();
 				//オンラインイベント
 				SendEvent( OnlineActionEventArgs.Type.Error , "" , null , null , 0 , 0 , "","サーバーコンピュータからの受信でエラーが発生しました。\r\n ("+ ex.Message + ")");
 			}
@@ -662,7 +673,9 @@ namespace GalviRen
 					if ( _textMode )
 					{
 						//文字列データ
-						State.ReceiveData.Append(System.Text.Encoding.UTF8.GetString( Buffer ) );
+						char[] chars = new char[_decoder.GetCharCount( Buffer , 0 , Buffer.Length )];
+						_decoder.GetChars( Buffer , 0 , Buffer.Length , chars , 0 );
+						State.ReceiveData.Append( chars );
 						// コードを探す
 						while ( true )
 						{
@@ -827,7 +840,8 @@ namespace GalviRen
 				else
 				{
 					SendEvent( OnlineActionEventArgs.Type.Error , "" , null , null , 0 , 0 , "OffLine","接続はリモートより強制的に切断されました。");
-					Status = true;
+					Status = false;
+					ReceiveDone.Set();
 				}
 			}
 			catch(NullReferenceException ex1)

@@ -14,6 +14,7 @@ namespace GalviRen {
         public byte[] Buffer;
         public Socket WorkSockets = null;
         private StringBuilder ReceiveData;
+        private Decoder _textDecoder = Encoding.UTF8.GetDecoder();
         private byte[] ReceiveBinaryText;
         private byte[] ReceiveBinaryData;
         private bool _textMode = true;
@@ -54,10 +55,12 @@ namespace GalviRen {
                     // #MCS通信
                     if (_textMode && buf[0] != '#') {
                         // シリアライズデータ
+                        char[] chars = new char[_textDecoder.GetCharCount(buf, 0, buf.Length)];
+                        _textDecoder.GetChars(buf, 0, buf.Length, chars, 0);
                         if (ReceiveData == null) {
-                            ReceiveData = new StringBuilder(Encoding.UTF8.GetString(buf));
+                            ReceiveData = new StringBuilder(new string(chars));
                         } else {
-                            ReceiveData.Append(Encoding.UTF8.GetString(buf));
+                            ReceiveData.Append(chars);
                         }
 
                         while (true) {
@@ -83,6 +86,10 @@ namespace GalviRen {
                                     this.Send("Debug\tS\t9999\tサーバーはエラーステータスを強制的に送信しました。"); // テスト用
                                 }
 
+                                if (OnlineDefine.ArrivedMethod == null) {
+                                    // 受信処理未登録時はデータを削除
+                                    ReceiveData.Remove(0, term + 4);
+                                }
                                 if (0 < receiveData.Length && OnlineDefine.ArrivedMethod != null) {
                                     Type itype = OnlineDefine.ArrivedMethod.GetType();
                                     System.Reflection.MethodInfo methodInfo = itype.GetMethod("Receive", new Type[] { typeof(Sockets), typeof(StringBuilder) });
@@ -95,7 +102,7 @@ namespace GalviRen {
                                     ReceiveData.Remove(0, term + 4);
                                     if (0 < ReceiveData.Length) {
                                         if (ReceiveData.ToString() == "\t/EOT") {       // 後続データは/EOTのみの場合
-                                            ReceiveData.Replace("\t/EOT", "/EOT"); // 終端文字列置換
+                                            ReceiveData.Length = 0; // 終端文字列削除
                                         } else {
                                             Bf.Putfile(Bf.EventType.ERROR, "%=============================");
                                             Bf.Putfile(Bf.EventType.ERROR, "");

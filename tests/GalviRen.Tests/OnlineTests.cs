@@ -45,6 +45,14 @@ namespace GalviRen.Tests
                 byte[] two = Encoding.UTF8.GetBytes(Cs017Request + "/EOT" + Cs017Request + "/EOT");
                 stream.Write(two, 0, two.Length);
                 Assert.Equal(2, CountReplies(stream, 2));
+
+                byte[] trailing = Encoding.UTF8.GetBytes(Cs017Request + "/EOT\t/EOT");      // 後続データが /EOT のみ
+                stream.Write(trailing, 0, trailing.Length);
+                Assert.Equal(1, CountReplies(stream, 1));
+                Thread.Sleep(300);
+                byte[] next = Encoding.UTF8.GetBytes(Cs017Request + "/EOT");
+                stream.Write(next, 0, next.Length);
+                Assert.Equal(1, CountReplies(stream, 1));
             }
         }
 

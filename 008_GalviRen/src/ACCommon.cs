@@ -46,7 +46,7 @@ namespace GalviRen
         {
             try
             {
-                for (int i = 0; i < depTable.Length; i++)
+                for (int i = 0; depTable != null && i < depTable.Length; i++)
                 {
                     if (depTable[i].N1 == shop ||
                         depTable[i].N2 == shop)
@@ -132,6 +132,7 @@ namespace GalviRen
 
                 bData.ExecuteReader(selectSql);
 
+                depTable = new LCodebook.StructLCodebook[0];
                 int i = 0;
                 while (bData.Read())
                 {

@@ -147,8 +147,13 @@ namespace GalviRen.Server
                             bs000i.h.ErrorNo[bs000i.h.ErrorCount - 1] = bs000i.t.Query[i].QueryNo;
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        Bf.Errorlog(ex);
+                        status = false;
+                        bs000i.h.ErrorCount += 1;
+                        Array.Resize(ref bs000i.h.ErrorNo, bs000i.h.ErrorCount + 1);
+                        bs000i.h.ErrorNo[bs000i.h.ErrorCount - 1] = bs000i.t.Query[i].QueryNo;
                     }
                 }
                 update.Close();

@@ -160,6 +160,8 @@ namespace GalviRen.Server
 				odata.JournalOutput = false;
 				odata.Open(url);
 
+				lock(BData.SyncLock)
+				{
 				for (ii=0; ii < BData.JournalLocal.Count; ii++)
 				{
 					try 
@@ -196,6 +198,7 @@ namespace GalviRen.Server
 						}
 					}
 				}
+				}
 
 				_nowLocalProcessing = false;
 			}
@@ -221,12 +224,15 @@ namespace GalviRen.Server
 		{
 			try
 			{
+				lock(BData.SyncLock)
+				{
 				if (BData.JournalCenter.Count == 2)
 				{
 					if (BData.JournalCenter[0].Query.ToUpper() == "BEGINTRANSACTION" && BData.JournalCenter[1].Query.ToUpper() == "COMMIT") 
 					{
 						BData.JournalCenter.Clear();
 					}
+				}
 				}
 
 				//送信するクエリがなかったらそのまま帰る

@@ -79,6 +79,10 @@ namespace GalviRen.Server
 					{
 						continue;
 					}
+					if (!IsTableName(table))
+					{
+						throw new ArgumentException("Invalid table name: " + table);
+					}
 					//OpenDate/OpenTime 以降の更新分
 					sql  = "Select * From " + table;
 					sql += " Where (UpdateDate>" + cs000i.t.OpenDate;
@@ -112,6 +116,18 @@ namespace GalviRen.Server
 				cs000i.h.B = cs000i.SetResult("Cs000","S",9999,err.Message);
 				return false;
 			}
+		}
+
+		private static bool IsTableName(string name)
+		{
+			foreach (char c in name)
+			{
+				if (!char.IsLetterOrDigit(c) && c != '_' && c != '.')
+				{
+					return false;
+				}
+			}
+			return true;
 		}
 		#endregion
 	}

@@ -92,6 +92,18 @@ namespace GalviRen.Server
             {
                 LUser lUser = new LUser();
 
+                // 他の担当者の更新はパスワード管理権限 (CFPassword の 0902OtherUser) を確認
+                if (cs011i.t.User != cs011i.t.B.ExecUser)
+                {
+                    LControl lControl = new LControl();
+                    if (lUser.Get(update, cs011i.t.B.ExecUser) && lControl.Get(update, cs011i.t.B.ExecCompany, (short)100, "0902OtherUser")
+                        && lControl.F.Data1 != 0 && lUser.F.Rank > lControl.F.Data1)
+                    {
+                        cs011i.h.B = cs011i.SetResult("Cs011", "E", 1, "Cs011s.Cs011Proc:3");
+                        return false;
+                    }
+                }
+
                 if (!lUser.Get(update, cs011i.t.User))
                 {
                     cs011i.h.B = cs011i.SetResult("Cs011", "E", 1, "Cs011s.Cs011Proc:0");

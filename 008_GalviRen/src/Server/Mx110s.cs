@@ -304,7 +304,7 @@ namespace GalviRen.Server
                     }
                     cs.AddQuery(sqlv);
                     //
-                    if (mx110i.t.List.Length > 0)
+                    if (mx110i.t.List.Length > 0 && mx110i.t.Mode != 9)
                     {
                         head.F            = mx110i.t.Head;
                         head.F.CreateDate = _currDate;

@@ -50,7 +50,7 @@ namespace GalviRen.Server
 
         //==== 対象データを取得して、送信する ================
         Int16 ret = 0;
-        if (mx920i.t.Mode == 1)
+        if (mx920i.t.Mode == 1 || mx920i.t.Mode == 7)
         {
           if ((ret = lSecurityLog.CheckUser(mx920i.t.B.ExecUser, mx920i.t.B.ExecPassword)) != 0)
           {

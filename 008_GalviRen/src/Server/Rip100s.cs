@@ -125,7 +125,7 @@ namespace GalviRen.Server
                 }
 
                 Directory.CreateDirectory(Bf.LocalPath(folder));
-                File.WriteAllBytes(Bf.LocalPath(folder + "\\" + rip100i.t.FileName), binaryData);
+                File.WriteAllBytes(Bf.LocalPath(folder + "\\" + Path.GetFileName(rip100i.t.FileName.Replace('\\', '/'))), binaryData);
 
                 rip100i.h.Query = rip100i.t.FileName;
                 Bf.Putfile(Bf.EventType.File, "Rip100s.Upload " + folder + "\\" + rip100i.t.FileName + " L:" + binaryData.Length + " (" + _currAddress + ")");

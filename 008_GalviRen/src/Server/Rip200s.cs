@@ -40,6 +40,10 @@ namespace GalviRen.Server
             }
             if (fileName != "")
             {
+                if (Path.GetFileName(fileName.Replace('\\', '/')) != fileName)
+                {
+                    return "";
+                }
                 return File.Exists(Bf.LocalPath(folder + "\\" + fileName)) ? fileName : "";
             }
             string[] files = Directory.GetFiles(Bf.LocalPath(folder));

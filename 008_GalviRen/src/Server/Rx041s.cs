@@ -298,10 +298,10 @@ namespace GalviRen.Server
                                 mySql = mySql + "   And(IOrderDetail.OrderNo3<>0)";
                                 mySql = mySql + "   And IOrderDetail.DStatus<>7";
                                 mySql = mySql + "   And IOrderDetail.Recid=0";
-                                update.ExecuteReader(mySql);
-                                while (update.Read())
+                                inqGGroup.ExecuteReader(mySql);
+                                while (inqGGroup.Read())
                                 {
-                                    idtl1.F = idtl1.DataToStruct(update);
+                                    idtl1.F = idtl1.DataToStruct(inqGGroup);
                                     idtl1.F.DStatus = 7;    //完了 
                                     idtl1.F.SKbn = 2;           //外部操作
                                     idtl1.F.CompDate = idtl.F.CompDate;        //完了日付
@@ -319,6 +319,7 @@ namespace GalviRen.Server
                                     Array.Resize(ref Tx110s.Detail, Tx110s.Detail.Length + 1);
                                     Tx110s.Detail[Tx110s.Detail.Length - 1] = idtl1.F;
                                 }
+                                inqGGroup.Close();
                             }
                             else
                             {
@@ -370,8 +371,8 @@ namespace GalviRen.Server
                                         {
                                             if (idtl1.F.CCompDate < up_idtl.F.CompDate || (idtl1.F.CCompDate == up_idtl.F.CompDate && idtl1.F.CCompTime < up_idtl.F.CompTime))
                                             {
-                                                idtl1.F.CCompDate = idtl.F.CompDate;        //最遅完了日付
-                                                idtl1.F.CCompTime = idtl.F.CompTime;        //最遅完了時間
+                                                idtl1.F.CCompDate = up_idtl.F.CompDate;        //最遅完了日付
+                                                idtl1.F.CCompTime = up_idtl.F.CompTime;        //最遅完了時間
                                             }
                                         }
                                     }

@@ -299,10 +299,10 @@ namespace GalviRen.Server
                                 _queryString += "   And IOrderDetail.DStatus<>7";
                                 _queryString += "   And IOrderDetail.Recid=0";
 
-                                update.ExecuteReader(_queryString);
-                                while (update.Read())
+                                _bData2.ExecuteReader(_queryString);
+                                while (_bData2.Read())
                                 {
-                                    _iOrderDetail2.F = _iOrderDetail2.DataToStruct(update);
+                                    _iOrderDetail2.F = _iOrderDetail2.DataToStruct(_bData2);
                                     _iOrderDetail2.F.DStatus = 7;
                                     _iOrderDetail2.F.SKbn = 2;
                                     _iOrderDetail2.F.CompDate = _iOrderDetail1.F.CompDate;
@@ -376,8 +376,8 @@ namespace GalviRen.Server
                                             if (_iOrderDetail2.F.CCompDate < _iOrderDetail3.F.CompDate
                                                     || (_iOrderDetail2.F.CCompDate == _iOrderDetail3.F.CompDate && _iOrderDetail2.F.CCompTime < _iOrderDetail3.F.CompTime))
                                             {
-                                                _iOrderDetail2.F.CCompDate = _iOrderDetail1.F.CompDate;
-                                                _iOrderDetail2.F.CCompTime = _iOrderDetail1.F.CompTime;
+                                                _iOrderDetail2.F.CCompDate = _iOrderDetail3.F.CompDate;
+                                                _iOrderDetail2.F.CCompTime = _iOrderDetail3.F.CompTime;
                                             }
                                         }
                                     }

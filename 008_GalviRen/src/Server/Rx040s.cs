@@ -203,6 +203,7 @@ namespace GalviRen.Server
                         sql += "   And IOrderDetail.Shop=" + rx040i.t.Shop;
                         sql += "   And IOrderDetail.OrderNo=" + rx040i.t.OrderNo;
                         sql += "   And IOrderDetail.OrderNo2=" + rx040i.t.OrderNo2;
+                        sql += "   And(IOrderDetail.OrderNo3<>0)";
                         sql += "   And IOrderDetail.DStatus<>1";
                         sql += "   And Recid=0";
                         sql += " Order By OrderNo3";

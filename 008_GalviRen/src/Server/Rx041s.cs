@@ -201,6 +201,7 @@ namespace GalviRen.Server
                             mySql = mySql + "   And IOrderDetail.Shop=" + rx041i.t.Shop;
                             mySql = mySql + "   And IOrderDetail.OrderNo=" + rx041i.t.Order[i].OrderNo;
                             mySql = mySql + "   And IOrderDetail.OrderNo2=" + rx041i.t.Order[i].OrderNo2;
+                            mySql = mySql + "   And(IOrderDetail.OrderNo3<>0)";
                             mySql = mySql + "   And IOrderDetail.DStatus<>1";  //調理済
                             mySql = mySql + "   And IOrderDetail.Recid=0";
                             mySql = mySql + " Order By IOrderDetail.OrderNo3";

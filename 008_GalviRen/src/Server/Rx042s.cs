@@ -193,6 +193,7 @@ namespace GalviRen.Server
                             _queryString += "   And IOrderDetail.Shop=" + rx042i.t.Shop;
                             _queryString += "   And IOrderDetail.OrderNo=" + rx042i.t.Order[i].OrderNo;
                             _queryString += "   And IOrderDetail.OrderNo2=" + rx042i.t.Order[i].OrderNo2;
+                            _queryString += "   And(IOrderDetail.OrderNo3<>0)";
                             _queryString += "   And IOrderDetail.DStatus<>1";
                             _queryString += "   And IOrderDetail.Recid=0";
                             _queryString += " Order By IOrderDetail.OrderNo3";

@@ -100,6 +100,16 @@ namespace GalviRen.Tests
             Assert.StartsWith("Rx100\t\t0\t\t", reply);
             Assert.Equal("1", Table(72, 7, "Status"));
             Assert.Equal("4", TestData.Scalar("Select SFlg2 From iOrderHead Where Company=72 And Shop=1 And TableNo='7'"));
+
+            // 注文の取消は商品の出数を戻す
+            string orderNo = TestData.Scalar("Select OrderNo From iOrderHead Where Company=72 And Shop=1 And TableNo='7'");
+            TestData.Execute("Delete From LGoods Where Company=72");
+            TestData.Execute("Insert into LGoods (Company,Goods,NowCount) Values (72,5,2)");
+            TestData.Execute("Insert into iOrderDetail (Company,Shop,OrderNo,OrderNo2,OrderNo3,DGoods,DCount) Values (72,1," + orderNo + ",1,0,5,2)");
+            r.t.Mode = 9;
+            r.t.Head.OrderNo = int.Parse(orderNo);
+            Assert.StartsWith("Rx100\t\t0\t\t", TestServer.Request(r.Rx100tToString().ToString()));
+            Assert.Equal("0", TestData.Scalar("Select NowCount From LGoods Where Company=72 And Goods=5"));
         }
 
         [Fact]

@@ -855,11 +855,6 @@ namespace GalviRen.Server
 
                 for (int i = 0; i < gGoods.Length; i++)
                 {
-                    if (gCount[i] < 0)
-                    {
-                        gCount[i] = 0;
-                    }
-
                     sqlString = "Update LGoods Set ";
                     sqlString += " NowCount=NowCount + " + gCount[i];
                     sqlString += ",UpdateDate=" + _currDate;

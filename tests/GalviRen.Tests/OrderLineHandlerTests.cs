@@ -290,6 +290,14 @@ namespace GalviRen.Tests
                 new[] { h[4], h[8], h[10], h[14], h[25], h[55], h[76] });
             Assert.Equal(new[] { "0.1.0", "0.2.0", "0.3.0", "0.3.1" },
                 rows.Skip(1).Select(r => r.Split('\t')).Select(f => f[8] + "." + f[9] + "." + f[10]).ToArray());
+
+            Head(310513, ", Floor, TableNo", ", 1, '№7'");       // 1行だけの注文同士
+            Head(310514, ", Floor, TableNo", ", 1, '№8'");
+            Line(310513, 1, 0, 1);
+            Line(310514, 1, 0, 1);
+            rows = Rows(TestServer.Request(Header("Rx140", 1, "TC06") + "31\t1\t2\t310513\t310514\t"));
+            Assert.Equal(new[] { "0.1.0", "0.2.0" },
+                rows.Skip(1).Select(r => r.Split('\t')).Select(f => f[8] + "." + f[9] + "." + f[10]).ToArray());
         }
 
         [Theory]

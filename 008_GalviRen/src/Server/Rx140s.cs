@@ -202,7 +202,7 @@ namespace GalviRen.Server
                         orderHead1.F.TimeKbn = orderHead.F.TimeKbn;
 
                         orderHead1.F.Total += orderHead.F.Total;
-                        orderHead1.F.TaxKbn = (short)(orderHead1.F.TaxKbn + orderHead.F.TaxKbn);
+                        orderHead1.F.TaxKbn = orderHead.F.TaxKbn;
                         orderHead1.F.SKin += orderHead.F.SKin;
                         orderHead1.F.STax += orderHead.F.STax;
                         orderHead1.F.UKin += orderHead.F.UKin;
@@ -274,12 +274,14 @@ namespace GalviRen.Server
                     // 明細番号振り直し
                     short orderNo2 = 0;
                     short prevNo2 = 0;
+                    long prevNo = 0;
                     for (int i = 0; i < detail.Length; i++)
                     {
-                        if (prevNo2 != detail[i].F.OrderNo2)
+                        if (prevNo2 != detail[i].F.OrderNo2 || prevNo != detail[i].F.OrderNo)
                         {
                             orderNo2++;
                             prevNo2 = detail[i].F.OrderNo2;
+                            prevNo = Convert.ToInt64(detail[i].F.OrderNo);
                         }
 
                         detail[i].F.OrderNo = 0;

@@ -376,7 +376,7 @@ namespace GalviRen.Server
                         sql += " Where iCustLog.Company=" + rx170i.t.B.ExecCompany;
                         sql += " And   iCustLog.CustNo=" + rx170i.t.Data.CustNo;
                         sql += " And   iCustLog.Recid=0";
-                        sql += " Order By iCustLog.FillerX3 desc, iCustLog.FillerX4 desc LIMIT 1";
+                        sql += " Order By iCustLog.FillerX3 desc, LENGTH(iCustLog.FillerX4) desc, iCustLog.FillerX4 desc LIMIT 1";
                         bData.ExecuteReader(sql);
                         if (bData.Read())
                         {

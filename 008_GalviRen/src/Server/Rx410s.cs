@@ -170,11 +170,11 @@ namespace GalviRen.Server
 
 				if (wRes.ResultCode == 2)
 				{
-					rx410i.SetResult("Rx410", "W", 0, wRes.ResultMessage);
+					rx410i.h.B = rx410i.SetResult("Rx410", "W", 0, wRes.ResultMessage);
 				}
 				if (wRes.ResultCode == 9)
 				{
-					rx410i.SetResult("Rx410", "E", 0, wRes.ResultMessage);
+					rx410i.h.B = rx410i.SetResult("Rx410", "E", 0, wRes.ResultMessage);
 				}
 
 				Array.Resize(ref this.wDetail, wIOrderDetail.Length);

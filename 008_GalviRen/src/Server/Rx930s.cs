@@ -376,6 +376,10 @@ namespace GalviRen.Server
                     query = "Select iOrderHead.* From iOrderHead";
                     query = query + " Where ";
                     query = query + "     iOrderHead.Company=" + rx930i.t.Company.ToString();
+                    if (rx930i.t.Shop != 0)
+                    {
+                        query = query + " And iOrderHead.Shop=" + rx930i.t.Shop.ToString();
+                    }
                     query = query + " And iOrderHead.GDate=" + CSCompany.F.TDate.ToString();
                     query = query + " And(iOrderHead.OStatus=1 or iOrderHead.OStatus=3 or iOrderHead.OStatus=7 or iOrderHead.OStatus=9)";
                     query = query + " Order by iOrderHead.OrderNo";

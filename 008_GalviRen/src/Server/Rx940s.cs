@@ -100,6 +100,7 @@ namespace GalviRen.Server
                         catch (Exception e)
                         {
                             Bf.Errorlog(e);
+                            continue;
                         }
 
                         rx042i.t.Company    = iorderhead.F.Company;

@@ -85,6 +85,10 @@ namespace GalviRen
                   DGoods = new GoodsStruct[0];
                   PGoods = new GoodsStruct[0];
                   TGoods = new GoodsStruct[0];
+                  SHead = new SHeadStruct[0];
+                  DHead = new DHeadStruct[0];
+                  PHead = new PHeadStruct[0];
+                  THead = new THeadStruct[0];
                   int i, j;
                   IOrderDetail.StructIOrderDetail[] ex;
                    
@@ -1046,7 +1050,7 @@ namespace GalviRen
                       }
                   }
                   // パック明細商品の場合
-                  for (j = 0; j < PHead.Length && j < PGoods.Length; j++)
+                  for (j = 0; j < PGoods.Length; j++)
                   {
                       if (PGoods.Length == 0)
                           continue;
@@ -1138,6 +1142,7 @@ namespace GalviRen
                               }
 
                           }
+                          break;
                       }
                   }
               }
@@ -1166,7 +1171,7 @@ namespace GalviRen
             
 
                   // 対象外のグループの場合は関数コール抜け
-                  if (order[i].GGroup != 3 && order[i].GGroup != 2 && order[i].GGroup != 1)
+                  if (order[i].GGroup != 7 && order[i].GGroup != 5 && order[i].GGroup != 6)
                   {
                       return;
                   }
@@ -1263,7 +1268,7 @@ namespace GalviRen
                   int j = 0;
               
                   // 対象外のグループの場合は関数コール抜け
-                  if (order[i].GGroup != 3 && order[i].GGroup != 2 && order[i].GGroup != 1)
+                  if (order[i].GGroup != 7 && order[i].GGroup != 5 && order[i].GGroup != 6)
                   {
                       return;
                   }
@@ -1372,7 +1377,7 @@ namespace GalviRen
                   int j = 0;
                        
                   // 対象外のグループの場合は関数コール抜け
-                  if (order[i].GGroup != 3 && order[i].GGroup != 2 && order[i].GGroup != 1)
+                  if (order[i].GGroup != 8)
                   {
                       return;
                   }
@@ -1501,7 +1506,7 @@ namespace GalviRen
    
 
                   // 対象外のグループの場合は関数コール抜け
-                  if (order[i].GGroup != 3 && order[i].GGroup != 2 && order[i].GGroup != 1)
+                  if (order[i].GGroup != 7 && order[i].GGroup != 5 && order[i].GGroup != 6)
                   {
                       return;
                   }
@@ -1601,6 +1606,7 @@ namespace GalviRen
 
         public short GetTimeKbn(short shop, int time)
         {
+              BData b = null;
               try
               {
                   int t = time / 100;
@@ -1611,7 +1617,6 @@ namespace GalviRen
 
 
                   string w;
-                  BData b;
             
                   w = "Select * From LShopCode Where Company=" + Global.Company;
                   w += " And Shop=" + Global.Shop;
@@ -1631,13 +1636,16 @@ namespace GalviRen
                           return (short)b.ToInt32("Key2");
                       }
                   }
-                  b.Close();
-
                   return i;
               }
               catch (Exception e)
               {
                   throw e;
+              }
+              finally
+              {
+                  if (b != null)
+                      b.Close();
               }
         }
         /// <summary>

@@ -270,6 +270,19 @@ namespace GalviRen.Tests
             Assert.Contains("\t1200\t", reply);
 
             Assert.StartsWith("Rx410\tS\t10\t", TestServer.Request(Header("Rx410", 42) + "0\t42\t1\t99\t"));
+
+            // セット (GGroup 7) の対象商品はセット内 (NTotal) になる
+            TestData.Execute("Delete From LGListHead Where Company=42");
+            TestData.Execute("Delete From LGList Where Company=42");
+            TestData.Execute("Insert into LGoods (Company, Goods, GoodsName, GGroup) Values(42, 70, 'セット', 7)");
+            TestData.Execute("Insert into LGListHead (Company, Goods, Attr, DLimitCount) Values(42, 70, 41, 1)");
+            TestData.Execute("Insert into LGList (Company, Goods, Attr, SubGoods) Values(42, 70, 41, 1)");
+            TestData.Execute("Delete From iOrderDetail Where Company=42 And OrderNo=1");
+            Detail(42, 1, 1, 1, 70, 1, 1000, 0, gGroup: 7);
+            Detail(42, 1, 2, 1, 1, 1, 500, 0);
+            OrderCompute.Loading = false;
+            Assert.StartsWith("Rx410\t\t0\t", TestServer.Request(Header("Rx410", 42) + "0\t42\t1\t1\t"));
+            Assert.Equal("0|500", Q("Select Concat(DTotal,'|',NTotal) From iOrderDetail Where Company=42 And OrderNo=1 And OrderNo2=2"));
         }
 
         // ---------------------------------------------------------------- RX480 / RX485

@@ -65,7 +65,7 @@ namespace GalviRen
 			{
                 if(Bf.GetSetting("System", "Local", "", Bf.Systemini).ToUpper() == "")
                 {
-					int SendFrame = Bf.GetSetting("Server Socket", "mode", 0, Bf.Systemini);				// サーバーネットワーク設定
+					int mode = Bf.GetSetting("Server Socket", "mode", 0, Bf.Systemini);				// サーバーネットワーク設定
 					
 					// Default
 					IPHostEntry localHost = Dns.GetHostEntry(Dns.GetHostName());
@@ -80,7 +80,7 @@ namespace GalviRen
 					    }
 					}
 									
-					switch(SendFrame)
+					switch(mode)
 					{
 						case 0:				// System.ini default
 							PrimaryIpAddress = hostIP.ToString();
@@ -103,7 +103,7 @@ namespace GalviRen
 							break;
 						default :
 							Bf.Putfile(Bf.EventType.ERROR,"");
-							Bf.Putfile(Bf.EventType.ERROR,"オンラインモードが不正です。Value=" + SendFrame);
+							Bf.Putfile(Bf.EventType.ERROR,"オンラインモードが不正です。Value=" + mode);
 							Bf.Putfile(Bf.EventType.ERROR,"");
 							return false;
 					}

@@ -884,12 +884,12 @@ namespace GalviRen.Controls
         /// <summary>
         /// フォームをロックします。
         /// </summary>
-        public void FormLock(bool newScreenOmage)
+        public void FormLock(bool newScreenImage)
         {
             try
             {
                 //新規スクリーンショットを作る必要がない場合
-                if (!newScreenOmage && lockPicture != null)
+                if (!newScreenImage && lockPicture != null)
                 {
                     lockPicture.Cursor = Cursors.WaitCursor;
                     lockPicture.BackgroundImage = lockScreen;

@@ -50,7 +50,7 @@ namespace GalviRen.Server
         {
             StringBuilder serverData = new StringBuilder("");
 
-            BData bflete = new BData();
+            BData bData = new BData();
             LSecurityLog lsecuritylog = new LSecurityLog();
             Bs000i bs000i = new Bs000i();
 
@@ -83,7 +83,7 @@ namespace GalviRen.Server
                 //====================================
                 //  4.Data Get Process
                 //====================================
-                bool status = Bs000Proc(ssocket, bflete, bs000i, resutData);
+                bool status = Bs000Proc(ssocket, bData, bs000i, resutData);
                 //=================================
                 //  5.クライアントへの返信
                 //=================================

@@ -38,10 +38,10 @@ namespace GalviRen.Server
                 _currPort = ((IPEndPoint)ssocket.WorkSockets.RemoteEndPoint).Port.ToString();
                 cs930i.Cs930tToStruct(requestData);
 
-                short sixAries = 0;
-                if ( 0 != (sixAries=slog.CheckUser(cs930i.t.B.ExecUser, cs930i.t.B.ExecPassword)) )
+                short ret = 0;
+                if ( 0 != (ret=slog.CheckUser(cs930i.t.B.ExecUser, cs930i.t.B.ExecPassword)) )
                 {
-                    ssocket.Send(cs930i.SetResultString("Cs930", "S", sixAries, ""), false);
+                    ssocket.Send(cs930i.SetResultString("Cs930", "S", ret, ""), false);
                     return;
                 }
                CSLogin.Update(cs930i.t.B.X1        , 

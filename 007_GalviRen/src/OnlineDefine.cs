@@ -151,7 +151,7 @@ namespace GalviRen
 				//customPort -> 0:固定ポート 1:ポートに時刻（分秒）をたす
                 if(customPort == 1)
                 {
-                    MyPort = Convert.ToInt32(Bf.ToInt32(MyPort) + Bf.SysTimeMMSS()).ToString("0000");
+                    MyPort = (Bf.ToInt32(MyPort) + Bf.SysTimeMMSS()).ToString("0000");
 				}
 
                 MyPort2 = Bf.GetSetting("Server Socket", "port2","",Bf.Systemini);
@@ -159,7 +159,7 @@ namespace GalviRen
 				{
 					if(customPort == 1)
 					{
-                        MyPort2 = Convert.ToInt32(Bf.ToInt32(MyPort2) + Bf.SysTimeMMSS()).ToString("0000");
+                        MyPort2 = (Bf.ToInt32(MyPort2) + Bf.SysTimeMMSS()).ToString("0000");
 					}
 				}
 

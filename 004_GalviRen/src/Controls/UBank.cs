@@ -966,7 +966,7 @@ namespace GalviRen.Controls
 						_copyRequest = false;
 						if(InputResult != null)	
 						{
-							InputResultEventArgs rv = new InputResultEventArgs(true,"",(object)"",this.Name,true);
+							InputResultEventArgs rv = new InputResultEventArgs(true,"","",this.Name,true);
 							OnInputResult(rv);
 						}
 					}
@@ -988,7 +988,7 @@ namespace GalviRen.Controls
 
 				if(InputResult != null)	
 				{
-					InputResultEventArgs rv = new InputResultEventArgs(true,"",(object)"CopyRequest",this.Name,true);
+					InputResultEventArgs rv = new InputResultEventArgs(true,"","CopyRequest",this.Name,true);
 					OnInputResult(rv);
 				}
 			}

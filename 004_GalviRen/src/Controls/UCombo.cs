@@ -201,7 +201,7 @@ namespace GalviRen.Controls
 			[Browsable(false)]
 			public int Code32{
 				get{
-					return (Int32)_code;
+					return _code;
 				}
 				set{
 					try{

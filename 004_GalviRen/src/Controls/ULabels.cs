@@ -28,7 +28,7 @@ namespace GalviRen.Controls {
         Description("タイトルを設定します")]
         public string Caption {
             get {
-                return labelCaption.Text.ToString();
+                return labelCaption.Text;
             }
             set {
                 try {

@@ -388,7 +388,7 @@ namespace GalviRen.Controls
 
                 if (InputResult != null)
                 {
-                    InputResultEventArgs aa = new InputResultEventArgs(true, "", (object)(string)UColor.Tag, "MemoColor", false);
+                    InputResultEventArgs aa = new InputResultEventArgs(true, "", (string)UColor.Tag, "MemoColor", false);
                     OnInputResult(aa);
                 }
             }
@@ -691,7 +691,7 @@ namespace GalviRen.Controls
 
                 if (InputResult != null)
                 {
-                    InputResultEventArgs aa = new InputResultEventArgs(true, "", (object)(string)this.inputMemo.Text, "Memo", false);
+                    InputResultEventArgs aa = new InputResultEventArgs(true, "", this.inputMemo.Text, "Memo", false);
                     OnInputResult(aa);
                 }
             }
@@ -715,7 +715,7 @@ namespace GalviRen.Controls
 
                 if (InputResult != null)
                 {
-                    InputResultEventArgs aa = new InputResultEventArgs(true, "", (object)(string)this.inputMemo.Text, "Memo", true);
+                    InputResultEventArgs aa = new InputResultEventArgs(true, "", this.inputMemo.Text, "Memo", true);
                     OnInputResult(aa);
                 }
             }

@@ -44,7 +44,7 @@ namespace GalviRen.Server
                 {
                     if (!(CSLogin.Online[i].Terminal == (int)ExecModeKbn.Hht ||
                         CSLogin.Online[i].Terminal == (int)ExecModeKbn.POS ||
-                        (int)CSLogin.Online[i].Terminal == (int)ExecModeKbn.VirtualPos))
+                        CSLogin.Online[i].Terminal == (int)ExecModeKbn.VirtualPos))
                     {
                         //HHT、POS、VirtualPOS以外のとき、送信しない
                         continue;

@@ -989,7 +989,7 @@ namespace GalviRen.Data
 				SQL = SQL + " And   ICustomer.CustNo=" + custNo;
 				if (!data.Execute(SQL.ToString()))
 				{
-					GalviRen.Common.Bf.Putfile(0,"ISummay.UpdateTNo:Update Error.Company=" + company + ".CustNo=" + custNo);
+					GalviRen.Common.Bf.Putfile(GalviRen.Common.Bf.EventType.None,"ISummay.UpdateTNo:Update Error.Company=" + company + ".CustNo=" + custNo);
 					return false;
 				}
 				// get invoice
@@ -1012,7 +1012,7 @@ namespace GalviRen.Data
 						SQL = SQL + " And   ICustomer.CustNo=" + custNo;
 						if (!data.Execute(SQL.ToString()))
 						{
-							GalviRen.Common.Bf.Putfile(0,"ISummay.UpdateTNo:Update Error(2).Company=" + company + ".CustNo=" + custNo);
+							GalviRen.Common.Bf.Putfile(GalviRen.Common.Bf.EventType.None,"ISummay.UpdateTNo:Update Error(2).Company=" + company + ".CustNo=" + custNo);
 							return false;
 						}
 						invoice = 0 ;
@@ -1022,7 +1022,7 @@ namespace GalviRen.Data
 				else
 				{
 					data.dr.Close();
-					GalviRen.Common.Bf.Putfile(0,"ISummay.UpdateTNo:Get Error.Company=" + company + ".CustNo=" + custNo);
+					GalviRen.Common.Bf.Putfile(GalviRen.Common.Bf.EventType.None,"ISummay.UpdateTNo:Get Error.Company=" + company + ".CustNo=" + custNo);
 				}
 				return true;
 			}

@@ -217,8 +217,7 @@ namespace GalviRen.Data
                 F.ClientSend  = 0;
                 F.MailSend    = mailsend;
                 
-                bool r = Insert(update);
-                return r;
+                return Insert(update);
             }catch(Exception err){
 				GetStatus = Bf.Errorlog(err);
                 throw err;

@@ -556,8 +556,7 @@ namespace GalviRen.Forms
                 {
                         try
                         {
-                                string items = DispName(1, 104, rank);
-                                return items;
+                                return DispName(1, 104, rank);
                         }
                         catch (Exception e)
                         {

@@ -48,10 +48,7 @@ namespace GalviRen.Server
 //
         public void Bs000Socket(Sockets ssocket,StringBuilder requestData)
         {
-            StringBuilder serverData = new StringBuilder("");
-
             BData bData = new BData();
-            LSecurityLog lsecuritylog = new LSecurityLog();
             Bs000i bs000i = new Bs000i();
 
             try

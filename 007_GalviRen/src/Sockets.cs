@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -186,7 +187,8 @@ namespace GalviRen {
                     Bf.Putfile(Bf.EventType.NORMAL, "ATM REAL RECEIVE DATA='" + Encoding.UTF8.GetString(buf) + "',EBCDIC");
 
                     String str1 = Encoding.UTF8.GetString(buf);
-                    if (16 <= str1.Length && str1.Substring(0, 16) == "SYSTEM TERMINATE") {
+                    // 終了指令はサーバー自身からだけ受ける
+                    if (16 <= str1.Length && str1.Substring(0, 16) == "SYSTEM TERMINATE" && ((IPEndPoint)handler.RemoteEndPoint).Address.Equals(((IPEndPoint)handler.LocalEndPoint).Address)) {
                         Application.Exit();
                         return 9;
                     }

@@ -45,6 +45,9 @@ namespace GalviRen.Tests
                 for (int i = 0; i < 300 && TestData.Scalar("Select Count(*) From LCodebook Where Company=1 And Key1=702 And Key2=800") == "0"; i++) { Thread.Sleep(100); }
                 Assert.StartsWith("Cs017\t\t0\t\t0\t127.0.0.1\t", Send(port, "Cs017\t0\t1\t1\t5\t\t0\tPRG01\t\t9\t1\t1\t0\t"));
                 Thread.Sleep(2000);
+                // 終了指令は他の端末 (このマシンの別アドレス 127.0.0.2) からは受けない
+                Assert.Contains("無効なトランザクションです。SYSTEM TERMINATE", Send(port, "SYSTEM TERMINATE\t", IPAddress.Parse("127.0.0.2")));
+                Assert.StartsWith("System Test\t", Send(port, "SYSTEM TEST\t"));
                 Assert.Equal("Terminate Accept", Send(port, "SYSTEM TERMINATE\t"));
                 Assert.True(server.WaitForExit(30000));
                 // AppStart's DataCheck made the default code row, and the start log row is there
@@ -71,9 +74,9 @@ namespace GalviRen.Tests
             throw new TimeoutException("server did not listen on " + port);
         }
 
-        static string Send(int port, string text)
+        static string Send(int port, string text, IPAddress from = null)
         {
-            using (var client = new TcpClient())
+            using (var client = new TcpClient(new IPEndPoint(from ?? IPAddress.Loopback, 0)))
             {
                 client.Connect(IPAddress.Loopback, port);
                 client.ReceiveTimeout = 30000;

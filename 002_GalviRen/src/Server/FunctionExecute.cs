@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Text;
 using System.Windows.Forms;
 
@@ -60,6 +61,8 @@ namespace GalviRen.Server
 								+  "\t" + Bf.SysTime());
 							return;
 						case "SYSTEM TERMINATE":
+							//<終了指令はサーバー自身からだけ受ける>
+							if (!((IPEndPoint)Handler.WorkSockets.RemoteEndPoint).Address.Equals(((IPEndPoint)Handler.WorkSockets.LocalEndPoint).Address)) break;
 							Handler.Send("Terminate Accept");
 							Bf.Putfile(Bf.EventType.Normal,"");
 							Bf.Putfile(Bf.EventType.Normal,"終了指令を受信しました。");
@@ -67,6 +70,7 @@ namespace GalviRen.Server
 							Application.Exit();
 							return;
 						case "SYSTEM FORCE TERMINATE":
+							if (!((IPEndPoint)Handler.WorkSockets.RemoteEndPoint).Address.Equals(((IPEndPoint)Handler.WorkSockets.LocalEndPoint).Address)) break;
 							Handler.Send("Force Terminate Accept");
 							Application.Exit();
 							return;

@@ -477,5 +477,40 @@ namespace GalviRen.Tests
             Assert.False(Directory.Exists(image));
             File.Delete(save);
         }
+
+        /// <summary>The backup (Mode 1020) copies the data folder into a folder of the program (%ExePath); a folder
+        /// elsewhere is left as it is and not saved as the backup folder.</summary>
+        [Fact]
+        public void Rx900BackupCopiesTheDataFolderIntoAFolderOfTheProgramOnly()
+        {
+            TestServer.Start();
+            Clean(46);
+            Company(46);
+            Shop(46);
+            TestData.Execute("Delete From LUser Where UserCode=4601");
+            TestData.Execute("Insert into LUser (UserCode, Name, Company, Shop, Password, PasswordDate) Values (4601, 'T', 46, 1, 'PW', 20991231)");
+            string name = "galviren-backup-" + Path.GetRandomFileName();
+            string inside = Path.Combine(System.Windows.Forms.Application.StartupPath, name);
+            string outside = Path.Combine(Path.GetTempPath(), name);
+            Directory.CreateDirectory(outside);
+            File.WriteAllText(Path.Combine(outside, "keep.txt"), "keep");
+            Func<string, string> backup = folder => TestServer.Request("Rx900\t3\t46\t1\t4601\tPW\t0\tTD01\t\t1020\t46\t1\t" + TDate + "\t" + folder + "\t0\t0\t0\t0\t0\t0\t0\t1");
+            try
+            {
+                Assert.Contains("\tバックアップ処理は正常に完了しました。\t", backup("%ExePath\\" + name));
+                Assert.True(File.Exists(Path.Combine(inside, "Server", "System.ini")));
+
+                Assert.Contains("\tデータベースのバックアップでエラー発生。\t", backup(outside));
+                Assert.Equal("keep", File.ReadAllText(Path.Combine(outside, "keep.txt")));
+                Assert.False(File.Exists(Path.Combine(outside, "Server", "System.ini")));
+                Assert.Equal("%ExePath\\" + name, Bf.GetSetting("BackupService", "LocakBackupFolder", "", Bf.DataFolder + "\\Common.ini"));
+            }
+            finally
+            {
+                BsRequest.LocalBackupFolder = "";
+                Directory.Delete(inside, true);
+                Directory.Delete(outside, true);
+            }
+        }
     }
 }

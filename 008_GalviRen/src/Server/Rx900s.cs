@@ -32,6 +32,11 @@ namespace GalviRen.Server
                 string backupFolder = rx900i.t.Backup;
                 if ((backupFolder != null) && (backupFolder != ""))
                 {
+                    if (!this.InExePath(backupFolder))
+                    {
+                        rx900i.h.B = rx900i.SetResult("Rx900", "S", 0x270f, "(Backup) バックアップフォルダは実行フォルダの中を指定して下さい。( " + backupFolder + " )");
+                        return false;
+                    }
                     Bf.PutSetting("BackupService", "LocakBackupFolder", rx900i.t.Backup, Bf.DataFolder + @"\Common.ini");
                     backupFolder = backupFolder.Replace("%ExePath", Application.StartupPath);
                     string dataFolder = Bf.DataFolder;
@@ -46,6 +51,13 @@ namespace GalviRen.Server
                 rx900i.h.B = rx900i.SetResult("Rx900", "S", 0x270f, exception.Message);
                 return Bf.Errorlog(exception);
             }
+        }
+
+        // バックアップフォルダは実行フォルダ(%ExePath)の中に限る
+        private bool InExePath(string folder)
+        {
+            string exePath = Path.GetFullPath(Application.StartupPath).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            return Path.GetFullPath(Bf.LocalPath(folder.Replace("%ExePath", Application.StartupPath))).StartsWith(exePath);
         }
 
         public bool CloseCheck(Sockets ssocket, BData update, Rx900i rx900i, StringBuilder response)
@@ -1523,6 +1535,11 @@ namespace GalviRen.Server
                 string backupFolder = rx900i.t.Backup;
                 if ((backupFolder != null) && (backupFolder != ""))
                 {
+                    if (!this.InExePath(backupFolder))
+                    {
+                        rx900i.h.B = rx900i.SetResult("Rx900", "S", 0x270f, "(Restore) バックアップフォルダは実行フォルダの中を指定して下さい。( " + backupFolder + " )");
+                        return false;
+                    }
                     backupFolder = backupFolder.Replace("%ExePath", Application.StartupPath);
                     string dataFolder = Bf.DataFolder;
                     Bf.DeleteFolder(dataFolder);

@@ -99,6 +99,15 @@ namespace GalviRen.Tests
 
                 Assert.Equal("限定,4,30,12,1", Poll(() => Scalar("ifposbackup", GoodsSql + 91), "限定,4,30,12,1"));
                 Assert.Equal("True", Poll(() => { lock (BData.SyncLock) { return BData.JournalLocal.TrueForAll(q => q.LocalStatus == 7).ToString(); } }, "True"));
+
+                // バックアップ側が変更を受けられない間は、その取引が残って次回に反映される
+                ChangeGoods("ifposbackup", 91, "TI01", "再開");
+                Execute("ifposbackup", "Rename Table LGoods To LGoodsAway");
+                try { new BsRequest().BackupLocalRequest(null); }
+                finally { Execute("ifposbackup", "Rename Table LGoodsAway To LGoods"); }
+                Assert.Equal("old", Scalar("ifposbackup", "Select GoodsName From LGoods Where Goods=601 And Company=91"));
+                new BsRequest().BackupLocalRequest(null);
+                Assert.Equal("再開,4,30,12,1", Scalar("ifposbackup", GoodsSql + 91));
             }
             finally
             {

@@ -185,6 +185,15 @@ namespace GalviRen.Server
 					}
 					catch
 					{
+						//反映できなかった取引は未処理に戻してﾛｰﾙﾊﾞｯｸし、次回その開始から再実行する
+						for (int jj = ii - 1; jj >= 0 && BData.JournalLocal[jj + 1].Query.ToUpper() != "BEGINTRANSACTION"; jj--)
+						{
+							BData.QueryStock wBack = BData.JournalLocal[jj];
+							wBack.LocalStatus = 0;
+							BData.JournalLocal[jj] = wBack;
+						}
+						odata.Rollback();
+						break;
 					}
 					BData.QueryStock wQry = BData.JournalLocal[ii];
 					wQry.LocalStatus = 7;

@@ -343,6 +343,11 @@ public class LCalendar
 			{
 				return false;
 			}
+			// 99:月末日
+			if (day == 99)
+			{
+				day = (short)DateTime.DaysInMonth(year, month);
+			}
 
 			if (F.CYear != year || F.Company != company || F.Attr != attr)
 			{

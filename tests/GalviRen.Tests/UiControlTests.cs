@@ -178,7 +178,7 @@ namespace GalviRen.Tests
         [Fact]
         public void UCalendar_MonthShowsNationalHolidaysAndTheCompanysClosedDays()
         {
-            SeedCalendar(111, 2026, 1, 5);
+            SeedCalendar(111, 2026, 1, 5, 31);
             var picked = new List<UCalendar.StructDay>();
             var result = TestServer.OnUi(() =>
             {
@@ -194,9 +194,12 @@ namespace GalviRen.Tests
                     if (Login.SCalendar.IsHoliday(111, 0, 2026, 1, d)) { calendar.SetHoliday(2026, 1, d, true); }
                 }
                 Click(Day(calendar, 6));
-                return new { Month = calendar.GetMonthCalendar(2026, 1), NewYear = calendar.GetDayData(20260101), NewYearColor = Day(calendar, 1).ForeColor };
+                // 99 は月末日
+                return new { Month = calendar.GetMonthCalendar(2026, 1), NewYear = calendar.GetDayData(20260101), NewYearColor = Day(calendar, 1).ForeColor,
+                    MonthEnd = Login.SCalendar.IsHoliday(111, 0, 2026, 1, 99) };
             });
-            Assert.Equal(Month(5, 6), result.Month);
+            Assert.Equal(Month(5, 6, 31), result.Month);
+            Assert.True(result.MonthEnd);
             Assert.Equal("元旦", result.NewYear.HolidayName);
             Assert.Equal(Color.Red, result.NewYearColor);
             Assert.Equal(6, Assert.Single(picked).Day);

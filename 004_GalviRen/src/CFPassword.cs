@@ -422,8 +422,8 @@ namespace GalviRen
         {
             try
             {
-                _save.passwordDate = 0;
                 if (UForm.MessageYesNo(this, "パスワードを消去しますか？") == false) return;
+                _save.passwordDate = 0;
                 if (ExecuteUpdate(Login.User.F.User,Login.User.F.Password) == false) return;
             }
             catch (System.Exception ex)

@@ -525,7 +525,7 @@ namespace GalviRen
 				// 検索失敗
 				if(! e.Result)
 				{
-					_uc.FormEnabled(this, false);
+					_uc.FormEnabled(this, true);
 					if(e.Complete)
 					{
 						uStatus.DisplayStatus(this);

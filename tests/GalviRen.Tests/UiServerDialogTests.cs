@@ -91,6 +91,7 @@ namespace GalviRen.Tests
             readonly List<string> messages = new List<string>();
             public int User;
             public string Password = "";
+            public string No = "";      // この問い合わせには「いいえ」と答える
 
             public static Answers Start(int user = 0, string password = "")
             {
@@ -109,8 +110,9 @@ namespace GalviRen.Tests
                 {
                     if (f is CFMessage)
                     {
-                        messages.Add(Find<Label>(f, "labelMessage").Text);
-                        f.BeginInvoke(new MethodInvoker(() => Find<Button>(f, "buttonYes").PerformClick()));
+                        string text = Find<Label>(f, "labelMessage").Text;
+                        messages.Add(text);
+                        f.BeginInvoke(new MethodInvoker(() => Find<Button>(f, text == No ? "buttonNo" : "buttonYes").PerformClick()));
                     }
                     if (f is CFUser)
                     {
@@ -308,8 +310,10 @@ namespace GalviRen.Tests
                     return 0;
                 });
                 Until(() => Find<Label>(f, "labelGaidance").Text == "Test10103 さんのパスワードを変更します。");
+                answers.No = "パスワードを消去しますか？";
                 TestServer.OnUi(() =>
                 {
+                    Find<UButton>(f, "buttonReset").PerformClick();     // 消去を取りやめる
                     Find<UText>(f, "inputNewPassword").Text = "new103";
                     Find<UText>(f, "inputNewPassword2").Text = "new103";
                     Find<UButton>(f, "buttonUpdate").PerformClick();
@@ -319,7 +323,8 @@ namespace GalviRen.Tests
                 string expires = new Compute.CSDate().DayAdd(Bf.SysDate(), 90).ToString();
                 Assert.Equal("NEW103|" + expires, TestData.Scalar("Select Concat(Password,'|',PasswordDate) From LUser Where UserCode=10103"));
                 Assert.Equal(Bf.SysDate().ToString(), TestData.Scalar("Select LastDate From LUser Where UserCode=10103"));
-                Assert.StartsWith("パスワードを変更しました。", answers.Messages.Single());
+                Assert.Equal(new[] { "パスワードを消去しますか？" }, answers.Messages.Take(1));
+                Assert.StartsWith("パスワードを変更しました。", answers.Messages.Skip(1).Single());
             }
         }
 
@@ -366,15 +371,18 @@ namespace GalviRen.Tests
                 var menu = TestServer.OnUi(() => new Form { Name = "CFMenu" });
                 Func<DialogResult> result;
                 CFSetting f = Modal<CFSetting, DialogResult>(() => new CFSetting().Start(menu), out result);
-                TestServer.OnUi(() =>
+                bool usable = TestServer.OnUi(() =>
                 {
                     var shop = Find<GrapeCity.Win.Input.Combo>(Find<UCode>(f, "inputShop"), "inputCode");
+                    shop.SelectedIndex = -1;        // 店舗が選べない間もフォームは使える
+                    bool enabled = f.ControlBox && !Find<UCode>(f, "inputShop").DisplayOnly && Find<UButton>(f, "buttonEnd").Enabled;
                     shop.SelectedIndex = shop.FindObject(2, -1, GrapeCity.Win.Input.TargetMember.Value);
                     Find<UCheckBox>(f, "checkHighLightText").Checked = true;
                     Find<UCheckBox>(f, "checkDropDown").Checked = true;
                     Find<UButton>(f, "buttonUpdate").PerformClick();
-                    return 0;
+                    return enabled;
                 });
+                Assert.True(usable);
                 Assert.Equal(DialogResult.OK, result());
                 Assert.Equal("101|2|0|1|0|1|3|1", TestData.Scalar("Select Concat(Company,'|',Shop,'|',Flg1,'|',Flg3,'|',Flg4,'|',Flg6,'|',Desk,'|',Flg7) From LUser Where UserCode=10104"));
                 Assert.Equal(2, Login.User.F.Shop);

@@ -900,7 +900,7 @@ namespace GalviRen
                     {
                         if (objectControl.GetType().Name.Substring(0, 1).ToUpper() == "U" || objectControl.GetType().Name.Substring(0, 1).ToUpper() == "G")
                         {
-                            if (objectControl.Name.ToUpper() == controlName.ToUpper()) return objectControl;
+                            if (objectControl.GetType().Name.ToUpper() == controlName.ToUpper()) return objectControl;
                         }
                         else
                         {
@@ -942,7 +942,7 @@ namespace GalviRen
                                 if (mControl.Name.ToUpper() == controlName.ToUpper()) return mControl;
                                 break;
                             default:
-                                cx = (Control)GetControl((Control)mControl, controlName);
+                                cx = (Control)GetControlFromName((Control)mControl, controlName);
                                 if (cx != null) return cx;
                                 break;
                         }

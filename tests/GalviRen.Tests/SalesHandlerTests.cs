@@ -443,9 +443,8 @@ namespace GalviRen.Tests
 
         // ---------------------------------------------------------------- RX900
 
-        /// <summary>The close (Mode 1010) runs to its last step: the Batch.ini save file in its folder, the image folders cleared.</summary>
-        [Fact]
-        public void Rx900CloseWritesTheBatchSaveFileAndClearsTheImageFolders()
+        /// <summary>Company 46 with its shop and the user 4601 (password PW) who runs RX900.</summary>
+        static void Rx900Shop()
         {
             TestServer.Start();
             Clean(46);
@@ -453,6 +452,13 @@ namespace GalviRen.Tests
             Shop(46);
             TestData.Execute("Delete From LUser Where UserCode=4601");
             TestData.Execute("Insert into LUser (UserCode, Name, Company, Shop, Password, PasswordDate) Values (4601, 'T', 46, 1, 'PW', 20991231)");
+        }
+
+        /// <summary>The close (Mode 1010) runs to its last step: the Batch.ini save file in its folder, the image folders cleared.</summary>
+        [Fact]
+        public void Rx900CloseWritesTheBatchSaveFileAndClearsTheImageFolders()
+        {
+            Rx900Shop();
             string batch = Bf.DataFolder + "\\Server\\Batch.ini";
             Bf.PutSetting("SaveAndDelete", "SaveFilePath", "%ExePath\\Save", batch);
             Bf.PutSetting("SaveAndDelete", "0001Save", "Select ShopName From LShop Where Company=46", batch);
@@ -483,12 +489,7 @@ namespace GalviRen.Tests
         [Fact]
         public void Rx900BackupCopiesTheDataFolderIntoAFolderOfTheProgramOnly()
         {
-            TestServer.Start();
-            Clean(46);
-            Company(46);
-            Shop(46);
-            TestData.Execute("Delete From LUser Where UserCode=4601");
-            TestData.Execute("Insert into LUser (UserCode, Name, Company, Shop, Password, PasswordDate) Values (4601, 'T', 46, 1, 'PW', 20991231)");
+            Rx900Shop();
             string name = "galviren-backup-" + Path.GetRandomFileName();
             string inside = Path.Combine(System.Windows.Forms.Application.StartupPath, name);
             string outside = Path.Combine(Path.GetTempPath(), name);

@@ -188,7 +188,7 @@ namespace GalviRen {
 
                     String str1 = Encoding.UTF8.GetString(buf);
                     // 終了指令はサーバー自身からだけ受ける
-                    if (16 <= str1.Length && str1.Substring(0, 16) == "SYSTEM TERMINATE" && ((IPEndPoint)handler.RemoteEndPoint).Address.Equals(((IPEndPoint)handler.LocalEndPoint).Address)) {
+                    if (16 <= str1.Length && str1.Substring(0, 16) == "SYSTEM TERMINATE" && FromServer()) {
                         Application.Exit();
                         return 9;
                     }
@@ -226,6 +226,11 @@ namespace GalviRen {
             }
         }
 
+
+        // 要求元がサーバー自身のアドレスか
+        public bool FromServer() {
+            return ((IPEndPoint)WorkSockets.RemoteEndPoint).Address.Equals(((IPEndPoint)WorkSockets.LocalEndPoint).Address);
+        }
 
         // ==========================================================
         // 送信処理

@@ -1,5 +1,4 @@
 using System;
-using System.Net;
 using System.Text;
 using System.Windows.Forms;
 
@@ -62,7 +61,7 @@ namespace GalviRen.Server
 							return;
 						case "SYSTEM TERMINATE":
 							//<終了指令はサーバー自身からだけ受ける>
-							if (!((IPEndPoint)Handler.WorkSockets.RemoteEndPoint).Address.Equals(((IPEndPoint)Handler.WorkSockets.LocalEndPoint).Address)) break;
+							if (!Handler.FromServer()) break;
 							Handler.Send("Terminate Accept");
 							Bf.Putfile(Bf.EventType.Normal,"");
 							Bf.Putfile(Bf.EventType.Normal,"終了指令を受信しました。");
@@ -70,7 +69,7 @@ namespace GalviRen.Server
 							Application.Exit();
 							return;
 						case "SYSTEM FORCE TERMINATE":
-							if (!((IPEndPoint)Handler.WorkSockets.RemoteEndPoint).Address.Equals(((IPEndPoint)Handler.WorkSockets.LocalEndPoint).Address)) break;
+							if (!Handler.FromServer()) break;
 							Handler.Send("Force Terminate Accept");
 							Application.Exit();
 							return;
